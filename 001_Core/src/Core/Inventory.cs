@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Core
+{
+	/// <summary>
+	/// Has no members.
+	/// </summary>
+	public class Inventory
+	{
+	}
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using UI.Battle;
+using UnityEngine.UI;
+using UI;
+using MMO.Client.Unity.World.Rules;
+using Core;
+
+namespace UI.Battle
+{
+    public class TeamListElement : MonoBehaviour
+    {
+
+        public Text m_name;
+        public Text m_kills;
+        public Text m_death;
+        public Text m_golds;
+        public Text m_xp;
+        public Transform m_selected;
+
+        /// <summary>
+        /// The name goes through localisation; the counts show as raw numbers.
+        /// </summary>
+        public void Init(PlayerInfo info, bool bSelected)
+        {
+            m_name.text = Game.Instance.LocalizeString(info.Name);
+            m_kills.text = info.Kills.ToString();
+            m_death.text = info.Deads.ToString();
+            m_golds.text = info.Golds.ToString();
+            m_xp.text = info.Xp.ToString();
+            m_selected.gameObject.SetActive(bSelected);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace MMO.Client.Unity.Items
+{
+    public class ItemView : MonoBehaviour
+    {
+        public MMO.Client.Unity.Items.Item Item
+        {
+            get;
+            protected set;
+        }
+
+        public virtual void OnEndGame()
+        {
+        }
+    }
+}

@@ -1,0 +1,70 @@
+using MMO.Common;
+using MMO.Common.AccountDb;
+using MMO.Common.Operations;
+using System.Collections.Generic;
+
+namespace MMO.Client.Unity.LocalGame.RC
+{
+    public class Login : MMO.Common.Operations.Login
+    {
+        internal PeerLocalServer SvPeer
+        {
+            get;
+            set;        
+        }
+
+        public Login(PeerLocalServer peer)
+        {
+            SvPeer = peer;
+        }
+
+        public override IOperationHandler CreateHandler()
+        {
+            return new Handler(SvPeer);
+        }
+
+        public class Handler : SvBaseOperationHandler<Request, Response, PeerLocalServer>
+        {
+            internal Handler(PeerLocalServer peer):
+                base(peer)
+            {
+            }
+
+            public override EOpRet OnStart()
+            {
+                Response.m_eLoginType = ELoginType.OK;
+                Response.m_iAccontId = 0;
+                Response.m_strConnectionToken = Peer.Token;
+                Response.m_iGolds = Peer.m_gold;
+                Response.m_vehicles = new Dictionary<int, SItemInfo>();
+                Response.m_friends = new Dictionary<int, string>();
+                Response.m_friendsStates = new Dictionary<int, byte>();
+
+                Response.m_strUserName = "LP";
+                Response.m_xp = 0;
+                Response.m_iMoney = Peer.m_money;
+                Response.m_iAccountType = 0;
+                Response.m_iChatBannedMinutesTime = 0;
+                Response.m_iSelectedVechicleId = 0;
+                Response.m_iAccontCreateSecondsTime = 0;
+                Response.m_vipEndSecondsTime = 100000000;
+                Response.m_clanId = -1;
+
+                Response.m_sales = new MMO.Common.Operations.SalesInfo();
+
+                SItemInfo item = new SItemInfo();
+                item.m_vehicleId = 0;
+                item.m_upgradeArmor = 0;
+                item.m_upgradeEngine = 0;
+                item.m_upgradeTower = 0;
+                item.m_upgradeTrack = 0;
+                item.m_upgradeGun = 0;
+                item.m_weaponId = 0;
+                item.m_customItemId = 0;
+                Response.m_vehicles.Add(0, item);
+
+                return EOpRet.SUCCESS;
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace MMO.Client.Unity.Reseption
+{
+    public enum ERcConnectState
+    {
+        DISCONNECT,
+        WAITING_FOR_CONNECT,
+        CONNECT
+    }
+}

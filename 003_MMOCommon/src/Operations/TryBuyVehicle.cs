@@ -1,0 +1,31 @@
+namespace MMO.Common.Operations
+{
+    /// <summary>
+    /// Vehicle purchase. The order, transaction and sale token strings go with the vehicle id.
+    /// </summary>
+    public class TryBuyVehicle : BaseOperation
+    {
+        public override BaseOperation.EType OpType { get { return BaseOperation.EType.TryBuyVehicle; } }
+
+        public class Request : OperationData
+        {
+            public int m_iVehicleId;
+            public string m_strOrder;
+            public string m_strTransaction;
+            public string m_strSaleToken;
+        }
+
+        public class Response : OperationData
+        {
+            /// <summary>
+            /// On success the response carries the new balances, the created item id and the
+            /// vehicle id.
+            /// </summary>
+            public bool m_bSuccess;
+            public int m_iGolds;
+            public int m_iMoney;
+            public int m_iItemId;
+            public int m_iVehicleId;
+        }
+    }
+}

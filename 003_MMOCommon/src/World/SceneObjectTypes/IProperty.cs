@@ -1,0 +1,7 @@
+namespace MMO.Common.World.SceneObjectTypes
+{
+    public interface IProperty
+    {
+        void SetValue(object val);
+    }
+}
