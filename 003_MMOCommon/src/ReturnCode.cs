@@ -22,5 +22,7 @@ namespace MMO.Common
         ItemAlreadyExists        = 103,
         ItemNotFound             = 104,
         OnNoResponce             = 105,
+        InternalSvError,
+        OperationFauled,
     }
 }

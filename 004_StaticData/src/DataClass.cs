@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MMO.DbProxy;
 using Sql2Cs;
 
 namespace StaticData
@@ -379,4 +378,81 @@ namespace StaticData
         public Variant<Int32> xp = null;
         public Variant<String> name = null;
     } // class week_xp_event
+
+    [Serializable]
+    public class account
+    {
+    } // class account
+
+    [Serializable]
+    public class account_event_types
+    {
+    } // class account_event_types
+
+    [Serializable]
+    public class account_settings
+    {
+    } // class account_settings
+
+    [Serializable]
+    public class bans
+    {
+    } // class bans
+
+    /// <summary>
+    /// open_time is in seconds.
+    /// </summary>
+    [Serializable]
+    public class box
+    {
+        public Variant<Int32> open_time = null;
+    } // class box
+
+    [Serializable]
+    public class box_drop
+    {
+    } // class box_drop
+
+    /// <summary>
+    /// speed times life_time is the bullet's range. power is the damage, raised by the DAMAGE
+    /// weapon upgrade, and speed by the RANGE upgrade.
+    /// </summary>
+    [Serializable]
+    public class bullet
+    {
+        public Variant<Single> speed = null;
+        public Variant<Single> life_time = null;
+        public Variant<Single> explosion_radius = null;
+        public Variant<Single> power = null;
+    } // class bullet
+
+    [Serializable]
+    public class bullet_trajectory
+    {
+    } // class bullet_trajectory
+
+    [Serializable]
+    public class bullet_type
+    {
+    } // class bullet_type
+
+    [Serializable]
+    public class bundles
+    {
+    } // class bundles
+
+    [Serializable]
+    public class bundles_purchased
+    {
+    } // class bundles_purchased
+
+    [Serializable]
+    public class clan
+    {
+    } // class clan
+
+    [Serializable]
+    public class custom_item
+    {
+    } // class custom_item
 } // namespace StaticData

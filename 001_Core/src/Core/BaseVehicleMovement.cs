@@ -167,7 +167,7 @@ namespace Core
 		public virtual void Update()
 		{
 			// dead - return, not move, not rotate
-			if (ItemView.Item.State == EItemStates.Dead)
+			if (ItemView.Item.State == EItemStates.Death)
 				return;
 
 			UpdateLook();

@@ -38,7 +38,7 @@ namespace Core
 				return;
 
 
-			if (ItemView.Item.State != EItemStates.Living)
+			if (ItemView.Item.State != EItemStates.Idle)
 			{
 				m_arSteps.Clear();
 				return;
@@ -139,7 +139,7 @@ namespace Core
 				return;
 			}
 
-			if (ItemView.Item.State != EItemStates.Living)
+			if (ItemView.Item.State != EItemStates.Idle)
 			{
 				this.m_itemView.transform.position = m_serverPos;
 				m_arSteps.Clear();

@@ -2,9 +2,6 @@ using System;
 using UnityEngine;
 
 using MMO.Client.Unity;
-using Firebase.RemoteConfig;
-using Firebase;
-using UnityEngine.Purchasing;
 using UnityEngine.Events;
 
 namespace Core

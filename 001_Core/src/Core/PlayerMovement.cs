@@ -50,7 +50,7 @@ namespace Core
 			float dt = Time.time - m_oldRequestTime;
 			// Move requests are sent at most every 0.1 s, and only while living and allowed to
 			// move.
-			if (dt > 0.1f && ItemView.Item.State == EItemStates.Living && IsCanMove)
+			if (dt > 0.1f && ItemView.Item.State == EItemStates.Idle && IsCanMove)
 			{
 				ItemView.Item.RequestMove(dt, dt, ItemView.transform.position);
 

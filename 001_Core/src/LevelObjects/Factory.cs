@@ -302,7 +302,7 @@ namespace LevelObjects
             TankView pPrefab = null;
             // A view_id of 0 means no separate view is set for the vehicle; otherwise view_id
             // indexes m_tanks, with slot 0 as the fallback for out-of-range or empty entries.
-            int visualID = (int)StaticDb.Instance.vehicle[iId].view_id;
+            int visualID = (int)StaticDb.Instance.vehicle[iId].view_id.Value;
 			if (visualID == 0) 
 			{
 				visualID = iId;
@@ -343,17 +343,17 @@ namespace LevelObjects
 		
         public TankView ApplyArmoredWeapons(TankView view, int vehicleId)
         {
-            MMO.DbProxy.StaticData.vehicle descVehicle = StaticDb.Instance.vehicle[vehicleId];
-            WeaponController weaponPrefab = m_weapons[(int)descVehicle.armored_weapon_id];
-            WeaponController weaponSecPrefab = m_weapons[(int)descVehicle.armored_sec_weapon_id];
+            StaticData.vehicle descVehicle = StaticDb.Instance.vehicle[vehicleId];
+            WeaponController weaponPrefab = m_weapons[(int)descVehicle.armored_weapon_id.Value];
+            WeaponController weaponSecPrefab = m_weapons[(int)descVehicle.armored_sec_weapon_id.Value];
 
-            var weapon = StaticDb.Instance.weapon[(int) descVehicle.armored_weapon_id];
-            MMO.DbProxy.StaticData.EWeaponSlotType wslotType =
-                (MMO.DbProxy.StaticData.EWeaponSlotType) weapon.weapon_slot_type_id;
+            var weapon = StaticDb.Instance.weapon[(int) descVehicle.armored_weapon_id.Value];
+            StaticData.EWeaponSlotType wslotType =
+                (StaticData.EWeaponSlotType) weapon.weapon_slot_type_id.Value;
 
-            var sweapon = StaticDb.Instance.weapon[(int) descVehicle.armored_sec_weapon_id];
-            MMO.DbProxy.StaticData.EWeaponSlotType secslotType =
-                (MMO.DbProxy.StaticData.EWeaponSlotType) sweapon.weapon_slot_type_id;
+            var sweapon = StaticDb.Instance.weapon[(int) descVehicle.armored_sec_weapon_id.Value];
+            StaticData.EWeaponSlotType secslotType =
+                (StaticData.EWeaponSlotType) sweapon.weapon_slot_type_id.Value;
 
             
             // A slot that matches both the primary and secondary slot type gets both views

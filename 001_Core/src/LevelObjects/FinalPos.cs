@@ -54,7 +54,7 @@ namespace LevelObjects
             }
 
             MMO.Client.Unity.Item pItem = null;
-            if (Game.Instance.NetGame.TryGetItem(EItemType.EItemType_Avatar, avatarId, out pItem))
+            if (Game.Instance.NetGame.TryGetItem(EItemType.Avatar, avatarId, out pItem))
             {
                 ItemUserData pData = pItem.UserData as ItemUserData;
                 if (pData.m_unityObject != null)

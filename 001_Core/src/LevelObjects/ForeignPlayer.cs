@@ -5,7 +5,6 @@ using MMO.Client.Unity.Items;
 using MMO.Common;
 using Core;
 using Core.Weapon;
-using Core.Equipment;
 using MMO.Common.NetData;
 using UI;
 
@@ -132,7 +131,7 @@ namespace LevelObjects
             if (m_view == null)
                 return;
 
-            if(State == MMO.Common.EItemStates.Die)
+            if(State == MMO.Common.EItemStates.Death)
                 return;
 
             m_movement.Update();
@@ -411,7 +410,7 @@ namespace LevelObjects
 	
             if(m_lable != null)
             {
-                if (!item.IsServerAiUser)
+                if (!item.IsAiUser)
                     m_lable.m_name.text = Game.Instance.LocalizeString(item.Property[ItemPropertiesName.Name] as string);
                 else
                     m_lable.m_name.text = string.Empty;
@@ -532,7 +531,7 @@ namespace LevelObjects
         /// </summary>
         private void Item_StateChanged(EItemStates newState, EItemStates oldState)
         {
-            if (newState == EItemStates.Die)
+            if (newState == EItemStates.Death)
             {
                 if (m_lable != null)
                 {
@@ -547,7 +546,7 @@ namespace LevelObjects
                 foreach (var cc in ccs)
                     cc.enabled = false;
 
-                if (oldState == EItemStates.Dead)
+                if (oldState == EItemStates.Death)
                 {
                     for (int i = 0; i < m_weaponControllers.Length; ++i)
                     {
@@ -569,7 +568,7 @@ namespace LevelObjects
                 m_circle.gameObject.SetActive(false);
             }
 
-            if (newState == EItemStates.Dead && m_view != null)
+            if (newState == EItemStates.Death && m_view != null)
             {           
                 m_circle.gameObject.SetActive(false);
 

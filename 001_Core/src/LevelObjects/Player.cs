@@ -7,7 +7,7 @@ using MMO.Client.Unity.Items;
 using MMO.Client.Unity.Weapon;
 using MMO.Common;
 using MMO.Common.World.Rules;
-using MMO.DbProxy.StaticData;
+using StaticData;
 using UI;
 using UnityEngine;
 using Utils;
@@ -345,7 +345,7 @@ namespace LevelObjects
         /// </summary>
         private void Item_StateChanged(EItemStates newState, EItemStates oldState)
         {
-            if (newState == EItemStates.Respawning)
+            if (newState == EItemStates.Hide)
             {
                 this.m_animController.SetDead(false);
                 this.m_view.gameObject.SetActive(false);
@@ -357,7 +357,7 @@ namespace LevelObjects
 
                 // When a player goes straight from Died to Respawning, leftover weapons are also
                 // cleared and the hide effect is shown at once.
-                if (oldState == EItemStates.Died)
+                if (oldState == EItemStates.Death)
                 {
                     for (int i = 0; i < m_weaponControllers.Length; ++i)
                     {
@@ -376,7 +376,7 @@ namespace LevelObjects
                 }
             }
 
-            if (newState == EItemStates.Died)
+            if (newState == EItemStates.Death)
             {
                 this.m_animController.SetDead(true);
                 Core.Game.Instance.OnDeathLocalPlayer();
@@ -400,7 +400,7 @@ namespace LevelObjects
                 Invoke("NukeEffect", 3.0f);
             }
 
-            if (newState == EItemStates.Active) //Player spawned
+            if (newState == EItemStates.Idle) //Player spawned
             {
                 this.m_movement.OnSpawn();
                 this.m_animController.SetDead(false);
@@ -559,8 +559,8 @@ namespace LevelObjects
         void LateUpdate()
         {
             // While dead or respawning, the camera stays where it was last placed.
-            if (State == EItemStates.Respawning) return;
-            if (this.State == EItemStates.Died) return;
+            if (State == EItemStates.Hide) return;
+            if (this.State == EItemStates.Death) return;
 
             this.m_movement.LateUpdate();
 
@@ -586,14 +586,14 @@ namespace LevelObjects
 
             // While respawning, the one-shot buttons are still drained so a press made during the
             // wait is not replayed on spawn.
-            if (this.State == EItemStates.Respawning)
+            if (this.State == EItemStates.Hide)
             {
                 Joystick.SetValue("sprint", Vector4.zero);
                 Joystick.SetValue("jump", Vector4.zero);
                 return;
             }
 
-            if (this.State == EItemStates.Died)
+            if (this.State == EItemStates.Death)
             {
                 return;
             }
@@ -685,7 +685,7 @@ namespace LevelObjects
                 var p = col.attachedRigidbody.GetComponent<ForeignPlayer>();
                 if (p != null)
                 {
-                    if (p.State != EItemStates.Active)
+                    if (p.State != EItemStates.Idle)
                         continue;
                     if (p.Item.Team == this.Item.Team)
                         continue;

@@ -1,7 +1,5 @@
 using Core.Weapon;
-using LevelObjects.Weapons;
 using UnityEngine;
-using MMO.DbProxy;
 
 namespace LevelObjects
 {

@@ -79,7 +79,7 @@ namespace Rules
 
             LevelObjects.ItemView item = data.m_unityObject.GetComponent<LevelObjects.ItemView>();
 
-            WeaponSlot slot = item.View.GetWeaponSlot(MMO.DbProxy.StaticData.EWeaponSlotType.Slot1);
+            WeaponSlot slot = item.View.GetWeaponSlot(StaticData.EWeaponSlotType.Slot1);
 
             flag.m_view.transform.parent =slot.transform;
             flag.m_view.transform.localPosition = new Vector3(0.216f, -0.252f, -0.317f);

@@ -63,21 +63,34 @@ namespace Sql2Cs
     }
 
     /// <summary>
-    /// Mutable wrapper holding one value of T. Id fixes T to long.
+    /// Mutable wrapper holding one value of T. Id fixes T to long. IsNull marks a column that
+    /// holds no value; assigning Value clears it.
     /// </summary>
     public class Variant<T>
     {
         private T m_val;
+        private bool m_isNull;
 
         public Variant(T val)
         {
             m_val = val;
         }
 
+        public Variant(T val, bool isNull)
+        {
+            m_val = val;
+            m_isNull = isNull;
+        }
+
         public T Value
         {
             get { return m_val; }
-            set { m_val = value; }
+            set { m_val = value; m_isNull = false; }
+        }
+
+        public bool IsNull
+        {
+            get { return m_isNull; }
         }
     }
 

@@ -20,7 +20,7 @@ namespace UI
 
         public CanvasGroup m_canvasGroup;
 
-        public MMO.DbProxy.StaticData.EWeaponSlotType m_weaponSlotType;
+        public StaticData.EWeaponSlotType m_weaponSlotType;
 
         public UnityEngine.UI.Button m_dropWeapon;
 
@@ -36,9 +36,9 @@ namespace UI
                     if (weapon.Slot != null)
                         if (weapon.Slot.Type == m_weaponSlotType)
                         {
-                            if (weapon.Slot.Type == MMO.DbProxy.StaticData.EWeaponSlotType.MELEE)
+                            if (weapon.Slot.Type == StaticData.EWeaponSlotType.MELEE)
                                 weapon.OneShoot();
-                            else if (weapon.Slot.Type == MMO.DbProxy.StaticData.EWeaponSlotType.PRIMARY)
+                            else if (weapon.Slot.Type == StaticData.EWeaponSlotType.PRIMARY)
                                 weapon.OneShoot();
                             // Only the first controller whose slot type matches is used.
                             break;
@@ -158,7 +158,7 @@ namespace UI
                         m_icon.sprite = selectedController.m_icon;
                         m_icon.color = Color.white;
                         // Melee slots stay visible but not interactable.
-                        m_canvasGroup.interactable = (selectedController.WeaponType != MMO.DbProxy.StaticData.EWeaponType.MELEE);
+                        m_canvasGroup.interactable = (selectedController.WeaponType != StaticData.EWeaponType.MELEE);
                         m_canvasGroup.alpha = 1f;
                         if (m_dropWeapon != null)
                             m_dropWeapon.gameObject.SetActive(true);
@@ -181,7 +181,7 @@ namespace UI
                         m_cooldown.fillAmount = 0.0f;
                     }
                     // Reload progress overrides the cooldown fill because it is assigned last.
-                    if (selectedController.BaseWeapon.State == MMO.Common.Operations.EWeaponState.Reload)
+                    if (selectedController.BaseWeapon.State == MMO.Common.Operations.EWeaponState.RELOAD)
                     {
                         m_cooldown.fillAmount = 1f - selectedController.BaseWeapon.ReloadProgress;
                     }

@@ -12,10 +12,8 @@ using MMO.Client.Unity.World.Rules;
 using MMO.Common.NetData;
 using MMO.Common;
 using Core.Weapon;
-using MMO.Server.World.Weapon.WeaponFactory;
 
 
-using MMO.DbProxy.Logic.Weapon;
 using MMO.Client.Unity.Operations;
 
 using MMO.Server.World;

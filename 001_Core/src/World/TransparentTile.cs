@@ -51,16 +51,16 @@ namespace World
 
             bool ene_in_dist = false;
 
-            Dictionary<int, Item> tps = NetGame.Instance.Items[EItemType.TANK];
+            Dictionary<int, Item> tps = NetGame.Instance.Items[EItemType.Avatar];
             foreach (KeyValuePair<int, Item> et in tps)
             {
                 if (et.Value == null)
                     continue;
 
-                if (et.Value.State == EItemStates.KILLED)
+                if (et.Value.State == EItemStates.Death)
                     continue;
 
-                if (et.Value.State == EItemStates.FROZEN)
+                if (et.Value.State == EItemStates.Hide)
                     continue;
 
 

@@ -7,7 +7,7 @@ namespace MMO.Common.Operations
     /// </summary>
     public class Cl2Rc_ConsumeWeapon : BaseOperation
     {
-        public override BaseOperation.EType OpType { get { return BaseOperation.EType.Cl2Rc_ConsumeWeapon; } }
+        public override EType OpType { get { return EType.Cl2Rc_ConsumeWeapon; } }
 
         public class Request : OperationData
         {

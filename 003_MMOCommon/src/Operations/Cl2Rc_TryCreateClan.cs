@@ -2,7 +2,7 @@ namespace MMO.Common.Operations
 {
     public class Cl2Rc_TryCreateClan : BaseOperation
     {
-        public override BaseOperation.EType OpType { get { return BaseOperation.EType.Cl2Rc_TryCreateClan; } }
+        public override EType OpType { get { return EType.Cl2Rc_TryCreateClan; } }
 
         /// <summary>
         /// Byte-sized result codes. The order fixes the wire value, with OK = 0 and USER_NOT_VIP =

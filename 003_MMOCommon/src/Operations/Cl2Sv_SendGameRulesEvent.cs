@@ -10,7 +10,7 @@ namespace MMO.Common.Operations
     /// </summary>
     public class Cl2Sv_SendGameRulesEvent : BaseOperation
     {
-        public override BaseOperation.EType OpType { get { return BaseOperation.EType.Cl2Sv_SendGameRulesEvent; } }
+        public override EType OpType { get { return EType.Cl2Sv_SendGameRulesEvent; } }
 
 
         public class Request : OperationData

@@ -9,9 +9,9 @@ namespace MMO.Common.Operations
     /// </summary>
     public class Login : BaseOperation
     {
-        public override BaseOperation.EType OpType
+        public override EType OpType
         {
-            get { return BaseOperation.EType.Login; }
+            get { return EType.Login; }
         }
 
         /// <summary>

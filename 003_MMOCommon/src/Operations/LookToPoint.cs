@@ -6,7 +6,7 @@ namespace MMO.Common.Operations
     /// </summary>
     public class LookToPoint : BaseOperation
     {
-        public override BaseOperation.EType OpType { get { return BaseOperation.EType.LookToPoint; } }
+        public override EType OpType { get { return EType.LookToPoint; } }
 
         public class Request : OperationData
         {

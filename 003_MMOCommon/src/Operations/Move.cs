@@ -7,7 +7,7 @@ namespace MMO.Common.Operations
     /// </summary>
     public class Move : BaseOperation
     {
-        public override BaseOperation.EType OpType { get { return BaseOperation.EType.Move; } }
+        public override EType OpType { get { return EType.Move; } }
 
         public class Request : OperationData
         {

@@ -5,7 +5,7 @@ namespace MMO.Common.Operations
     /// </summary>
     public class Sv2Rc_BalansingStateChange : BaseOperation
     {
-        public override BaseOperation.EType OpType { get { return BaseOperation.EType.Sv2Rc_BalansingStateChange; } }
+        public override EType OpType { get { return EType.Sv2Rc_BalansingStateChange; } }
 
         public class Request : OperationData
         {

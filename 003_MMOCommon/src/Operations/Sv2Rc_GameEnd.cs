@@ -5,7 +5,7 @@ namespace MMO.Common.Operations
     /// </summary>
     public class Sv2Rc_GameEnd : BaseOperation
     {
-        public override BaseOperation.EType OpType { get { return BaseOperation.EType.Sv2Rc_GameEnd; } }
+        public override EType OpType { get { return EType.Sv2Rc_GameEnd; } }
 
         public class Request : OperationData
         {

@@ -7,7 +7,7 @@ namespace MMO.Common.Operations
     /// </summary>
     public class Sv2Rc_GameResult : BaseOperation
     {
-        public override BaseOperation.EType OpType { get { return BaseOperation.EType.Sv2Rc_GameResult; } }
+        public override EType OpType { get { return EType.Sv2Rc_GameResult; } }
 
 
         public class Request : OperationData

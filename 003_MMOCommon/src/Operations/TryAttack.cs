@@ -38,7 +38,7 @@ namespace MMO.Common.Operations
     /// </summary>
     public class TryAttack : BaseOperation
     {
-        public override BaseOperation.EType OpType { get { return BaseOperation.EType.TryAttack; } }
+        public override EType OpType { get { return EType.TryAttack; } }
 
         public class Request : OperationData
         {

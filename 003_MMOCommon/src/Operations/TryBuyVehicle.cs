@@ -5,7 +5,7 @@ namespace MMO.Common.Operations
     /// </summary>
     public class TryBuyVehicle : BaseOperation
     {
-        public override BaseOperation.EType OpType { get { return BaseOperation.EType.TryBuyVehicle; } }
+        public override EType OpType { get { return EType.TryBuyVehicle; } }
 
         public class Request : OperationData
         {

@@ -6,7 +6,7 @@ namespace MMO.Common.Operations
     /// </summary>
     public class TryPickUp : BaseOperation
     {
-        public override BaseOperation.EType OpType { get { return BaseOperation.EType.TryPickUp; } }
+        public override EType OpType { get { return EType.TryPickUp; } }
 
         public class Request : OperationData
         {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MMO.DbProxy;
 
 
 namespace StaticData.Player

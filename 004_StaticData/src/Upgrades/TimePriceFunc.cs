@@ -1,4 +1,3 @@
-using MMO.DbProxy;
 
 namespace StaticData.Upgrades
 {

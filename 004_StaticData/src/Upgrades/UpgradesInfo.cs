@@ -1,5 +1,4 @@
 using System;
-using MMO.DbProxy;
 using System.Runtime.Serialization.Formatters.Binary;
 
 namespace StaticData.Upgrades

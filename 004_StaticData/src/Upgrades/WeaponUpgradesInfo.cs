@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using MMO.DbProxy;
 using Sql2Cs;
 
 namespace StaticData.Upgrades

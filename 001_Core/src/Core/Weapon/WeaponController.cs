@@ -1,6 +1,5 @@
-using Core.LevelObjects;
+using LevelObjects;
 using Core.Weapon.Bullets;
-using MMO.DbProxy.StaticData;
 using StaticData;
 using System;
 using UnityEngine;
@@ -250,7 +249,7 @@ namespace Core.Weapon
                 {
                     return;
                 }
-                var rc = Core.Reseption.RcClient.Instance.Rc;
+                var rc = Reseption.RcClient.Instance.Rc;
                 foreach (var item in rc.Items)
                 {
                     if (item.weapon_id.Value == BaseWeapon.Id && item.count.Value > 0 && BaseWeapon.CurrBulletsCount <= item.count.Value)
@@ -296,7 +295,7 @@ namespace Core.Weapon
                 return;
             }
 
-            if (BaseWeapon.State == MMO.Common.Operations.EWeaponState.Reloading)
+            if (BaseWeapon.State == MMO.Common.Operations.EWeaponState.RELOAD)
             {
                 return;
             }
@@ -322,7 +321,7 @@ namespace Core.Weapon
             // BaseWeapon_OnChangeState.
             if (m_baseWeapon.Owner.IsMine)
             {
-                MMO.Client.Unity.Operations.Cl2Sv_ChangeWeaponState.SendRequest(Game.Instance.NetGame, (byte)Slot.Type, MMO.Common.Operations.EWeaponState.Shooting, AttackPower, null);
+                MMO.Client.Unity.Operations.Cl2Sv_ChangeWeaponState.SendRequest(Game.Instance.NetGame, (byte)Slot.Type, MMO.Common.Operations.EWeaponState.FIRE, AttackPower, null);
             }
 
             if (forceUpdate)
@@ -383,7 +382,7 @@ namespace Core.Weapon
                 GameObject.Destroy(m_shootDelayEffect.gameObject, 2);
             }
 
-            if (m_shootType == EWeaponShootType.RAY_WEAPON)
+            if (m_shootType == EWeaponShootType.RAY)
             {
                 // If a ray weapon ends before its effects exist, they are created first, so the
                 // end-of-fire effect still plays.
@@ -406,7 +405,7 @@ namespace Core.Weapon
 
             if (m_baseWeapon.Owner.IsMine)
             {
-                MMO.Client.Unity.Operations.Cl2Sv_ChangeWeaponState.SendRequest(Game.Instance.NetGame, (byte)Slot.Type, MMO.Common.Operations.EWeaponState.CanAttack, AttackPower, null);
+                MMO.Client.Unity.Operations.Cl2Sv_ChangeWeaponState.SendRequest(Game.Instance.NetGame, (byte)Slot.Type, MMO.Common.Operations.EWeaponState.IDLE, AttackPower, null);
             }
         }
 
@@ -421,7 +420,7 @@ namespace Core.Weapon
         /// </summary>
         public void OnCastBullet()
         {
-            if (m_shootType != EWeaponShootType.RAY_WEAPON)
+            if (m_shootType != EWeaponShootType.RAY)
             {
                 if (Time.time - m_shootEffectSpawnTime < 0.1f)
                 {
@@ -483,7 +482,7 @@ namespace Core.Weapon
                 return;
             }
 
-            if (m_waitBullets == 0 && m_baseWeapon.State == MMO.Common.Operations.EWeaponState.Reloading)
+            if (m_waitBullets == 0 && m_baseWeapon.State == MMO.Common.Operations.EWeaponState.RELOAD)
             {
                 return;
             }
@@ -528,7 +527,7 @@ namespace Core.Weapon
                 CreateFireEffects();
             }
 
-            if (m_shootType == EWeaponShootType.RAY_WEAPON)
+            if (m_shootType == EWeaponShootType.RAY)
             {
                 UpdateRayWeapon();
             }
@@ -581,7 +580,7 @@ namespace Core.Weapon
             // the state is back to CanAttack and its queue is empty.
             if (!m_baseWeapon.Owner.IsMine)
             {
-                if (m_baseWeapon.IsCanAttack() && m_inFire && BaseWeapon.State == MMO.Common.Operations.EWeaponState.Shooting)
+                if (m_baseWeapon.IsCanAttack() && m_inFire && BaseWeapon.State == MMO.Common.Operations.EWeaponState.FIRE)
                 {
                     if (m_baseWeapon.TryAttack(BulletSpawnPoint.position, Vector3.zero, (int)Slot.m_type, false, -1, 0))
                     {
@@ -599,7 +598,7 @@ namespace Core.Weapon
                     }
                 }
 
-                if (BaseWeapon.State == MMO.Common.Operations.EWeaponState.CanAttack && m_waitBullets == 0)
+                if (BaseWeapon.State == MMO.Common.Operations.EWeaponState.IDLE && m_waitBullets == 0)
                 {
                     EndFire();
                 }
@@ -639,7 +638,7 @@ namespace Core.Weapon
         /// </summary>
         private void CreateFireEffects()
         {
-            if (m_shootType == EWeaponShootType.RAY_WEAPON)
+            if (m_shootType == EWeaponShootType.RAY)
             {
                 if (m_fireEffect != null)
                 {
@@ -989,7 +988,7 @@ namespace Core.Weapon
                         {
                             return -1;
                         }
-                        else if (item.Item.State == MMO.Common.EItemStates.Alive)
+                        else if (item.Item.State == MMO.Common.EItemStates.Idle)
                         {
                             return item.Item.Id;
                         }
@@ -1104,21 +1103,21 @@ namespace Core.Weapon
         /// </summary>
         protected void BaseWeapon_OnChangeState(MMO.Common.Operations.EWeaponState oldState)
         {
-            if (oldState == MMO.Common.Operations.EWeaponState.CanAttack &&
-                m_baseWeapon.State == MMO.Common.Operations.EWeaponState.Shooting &&
+            if (oldState == MMO.Common.Operations.EWeaponState.IDLE &&
+                m_baseWeapon.State == MMO.Common.Operations.EWeaponState.FIRE &&
                 !BaseWeapon.Owner.IsMine)
             {
                 AttackPower = BaseWeapon.AttackPower;
                 BeginFire(true);
             }
 
-            if (oldState == MMO.Common.Operations.EWeaponState.Shooting &&
-                m_baseWeapon.State == MMO.Common.Operations.EWeaponState.CanAttack)
+            if (oldState == MMO.Common.Operations.EWeaponState.FIRE &&
+                m_baseWeapon.State == MMO.Common.Operations.EWeaponState.IDLE)
             {
                 EndFire(true);
             }
 
-            if (m_baseWeapon.State == MMO.Common.Operations.EWeaponState.Reloading)
+            if (m_baseWeapon.State == MMO.Common.Operations.EWeaponState.RELOAD)
             {
                 EndFire(true);
             }
@@ -1130,7 +1129,7 @@ namespace Core.Weapon
         {
             get
             {
-                return BaseWeapon.State == MMO.Common.Operations.EWeaponState.Reloading;
+                return BaseWeapon.State == MMO.Common.Operations.EWeaponState.RELOAD;
             }
         }
     }

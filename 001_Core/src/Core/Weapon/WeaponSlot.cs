@@ -1,4 +1,4 @@
-using MMO.DbProxy.StaticData;
+using StaticData;
 using UnityEngine;
 
 namespace Core.Weapon

@@ -1,4 +1,3 @@
-using LevelObjects.Weapons;
 using UnityEngine;
 
 namespace LevelObjects.Visual

@@ -14,13 +14,10 @@ namespace UI.Battle {
     using MMO.Client.Unity.World.Rules;
     using MMO.Common;
     using MMO.Common.NetData;
-    using UI.TimeDialogs;
-    using UI.Widget.GameExtras.Parachute;
     using UnityEngine;
     using UnityEngine.Analytics;
     using UnityEngine.UI;
     using Utils;
-    using Utils.DataStore;
     using Random = System.Random;
 
     #endregion

@@ -1,6 +1,5 @@
 using MMO.Client.Unity;
 using MMO.Server.World.Objects;
-using MMO.Server.World.Rules;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,14 +1,10 @@
 namespace UI.Battle {
     using System.Collections.Generic;
     using System.Linq;
-    using ClientServices;
-    using TimeDialogs;
     using UnityEngine;
     using Utils;
-    using Utils.CutScene;
     using UnityEngine.Events;
     using UnityEngine.UI;
-    using Widget;
     using MMO.Client.Unity.World.Rules;
     using Core;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UI.Battle;
 using UI;
 using Core.Weapon;
-using Core.UI;
 using MMO.Client.Unity.Operations;
 using UnityEngine.UI;
 using Core;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Utils.UiAnim;
-using UI.TimeDialogs;
 using UnityEngine.UI;
 
 namespace UI.Battle.EnergyGrab {

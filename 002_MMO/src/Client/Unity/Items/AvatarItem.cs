@@ -1,8 +1,6 @@
-using MMO.Client.Unity.LocalGame.Handlers;
 using MMO.Common;
 using MMO.Common.NetData;
 using MMO.Common.Operations;
-using MMO.Common.Utils.Unity;
 using MMO.Common.World.Rules;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using MMO.Client.Unity;
-using MMO.Client.Unity.StaticData;
 using MMO.Common;
 using MMO.Common.NetData;
 using MMO.Common.Operations;
@@ -22,7 +21,7 @@ namespace MMO.Client.Unity.Items
             get
             {
                 Item caster;
-                if (Game.TryGetItem(EItemType.TYPE_PLAYER_AVATAR, m_casterId, out caster))
+                if (Game.TryGetItem(EItemType.Avatar, m_casterId, out caster))
                 {
                     return caster.Team;
                 }
@@ -39,7 +38,7 @@ namespace MMO.Client.Unity.Items
             get
             {
                 Item caster;
-                if (Game.TryGetItem(EItemType.TYPE_PLAYER_AVATAR, m_casterId, out caster))
+                if (Game.TryGetItem(EItemType.Avatar, m_casterId, out caster))
                 {
                     return caster;
                 }
@@ -107,7 +106,7 @@ namespace MMO.Client.Unity.Items
         private int m_casterId;
 
         public Bullet(int id, EItemType type, NetGame game, int avatarItemId, ItemReplicationSnapshot replication)
-            : base(id, EItemType.TYPE_BULLET, game, avatarItemId, replication, null)
+            : base(id, EItemType.Bullet, game, avatarItemId, replication, null)
         {
             TargetItemId = -1;
 
@@ -126,7 +125,7 @@ namespace MMO.Client.Unity.Items
                 TargetItemId = replication.m_targetId;
 
                 Item target;
-                if (Game.TryGetItem(EItemType.TYPE_PLAYER_AVATAR, TargetItemId, out target))
+                if (Game.TryGetItem(EItemType.Avatar, TargetItemId, out target))
                 {
                     Target = target;
                 }

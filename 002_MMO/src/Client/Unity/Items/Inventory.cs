@@ -1,4 +1,3 @@
-using MMO.Client.Unity.StaticData;
 using MMO.Common;
 using MMO.Common.NetData;
 using MMO.Client.Unity.Weapon;

@@ -4,7 +4,7 @@ namespace MMO.Client.Unity.Items
 {
     public class ItemView : MonoBehaviour
     {
-        public MMO.Client.Unity.Items.Item Item
+        public MMO.Client.Unity.Item Item
         {
             get;
             protected set;

@@ -1,8 +1,6 @@
 using MMO.Client.Unity;
-using MMO.Client.Unity.LocalGame.Handlers;
 using MMO.Client.Unity.Operations;
 using MMO.Common;
-using MMO.Common.Utils.Unity;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -28,13 +28,13 @@ namespace MMO.Client.Unity.LocalGame
         {
             if (bToRc)
             {
-                m_opManager.Register(new Login(peer));
-                m_opManager.Register(new Cl2Sv_BuyGolds(peer));
+                m_opManager.Register(new RC.Login(peer));
+                m_opManager.Register(new RC.Cl2Sv_BuyGolds(peer));
             }
             else
             {
-                m_opManager.Register(new EnterToWorld(peer));
-                m_opManager.Register(new TryPickUp(peer));
+                m_opManager.Register(new SV.EnterToWorld(peer));
+                m_opManager.Register(new SV.TryPickUp(peer));
             }
         }
 

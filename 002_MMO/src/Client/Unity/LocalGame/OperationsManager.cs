@@ -52,7 +52,7 @@ namespace MMO.Client.Unity.LocalGame
 
                 returnCode = ReturnCode.OperationFauled;
 
-                if (ret == EOpRet.Fauled)
+                if (ret == EOpRet.FAULED)
                     return GetInvalidOperation(true, data);
 
                 returnCode = ReturnCode.Ok;

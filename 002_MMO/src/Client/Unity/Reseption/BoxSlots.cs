@@ -72,11 +72,11 @@ namespace MMO.Client.Unity.Reseption
 
         public void TryStartOpenBox(int slotId)
         {
-            Cl2Rc_TryStartOpenBox.SendRequest(Rc.Instance, slotId);
+            MMO.Client.Unity.Operations.Cl2Rc_TryStartOpenBox.SendRequest(Rc.Instance, slotId);
         }
         public void TryBuyOpenBox(int slotId, bool useMoney = true)
         {
-            Cl2Rc_TryEndOpenBox.SendRequest(Rc.Instance, slotId, useMoney);
+            MMO.Client.Unity.Operations.Cl2Rc_TryEndOpenBox.SendRequest(Rc.Instance, slotId, useMoney);
         }
 
         /// <summary>

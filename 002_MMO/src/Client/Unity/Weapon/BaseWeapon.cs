@@ -4,7 +4,6 @@ using UnityEngine;
 
 using MMO.Common.Operations;
 using MMO.Common;
-using MMO.Common.EventOperations;
 
 using MMO.Client.Unity.Operations;
 
@@ -223,7 +222,7 @@ namespace MMO.Client.Unity.Weapon
         public virtual bool TryAttack(Vector3 vFrom, Vector3 vTo, int slotId, bool sendAttackToServer = true, int itemTargetId = -1, int chunkId = 0)
         {
             // Reload blocks only until ReloadTime passes; the state itself is not changed here.
-            if (State == EWeaponState.Reload)// Если перезарядка
+            if (State == EWeaponState.RELOAD)// Если перезарядка
             {
                 if (Time.time - m_fStartReloadTime < ReloadTime) return false;
             }
@@ -276,10 +275,10 @@ namespace MMO.Client.Unity.Weapon
             AttackPower = power;
 
             // Entering Reload, even again, restarts the reload timer.
-            if (State == EWeaponState.Reload) m_fStartReloadTime = Time.time;
+            if (State == EWeaponState.RELOAD) m_fStartReloadTime = Time.time;
 
             // Если перезарядка закончена
-            if (old == EWeaponState.Reload && state == EWeaponState.Normal)
+            if (old == EWeaponState.RELOAD && state == EWeaponState.IDLE)
             {
                 // Full clip from storage: max 10, clip 3, storage 20 gives clip 10 and storage 13.
                 if (m_storageBulletsCount >= MaxBulletsCount)

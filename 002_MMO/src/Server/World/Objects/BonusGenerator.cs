@@ -1,5 +1,5 @@
 using UnityEngine;
-using MMO.Common.World;
+using SceneObjectTypes = MMO.Common.World.SceneObjectTypes;
 using MMO.Client.Unity;
 using MMO.Client.Unity.Items;
 using MMO.Client.Unity.World.Objects;

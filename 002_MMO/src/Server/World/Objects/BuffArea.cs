@@ -1,7 +1,7 @@
 namespace MMO.Server.World.Objects
 {
     using UnityEngine;
-    using MMO.Common.World;
+    using SceneObjectTypes = MMO.Common.World.SceneObjectTypes;
     using MMO.Client.Unity.World.Objects;
 
     /// <summary>

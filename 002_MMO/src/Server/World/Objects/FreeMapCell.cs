@@ -6,7 +6,6 @@ namespace MMO.Server.World.Objects
     using MMO.Client.Unity.Items;
     using MMO.Client.Unity.World.Objects;
     using MMO.Common.World;
-    using MapUtils;
 
     using Random = UnityEngine.Random;
 

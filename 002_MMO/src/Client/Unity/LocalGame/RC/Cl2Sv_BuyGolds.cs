@@ -1,5 +1,4 @@
 using MMO.Common;
-using MMO.Common.AccountDb;
 using MMO.Common.Operations;
 using System;
 

@@ -1,5 +1,4 @@
 using MMO.Common;
-using MMO.Common.AccountDb;
 using MMO.Common.Operations;
 using System.Collections.Generic;
 
@@ -32,7 +31,7 @@ namespace MMO.Client.Unity.LocalGame.RC
 
             public override EOpRet OnStart()
             {
-                Response.m_eLoginType = ELoginType.OK;
+                Response.m_eLoginType = ELoginType.eNORMAL;
                 Response.m_iAccontId = 0;
                 Response.m_strConnectionToken = Peer.Token;
                 Response.m_iGolds = Peer.m_gold;

@@ -147,7 +147,7 @@ namespace MMO.Client.Unity.LocalGame.SV
 
                     bst.m_interestAreaId = 0;
                     bst.m_itemId = Peer.NextItemId;
-                    bst.m_itemType = (int)EItemType.TYPE_BONUS;
+                    bst.m_itemType = (int)EItemType.Weapon;
                     bst.m_positionX = gen.Pos.x;
                     bst.m_positionY = gen.Pos.y;
                     bst.m_positionZ = gen.Pos.z;

@@ -7,10 +7,8 @@ using UnityEngine;
 
 using MMO.Common.Mathv;
 using MMO.Common;
-using MMO.Common.Rpc;
 using MMO.Common.World;
 using MMO.Common.World.SceneObjectTypes;
-using MMO.Common.World.Messages;
 using MMO.Common.World.Rules;
 
 using MMO.Client.Unity.Items;

@@ -41,7 +41,7 @@ namespace MMO.Client.Unity.World.Objects
 
                 m_view.position = new Vector3(fpos.x, fpos.y, fpos.z);
                 Item item = null;
-                if(hostId.Value >= 0) NetGame.Instance.TryGetItem(EItemType.DestroyableByPlayer, hostId.Value, out item);
+                if(hostId.Value >= 0) NetGame.Instance.TryGetItem(EItemType.Avatar, hostId.Value, out item);
                 if(onAttachToItem != null) onAttachToItem(item);
             }
         }

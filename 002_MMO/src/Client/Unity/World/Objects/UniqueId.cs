@@ -31,7 +31,7 @@ namespace MMO.Client.Unity.World.Objects
         /// </summary>
         private EGameRules FindGameRulesId(Transform pr)
         {
-            if (pr == null) return EGameRules.None;
+            if (pr == null) return EGameRules.UNDEFINED;
 
             Rules.SceneRules info = pr.GetComponent<Rules.SceneRules>();
             if (info != null) return info.GameRules;

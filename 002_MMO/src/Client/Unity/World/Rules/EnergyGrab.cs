@@ -3,9 +3,7 @@ using System.Collections;
 
 using MMO.Common.Mathv;
 using MMO.Common;
-using MMO.Common.Rpc;
 using MMO.Common.World;
-using MMO.Common.World.Messages;
 using MMO.Common.World.Rules;
 using MMO.Common.NetData;
 
@@ -17,7 +15,7 @@ namespace MMO.Client.Unity.World.Rules
     {
         public override EGameRules GameRules
         {
-            get { return EGameRules.EnergyGrab; }
+            get { return EGameRules.ENERGY_GRAB; }
         }
 
         [MMO.Common.World.SceneObjectTypes.SynchProperty]

@@ -2,8 +2,6 @@ using MMO.Common.World.Rules;
 using MMO.Common.World;
 using MMO.Common.Mathv;
 using MMO.Common;
-using MMO.Common.World.Messages;
-using MMO.Common.Rpc;
 
 using MMO.Client.Unity.World.Objects;
 

@@ -2,9 +2,7 @@ using System.Reflection;
 
 using MMO.Common.Mathv;
 using MMO.Common;
-using MMO.Common.Rpc;
 using MMO.Common.World;
-using MMO.Common.World.Messages;
 using MMO.Common.World.Rules;
 using MMO.Common.NetData;
 
@@ -20,7 +18,7 @@ namespace MMO.Client.Unity.World.Rules
     {
         public virtual EGameRules GameRules
         {
-            get { return EGameRules.None; }
+            get { return EGameRules.UNDEFINED; }
         }
         public override EGameRules RulesType
         {

@@ -3,12 +3,9 @@ using System.Collections;
 
 using MMO.Common.NetData;
 using MMO.Common.Mathv;
-using MMO.Common.World.Objects;
 using MMO.Common.World;
 using MMO.Common.World.Rules;
 using MMO.Common;
-using MMO.Common.World.Messages;
-using MMO.Common.Rpc;
 
 using MMO.Client.Unity.World.Objects;
 
@@ -18,7 +15,7 @@ namespace MMO.Client.Unity.World.Rules
     {
         public override EGameRules GameRules
         {
-            get { return EGameRules.TeamDeathmatch; }
+            get { return EGameRules.TEAM_DEATHMATCH; }
         }
 
         [MMO.Common.World.SceneObjectTypes.SynchProperty]

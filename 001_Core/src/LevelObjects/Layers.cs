@@ -1,0 +1,10 @@
+namespace LevelObjects
+{
+    /// <summary>
+    /// Physics layers that the code sets by number.
+    /// </summary>
+    public enum Layers
+    {
+        ForeignPlayer = 10,
+    }
+}

@@ -1,0 +1,23 @@
+using ExitGames.Client.Photon;
+
+namespace MMO.Client.Unity
+{
+    /// <summary>
+    /// Client peer to the reception (bToRc) or to the game server; its OpManager pairs each reply with
+    /// the request that sent it.
+    /// </summary>
+    public class Peer : PhotonPeer
+    {
+        public ClientOperationsManager OpManager
+        {
+            get;
+            private set;
+        }
+
+        public Peer(IPhotonPeerListener listener, ConnectionProtocol protocolType, bool bToRc)
+            : base(listener, protocolType)
+        {
+            OpManager = new ClientOperationsManager(this);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace MMO.Common.Mathv
+{
+    /// <summary>
+    /// Integer index of a grid cell.
+    /// </summary>
+    [Serializable]
+    public class Vector
+    {
+        public int x;
+        public int y;
+        public int z;
+    }
+}

@@ -1,0 +1,24 @@
+namespace MMO.Common.NetData
+{
+    /// <summary>
+    /// An item came into the client's interest area.
+    /// </summary>
+    public class ItemSubscribed : Data
+    {
+        public byte m_interestAreaId;
+        public int m_itemId;
+        public byte m_itemType;
+        public float m_positionX;
+        public float m_positionY;
+        public float m_positionZ;
+        public float m_rotation;
+        public int m_propertiesRevision;
+        /// <summary>
+        /// Id of the avatar the item belongs to.
+        /// </summary>
+        public int m_avatarsItemId;
+        public ItemReplicationSnapshot m_replication;
+
+        public override EDataType Type { get { return EDataType.ItemSubscribed; } }
+    }
+}
