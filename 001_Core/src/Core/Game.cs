@@ -176,14 +176,14 @@ namespace Core
                 Debug.Log("Scene object added: " + so.name);
         }
 
+        /// <summary>
+        /// The view lets go of its item when it is destroyed (ItemView.OnEnd).
+        /// </summary>
         public void OnItemRemoved(NetGame game, Item item)
         {
             var data = item.UserData as ItemUserData;
-            if (data == null || data.m_unityObject == null)
-                return;
-
-            data.m_unityObject.GetComponent<ItemView>().DetachItem();
-            UnityEngine.Object.Destroy(data.m_unityObject.gameObject);
+            if (data != null && data.m_unityObject != null)
+                UnityEngine.Object.Destroy(data.m_unityObject.gameObject);
         }
 
         public void ShowKillInfo(NetGame game, string killer, string target, int weaponId)

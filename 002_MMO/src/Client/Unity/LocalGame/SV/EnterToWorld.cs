@@ -74,6 +74,11 @@ namespace MMO.Client.Unity.LocalGame.SV
                     m_weaponId = 57
                 };
                 Response.m_equip.Add(0, eq);
+                // The client indexes weapons by slot position and fires slots 0 and 7 (super weapon).
+                for (int slot = 1; slot < 7; ++slot)
+                    Response.m_equip.Add(slot, new ItemEquipmentSlotInfo());
+                Response.m_equip.Add(7, new ItemEquipmentSlotInfo() { m_count = 1, m_itemInstanceId = 1001, m_weaponId = 14,
+                    m_params = new ItemEquipmentWeaponParams() { m_armoredBullets = 3, m_storageBullets = 12 }, m_upgrades = new ItemEquipmentSlotUpgrades() });
 
                 //
                 // Subscribe items
