@@ -149,6 +149,9 @@ namespace Core
         /// </summary>
         public void OnItemAdded(NetGame game, Item item)
         {
+            if (IsDebugLogEnabled)
+                LogDebug(game, "Item added: " + item.Type + " " + item.Id);
+
             switch (item.Type)
             {
                 case EItemType.Avatar:
@@ -156,10 +159,10 @@ namespace Core
                         CreateView("ForeignPlayer", item, item.Position);
                     break;
                 case EItemType.Weapon:
-                    Instantiate(Factory.Instance.m_weaponInLevelView.transform, item);
+                    CreateView(Factory.Instance.m_weaponInLevelView.transform, item);
                     break;
                 case EItemType.EnergyObject:
-                    Instantiate(Factory.Instance.m_energyObjectView, item);
+                    CreateView(Factory.Instance.m_energyObjectView, item);
                     break;
                 case EItemType.Bullet:
                     var bullet = (MMO.Client.Unity.Items.Bullet)item;
@@ -221,7 +224,8 @@ namespace Core
         #endregion IGameListener
 
         /// <summary>
-        /// An avatar view is made by name through the Factory (under the rules object).
+        /// An avatar view is made by name through the Factory (under the rules object); the
+        /// listeners learn that the player is there.
         /// </summary>
         private void CreateView(string strPrefabName, Item item, Vector3 pos)
         {
@@ -232,7 +236,7 @@ namespace Core
                 OnConnectPlayer(item);
         }
 
-        private void Instantiate(Transform prefab, Item item)
+        private void CreateView(Transform prefab, Item item)
         {
             Transform tr = UnityEngine.Object.Instantiate(prefab, item.Position, Quaternion.identity);
             tr.GetComponent<ItemView>().AttachItem(item);
