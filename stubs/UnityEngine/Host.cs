@@ -98,6 +98,12 @@ namespace UnityEngine
                     c.Step();
             }
             Each("LateUpdate");
+            // Rendering: the behaviours of an object whose renderer a camera sees get OnWillRenderObject.
+            foreach (MonoBehaviour b in s_behaviours.ToArray())
+            {
+                if (b.m_started && b.Live && Method(b.GetType(), "OnWillRenderObject") != null && b.GetComponent<Renderer>() is Renderer r && r.isVisible)
+                    Call(b, "OnWillRenderObject");
+            }
             for (int i = 0; i < s_destroys.Count; i++)
             {
                 if (s_destroys[i].Value > Time.s_time + 1e-5)

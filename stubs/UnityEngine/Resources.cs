@@ -4,7 +4,7 @@
 // for a/b.json, a/b.txt, a/b.bytes. Load<TextAsset> gives any of them as text; a .json file is otherwise one of:
 //   {"prefab": {"name": "N", "layer": 0, "tag": "Untagged", "active": true,
 //               "components": [{"type": "Full.Type.Name", "fields": {...}}, ...], "children": [<same shape>, ...]}}
-//   {"asset": {"type": "Full.Type.Name", "fields": {...}}}                          (a ScriptableObject)
+//   {"asset": {"type": "Full.Type.Name", "fields": {...}}}      (a ScriptableObject, or an engine asset: Material, AudioClip...)
 // The Transform is always there; list "UnityEngine.Transform" only to set localPosition / localRotation / localScale,
 // or "UnityEngine.RectTransform" to make it a RectTransform. Components are added as listed (RequireComponent is
 // not applied). "fields" sets fields by name (or else settable properties) in JsonUtility shape: numbers, strings,
@@ -87,12 +87,15 @@ namespace UnityEngine
             else
             {
                 JsonElement a = root.GetProperty("asset");
-                ScriptableObject so = ScriptableObject.Create(FindType(a.GetProperty("type").GetString()));
-                so.name = Path.GetFileNameWithoutExtension(file);
-                asset = Cache(file, so);
+                Type type = FindType(a.GetProperty("type").GetString());
+                ScriptableObject so = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.Create(type) : null;
+                asset = so ?? (Object)Serialization.New(type);
+                asset.name = Path.GetFileNameWithoutExtension(file);
+                Cache(file, asset);
                 if (a.TryGetProperty("fields", out JsonElement fields))
-                    fills.Add(() => Serialization.Fill(so, fields, reference));
-                fills.Add(so.Enable);
+                    fills.Add(() => Serialization.Fill(asset, fields, reference));
+                if (so != null)
+                    fills.Add(so.Enable);
             }
             foreach (Action fill in fills)
                 fill();

@@ -525,13 +525,13 @@ namespace LevelObjects
         }
 
         /// <summary>
-        /// Die hides the label, body and colliders. Die directly after Dead also drops all weapons
-        /// and leaves the hide effect on the ground. Dead plays the death effect. Idle is a respawn
+        /// Hide hides the label, body and colliders. Hide directly after Death also drops all weapons
+        /// and leaves the hide effect on the ground. Death plays the death effect. Idle is a respawn
         /// that restores everything.
         /// </summary>
         private void Item_StateChanged(EItemStates newState, EItemStates oldState)
         {
-            if (newState == EItemStates.Death)
+            if (newState == EItemStates.Hide)
             {
                 if (m_lable != null)
                 {

@@ -51,8 +51,8 @@ namespace UI {
         private void Start() {
             m_dialogView.gameObject.SetActive(false);
             // Gives every emoji item a back reference, so items must exist in the dialog before
-            // Start.
-            EmojiItemView[] views = m_dialogView.GetComponentsInChildren<EmojiItemView>();
+            // Start; the dialog is hidden by now, so inactive items are included.
+            EmojiItemView[] views = m_dialogView.GetComponentsInChildren<EmojiItemView>(true);
             foreach (EmojiItemView emoji in views) {
                 emoji.Owner = this;
             }

@@ -5,7 +5,7 @@ namespace UI {
     using UnityEngine.UI;
 
     /// <summary>
-    /// One emoji button of EmojiDlg. A tap sends the emoji to the server, then locks and closes
+    /// One emoji button of EmojiDlg. A tap sends the emoji to the server, then closes and locks
     /// the dialog.
     /// </summary>
     [RequireComponent(typeof(Button))]
@@ -25,8 +25,8 @@ namespace UI {
             var handler = new ClientOperationHandler<Cl2Sv_SendEmojiMessage.Request, Cl2Sv_SendEmojiMessage.Response>();
             handler.Request.m_emoji = m_emoji;
             Core.Game.Instance.NetGame.RequestOperation(EType.Cl2Sv_SendEmojiMessage, handler, null);
-            Owner.Lock();
             Owner.CloseDlg();
+            Owner.Lock();
         }
     }
 }

@@ -23,7 +23,7 @@ namespace World
         private MeshRenderer m_renderMesh;
 
         private float m_alpha = 1f;
-        private bool m_hideState = true;
+        private bool m_hideState = false;
 
         /// <summary>
         /// Renderer.material gives this renderer its own copy, which is kept for fading. The idle

@@ -857,9 +857,8 @@ namespace Core.Weapon
 
                             m_fireEffects[i].OnShoot();
                         }
-                        // In this branch the shot only counts when fire effects exist.
-                        ++m_shootCount;
                     }
+                    ++m_shootCount;
 
                     if (m_targeting != null)
                     {

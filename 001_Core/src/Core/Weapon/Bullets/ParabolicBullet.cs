@@ -39,9 +39,8 @@ namespace Core.Weapon.Bullets
 			Vector3 vNewPos = new Vector3(0, y, x);
 			vNewPos = m_startPosition + m_startRotation * vNewPos;
 
-			// Faces from the new position back toward the old one, which is the opposite of the
-			// direction of travel.
-			transform.rotation = Quaternion.LookRotation((transform.position - vNewPos).normalized);
+			// Faces along the step just flown, the direction of travel.
+			transform.rotation = Quaternion.LookRotation((vNewPos - transform.position).normalized);
 			transform.position = vNewPos;
 		}
 

@@ -1,0 +1,348 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Core;
+using EntryPoint;
+using ExitGames.Client.Photon;
+using LevelObjects;
+using MMO.Client.Unity.Items;
+using MMO.Common;
+using MMO.Common.Mathv;
+using MMO.Common.NetData;
+using Reseption;
+using UnityEngine;
+using Utils.Joystick;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The start (AppEntry, Game) and the level objects, on the offline session the example runs.</summary>
+    public class StartAndLevelObjectsTests : EngineTest, IDisposable
+    {
+        private readonly StringWriter m_log = new StringWriter();
+        private readonly TextWriter m_console = Console.Out;
+
+        public StartAndLevelObjectsTests()
+        {
+            Console.SetOut(m_log);
+            RcClient.Instance = null;
+            // Game keeps its listeners and rules in a static instance and offers no reset.
+            typeof(Game).GetField("s_game", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            Factory.Instance.Cleanup();
+            foreach (string stick in new[] { "move", "jump", "attack", "super_attack" })
+                Joystick.SetValue(stick, Vector4.zero);
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(m_console);
+        }
+
+        private string Log { get { return m_log.ToString(); } }
+
+        /// <summary>The first scene: AppEntry alone; the frames log in, load the world and enter it.</summary>
+        private static Player StartSession()
+        {
+            new GameObject("AppEntry").AddComponent<AppEntry>();
+            Host.RunFrames(10);
+            return Game.Instance.Rules.LocalPlayer;
+        }
+
+        /// <summary>A server event, as the game server's peer hands it to the game client.</summary>
+        private static void Send(Data data)
+        {
+            Game.Instance.NetGame.OnEvent(new EventData { Code = data.EventDataId, Parameters = data.To() });
+        }
+
+        private static Vec3 V(Vector3 v)
+        {
+            return new Vec3(v.x, v.y, v.z);
+        }
+
+        private static int Count(string name)
+        {
+            return UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
+        }
+
+        private static ItemEquipmentSlotInfo Slot(int weaponId)
+        {
+            return new ItemEquipmentSlotInfo { m_count = 1, m_weaponId = weaponId, m_params = new ItemEquipmentWeaponParams { m_armoredBullets = 3, m_storageBullets = 9 }, m_upgrades = new ItemEquipmentSlotUpgrades() };
+        }
+
+        /// <summary>An enemy avatar (team 1) subscribed at pos, its weapon 57 active, then its properties.</summary>
+        private static ForeignPlayer AddForeign(Vector3 pos)
+        {
+            Send(new ItemSubscribed { m_itemId = 500, m_itemType = (byte)EItemType.Avatar, m_positionX = pos.x, m_positionY = pos.y, m_positionZ = pos.z, m_avatarsItemId = 500, m_replication = new ItemReplicationSnapshot() });
+            var item = (ForeignItem)Game.Instance.NetGame.Items[EItemType.Avatar][500];
+            item.Inventory.TryAddSlot(0); // NetGame subscribes other avatars with no slots
+            Send(new ItemChangeWeaponInSlot(500, 0, Slot(57)));
+            var props = new ItemProperties { m_itemId = 500, m_itemType = (byte)EItemType.Avatar, m_properties = new ItemCustomProperties() };
+            foreach (var p in new[] { ("vehicleId", 0), ("hp", 300), ("hp.max", 400), ("team", 1), ("$wpn_atv", 57) })
+                props.m_properties.SetInt(p.Item1, p.Item2);
+            props.m_properties.m_values["name"] = "Foe";
+            Send(props);
+            Host.Frame();
+            return ((ItemUserData)item.UserData).m_unityObject.GetComponent<ForeignPlayer>();
+        }
+
+        // J18
+        [Fact]
+        public void AppEntry_OnEmptyScene_LogsInEntersWorldAndBuildsLocalPlayer()
+        {
+            Player player = StartSession();
+            Host.RunFrames(50);
+
+            Assert.Equal("LOCAL_GAME", RcClient.Instance.Rc.Token);
+            Assert.Same(Game.Instance.NetGame.Avatar, player.Item);
+            Assert.Same(player.transform, ((ItemUserData)player.Item.UserData).m_unityObject);
+            Assert.Equal("Tank(Clone)", player.View.name);
+            Assert.Equal(57, player.WeaponControllers[0].Id);
+            Assert.Equal(14, player.WeaponControllers[7].Id);
+            Assert.Equal(1f, player.HpProgress);
+            Assert.DoesNotContain("[Exception]", Log);
+            Assert.DoesNotContain("[Error]", Log);
+        }
+
+        // J19
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void Player_KeyboardOrMoveStick_DrivesSendsMovesAndCameraFollows(bool keyboard)
+        {
+            Player player = StartSession();
+            float z = player.transform.position.z;
+            if (keyboard)
+                Input.SetAxis("Vertical", 1f);
+            else
+                Joystick.SetValue("move", new Vector4(0, 1, 1, 1));
+
+            // AppEntry's update takes the replies first, so a Move sent in this frame is still counted as lost.
+            int sent = 0;
+            for (int i = 0; i < 50; i++)
+            {
+                Host.Frame();
+                sent += Game.Instance.NetGame.LostMoveFrame;
+            }
+
+            Assert.InRange(player.transform.position.z - z, 15f, 25f);
+            Assert.InRange(sent, 5, 15);
+            Assert.Equal(player.transform.position.z - 160f, Player.ActiveCamera.transform.position.z, 3);
+        }
+
+        // J19
+        [Fact]
+        public void Player_JumpButton_LiftsOffAndPlaysJumpSound()
+        {
+            Player player = StartSession();
+            float y = player.transform.position.y;
+
+            Joystick.SetValue("jump", new Vector4(1, 0, 0, 0));
+            Host.RunFrames(15);
+
+            Assert.True(player.transform.position.y > y + 1f);
+            Assert.NotNull(player.m_jumpSounds.Audio.clip);
+            Assert.DoesNotContain("[Exception]", Log);
+        }
+
+        // J19
+        [Fact]
+        public void Player_HpProperty_UpdatesProgressAndLabel()
+        {
+            Player player = StartSession();
+
+            var changed = new ItemPropertiesChanged { m_itemId = 31, m_itemType = (byte)EItemType.Avatar, m_newValues = new ItemCustomProperties() };
+            changed.m_newValues.SetInt("hp", 100);
+            Send(changed);
+
+            Assert.Equal(0.25f, player.HpProgress);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<UI.ObjectLable>(), l => l.m_hpValue.text == "100");
+        }
+
+        // J19: a team that is not an int is refused.
+        [Fact]
+        public void Player_TeamPropertyNotInt_IsLoggedAsInvalid()
+        {
+            Player player = StartSession();
+
+            player.Item.ChangeProperties(new System.Collections.Hashtable { { "team", "red" } });
+
+            Assert.Contains("[Error] Invalid type", Log);
+        }
+
+        // J19
+        [Fact]
+        public void Player_DeathThenRespawn_DropsAndRebuildsBodyAndWeapons()
+        {
+            Player player = StartSession();
+            bool deathReported = false;
+            Game.Instance.OnLocalPlayerDeath += () => deathReported = true;
+
+            Send(new ItemChangeState { m_itemId = 31, m_itemType = (byte)EItemType.Avatar, m_state = (byte)EItemStates.Death });
+            Host.RunFrames(160);
+
+            Assert.True(deathReported);
+            Assert.Null(player.WeaponControllers[0]);
+            Assert.False(player.View.gameObject.activeSelf);
+            Assert.Equal(1, Count("HideDeath(Clone)"));
+
+            Send(new ItemChangeState { m_itemId = 31, m_itemType = (byte)EItemType.Avatar, m_state = (byte)EItemStates.Hide });
+            Assert.False(player.GetComponent<CharacterController>().enabled);
+            int shields = Count("RespShield(Clone)");
+            Send(new ItemChangeState { m_itemId = 31, m_itemType = (byte)EItemType.Avatar, m_state = (byte)EItemStates.Idle });
+            Host.Frame();
+
+            Assert.True(player.View.gameObject.activeSelf);
+            Assert.True(player.GetComponent<CharacterController>().enabled);
+            Assert.Equal(57, player.WeaponControllers[0].Id);
+            Assert.Equal(shields + 1, Count("RespShield(Clone)"));
+            Assert.DoesNotContain("[Exception]", Log);
+        }
+
+        // J20
+        [Fact]
+        public void ForeignPlayer_FollowsMoveLookJump_EquipsWeaponInEnemyColour()
+        {
+            Player player = StartSession();
+            ForeignPlayer foe = AddForeign(player.transform.position + new Vector3(0, 0, 60));
+            Vector3 target = foe.transform.position + new Vector3(10, 0, 0);
+
+            Send(new ItemMoved { m_itemId = 500, m_itemType = (byte)EItemType.Avatar, m_position = V(target), m_dt = 0.5f });
+            Send(new ItemLookToPoint { m_itemId = 500, m_itemType = (byte)EItemType.Avatar, m_point = new Vec3(1, 0, 0) });
+            Send(new ItemJump { m_itemId = 500, m_itemType = (byte)EItemType.Avatar });
+            Host.RunFrames(50);
+
+            Assert.True(Vector3.Distance(foe.transform.position, target) < 0.5f);
+            Assert.True(Vector3.Angle(foe.View.m_cannon.forward, Vector3.right) < 5f);
+            Assert.Equal(57, foe.ActiveWeapon.Id);
+            Assert.True(foe.ActiveWeapon.IsEquipped);
+            Assert.Equal(Factory.Instance.m_enemyTeamColor, foe.m_circle.material.color);
+            Assert.DoesNotContain("[Exception]", Log);
+        }
+
+        // J20
+        [Fact]
+        public void ForeignPlayer_InCover_HiddenUnlessAnEnemyIsNear()
+        {
+            Player player = StartSession();
+            ForeignPlayer foe = AddForeign(player.transform.position + new Vector3(0, 0, 60));
+
+            foe.OnEnterToHideArea();
+            Host.Frame();
+            Assert.False(foe.View.m_bodyRenderer.enabled);
+            Assert.False(foe.m_circle.gameObject.activeSelf);
+
+            Send(new ItemTeleport { m_itemId = 500, m_itemType = (byte)EItemType.Avatar, m_position = V(player.transform.position + new Vector3(0, 0, 10)) });
+            Host.Frame();
+            Assert.True(foe.View.m_bodyRenderer.enabled);
+            Assert.True(foe.m_circle.gameObject.activeSelf);
+        }
+
+        // J20
+        [Fact]
+        public void ForeignPlayer_DeathHideIdle_PlaysDeathVisualsAndRestores()
+        {
+            Player player = StartSession();
+            ForeignPlayer foe = AddForeign(player.transform.position + new Vector3(0, 0, 60));
+
+            Send(new ItemChangeState { m_itemId = 500, m_itemType = (byte)EItemType.Avatar, m_state = (byte)EItemStates.Death });
+            Host.Frame();
+            Assert.Equal(1, Count("Dead(Clone)"));
+            Assert.False(foe.m_circle.gameObject.activeSelf);
+            Assert.True(foe.View.gameObject.activeSelf);
+            Host.RunFrames(160);
+            Assert.False(foe.View.gameObject.activeSelf);
+
+            Send(new ItemChangeState { m_itemId = 500, m_itemType = (byte)EItemType.Avatar, m_state = (byte)EItemStates.Hide });
+            Host.Frame();
+            Assert.False(foe.GetComponent<CharacterController>().enabled);
+            Assert.Null(foe.WeaponControllers[0]);
+
+            Send(new ItemChangeState { m_itemId = 500, m_itemType = (byte)EItemType.Avatar, m_state = (byte)EItemStates.Idle });
+            Host.Frame();
+            Assert.True(foe.View.gameObject.activeSelf);
+            Assert.True(foe.m_circle.gameObject.activeSelf);
+            Assert.True(foe.GetComponent<CharacterController>().enabled);
+            Assert.Equal(57, foe.WeaponControllers[0].Id);
+            Assert.DoesNotContain("[Exception]", Log);
+        }
+
+        // J21
+        [Fact]
+        public void WorldWeapon_InTriggerRange_IsListedAndDroppedOnExitAndRemoval()
+        {
+            Player player = StartSession();
+            Vector3 pos = player.transform.position;
+            Send(new ItemSubscribed { m_itemId = 600, m_itemType = (byte)EItemType.Weapon, m_positionX = pos.x, m_positionY = pos.y, m_positionZ = pos.z, m_avatarsItemId = 600, m_replication = new ItemReplicationSnapshot { m_weaponId = 57 } });
+            Host.RunFrames(2);
+            var weapon = Assert.Single(player.ActivePickUpBonuses);
+
+            Send(new ItemTeleport { m_itemId = 31, m_itemType = (byte)EItemType.Avatar, m_position = V(pos + new Vector3(0, 0, 20)) });
+            Host.RunFrames(2);
+            Assert.Empty(player.ActivePickUpBonuses);
+
+            Send(new ItemTeleport { m_itemId = 31, m_itemType = (byte)EItemType.Avatar, m_position = V(pos) });
+            Host.RunFrames(2);
+            Assert.Single(player.ActivePickUpBonuses);
+            Send(new ItemDestroyed { m_itemId = 600, m_itemType = (byte)EItemType.Weapon });
+            Host.Frame();
+            Assert.Empty(player.ActivePickUpBonuses);
+            Assert.True(weapon == null);
+        }
+
+        // J21 (the local server refuses pickups: J4)
+        [Fact]
+        public void EnergyObject_TouchedByPlayer_SendsPickupRequest()
+        {
+            Player player = StartSession();
+            Vector3 pos = player.transform.position;
+            Send(new ItemSubscribed { m_itemId = 700, m_itemType = (byte)EItemType.EnergyObject, m_positionX = pos.x, m_positionY = pos.y, m_positionZ = pos.z, m_avatarsItemId = 700, m_replication = new ItemReplicationSnapshot { m_forward = V(pos + new Vector3(0, 0, 50)) } });
+
+            Host.RunFrames(110);
+            Assert.DoesNotContain("Unsupported!", Log);
+
+            // It lands at height 0 (the flight ignores the heights), below this map's ground: the player goes to it.
+            Vector3 landed = UnityEngine.Object.FindObjectOfType<LevelObjects.EnergyObject>().transform.position;
+            Send(new ItemTeleport { m_itemId = 31, m_itemType = (byte)EItemType.Avatar, m_position = V(landed - new Vector3(0, 1, 0)) });
+            Host.RunFrames(2);
+            Assert.Contains("Unsupported!", Log);
+        }
+
+        // J22
+        [Fact]
+        public void Interactors_SpawnEffectApplyAndUndoTheirChange()
+        {
+            Player player = StartSession();
+            InteractorView jump = Factory.Instance.InstanceInteractor(0, 1, player.transform);
+            InteractorView speed = Factory.Instance.InstanceInteractor(1, 2, player.transform);
+            InteractorView repair = Factory.Instance.InstanceInteractor(2, 3, player.transform);
+            InteractorView shield = Factory.Instance.InstanceInteractor(3, 4, player.transform);
+            Host.Frame();
+
+            Assert.Equal(4, Count("Interactor(Clone)"));
+            Assert.True(player.MovementCtrl.FlyMode);
+            Assert.True(((BaseVehicleMovement)player.MovementCtrl).InParachuteMode);
+            Assert.Equal(4, Count("Foot(Clone)"));
+            Assert.Equal(player.View.m_effectBone, shield.GetComponent<ShieldInteractorView>().m_effect2Bone.parent);
+
+            foreach (InteractorView view in new[] { jump, speed, repair, shield })
+                UnityEngine.Object.Destroy(view.gameObject);
+            Host.RunFrames(150);
+
+            Assert.False(player.MovementCtrl.FlyMode);
+            Assert.Equal(0, Count("Foot(Clone)"));
+            Assert.Equal(0, Count("Glow"));
+            Assert.Equal(0, Count("Interactor(Clone)"));
+            Assert.DoesNotContain("[Exception]", Log);
+        }
+
+        // J22: an id past the interactor table makes nothing.
+        [Fact]
+        public void InstanceInteractor_UnknownId_MakesNothing()
+        {
+            Player player = StartSession();
+
+            Assert.Null(Factory.Instance.InstanceInteractor(Factory.Instance.m_interactors.Length, 1, player.transform));
+        }
+    }
+}
