@@ -263,6 +263,22 @@ namespace Tests
             Assert.Equal(new[] { hit.Item.Id, splash.Item.Id }, sent.m_targets);
         }
 
+        // J24: a straight shot that ends its life beside a player reports it from its splash.
+        [Fact]
+        public void SimpleBullet_AtLifeEnd_ReportsSplashTargets()
+        {
+            Vector3 start = new Vector3(500, 5, 500);
+            var near = SpawnEnemy(505, start + new Vector3(3, 0, 20.5f));
+            Box(start + new Vector3(1, 0, 20.5f), Vector3.one, 10).transform.parent = near.transform;
+            var pref = Prefab<SimpleBullet>();
+            pref.m_mask = 1 << 10;
+            var bullet = Fire(pref, start);
+            Host.RunFrames(30);
+
+            Assert.True(bullet == null);
+            Assert.Equal(new[] { near.Item.Id }, Assert.Single(Attacks()).m_paramsClietBullet.m_targets);
+        }
+
         // J24: attack power 0 lobs at 85 degrees, 1 at 45; the shell faces its path.
         [Theory]
         [InlineData(0f, 85f)]
@@ -345,6 +361,7 @@ namespace Tests
         {
             var pref = Prefab<BaseBullet>();
             pref.m_explosionEffect = Prefab<Utils.ObjectInPool>("Boom").transform;
+            pref.m_trailEffect = pref.gameObject.AddComponent<ParticleSystem>(); // a trail and no view effect
             var bullet = Fire(pref, new Vector3(10, 0, 10));
             Host.RunFrames(24);
             Assert.False(bullet == null);

@@ -56,6 +56,7 @@ namespace Core.Weapon.Bullets
 			{
 				// explosion
 				OnLifeTimeExplosion(this.transform.position);
+				SendData2Sv();
 
 				Explosion(this.transform.position);
 			}
@@ -146,13 +147,13 @@ namespace Core.Weapon.Bullets
 				velocityModule.space = ParticleSystemSimulationSpace.World;
 
 				ParticleSystem.Particle[] ap = new ParticleSystem.Particle[10];
-				var num = m_viewEffect.GetParticles(ap);
+				var num = m_trailEffect.GetParticles(ap);
 				if (num > 0)
 				{
 					for (int i = 0; i < num; ++i)
 						ap[i].color = new Color(0, 0, 0, 0);
 
-					m_viewEffect.SetParticles(ap, num);
+					m_trailEffect.SetParticles(ap, num);
 				}
 
 			}
