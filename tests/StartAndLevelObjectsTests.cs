@@ -344,5 +344,28 @@ namespace Tests
 
             Assert.Null(Factory.Instance.InstanceInteractor(Factory.Instance.m_interactors.Length, 1, player.transform));
         }
+
+        // J19: a vehicle without a view of its own (view_id 0) gets the body at its id, else the first.
+        [Theory]
+        [InlineData(1, "Tank2(Clone)")]
+        [InlineData(5, "Tank(Clone)")]
+        public void InstanceTankView_ViewIdZero_UsesBodyAtVehicleId(int vehicleId, string body)
+        {
+            Factory factory = Factory.Instance;
+            TankView[] tanks = factory.m_tanks;
+            TankView second = UnityEngine.Object.Instantiate(tanks[0]);
+            second.name = "Tank2";
+            factory.m_tanks = new[] { tanks[0], second };
+            StaticDb.Instance.vehicle[vehicleId] = Sql2Cs.JSON.Deserialize<StaticData.vehicle>("{'id':" + vehicleId + ",'view_id':0}");
+            try
+            {
+                Assert.Equal(body, factory.InstanceTankView(vehicleId, new GameObject("Parent").transform).name);
+            }
+            finally
+            {
+                factory.m_tanks = tanks;
+                StaticDb.Instance.vehicle.Remove(vehicleId);
+            }
+        }
     }
 }

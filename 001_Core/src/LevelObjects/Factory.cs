@@ -314,9 +314,10 @@ namespace LevelObjects
                 {
                     pPrefab = m_tanks[0];
                 }
-
-                // This assignment always runs, so a vehicle with view_id 0 always gets m_tanks[0].
-                pPrefab = m_tanks[0];
+                else
+                {
+                    pPrefab = m_tanks[visualID];
+                }
 			} else
 			{
                 if (m_tanks.Length <= visualID)
