@@ -447,6 +447,11 @@ namespace Tests
 
             slots[0].OnActivate();
             Assert.Equal(1, gun.ShootCount);
+            // Dimmed while cooling down, bright again once it can fire.
+            Host.Frame();
+            Assert.Equal(0.5f, slots[0].m_canvasGroup.alpha);
+            Host.RunFrames(25);
+            Assert.Equal(1f, slots[0].m_canvasGroup.alpha);
             Send(new ItemWeaponChangeState(me.Item.Id, 0, (byte)EWeaponState.RELOAD, 0));
             Host.RunFrames(25);
             Assert.Equal(1f - 0.5f / gun.BaseWeapon.ReloadTime, slots[0].m_cooldown.fillAmount, 2);
@@ -513,6 +518,9 @@ namespace Tests
             Assert.Equal((0f, false), (xp.m_bg.alpha, On(xp.m_text)));
             xp.ShowDamageInfo(new Sv2Cl_DamageInfo { rewardXp = 150, rewardGold = 10 });
             Assert.Equal("+50 xp", Txt(xp.m_effect));
+            Host.RunFrames(160);
+            xp.ShowDamageInfo(new Sv2Cl_DamageInfo { rewardXp = 151, rewardGold = 11 });
+            Assert.Equal("+1 xp, +1 gold", Txt(xp.m_effect));
 
             var hit = (HitText)Factory.Instance.UiPool.Instantiate(rules.m_canvas.m_hitPrefab);
             Assert.Same(rules.m_canvas.m_damageViewCanvas.transform, hit.transform.parent);

@@ -264,7 +264,41 @@ namespace Tests
             Assert.True(foe.m_circle.gameObject.activeSelf);
             Assert.True(foe.GetComponent<CharacterController>().enabled);
             Assert.Equal(57, foe.WeaponControllers[0].Id);
+            Assert.Same(foe.WeaponControllers[0], foe.ActiveWeapon);
             Assert.DoesNotContain("[Exception]", Log);
+        }
+
+        // J27: without teams the first five on the podium stand, the rest lie dead.
+        [Theory]
+        [InlineData(4, false)]
+        [InlineData(5, true)]
+        public void FinalPos_NoTeams_FirstFiveStandRestLieDead(int placedBefore, bool dead)
+        {
+            Player player = StartSession();
+            FinalPos podium = UnityEngine.Object.Instantiate(Factory.Instance.m_finalPosPref);
+            podium.SetTeamMove(false);
+            for (int i = 0; i < placedBefore; i++)
+                podium.Add(900 + i, true);
+
+            podium.Add(player.Item.Id, true);
+
+            Assert.Equal(dead, player.View.m_animator.GetBool("Dead"));
+        }
+
+        // J19: the gun released without aim turns to an enemy in cover only when it is near enough to be seen.
+        [Theory]
+        [InlineData(10f, true)]
+        [InlineData(40f, false)]
+        public void Player_AttackRelease_AimsAtEnemyInCoverOnlyWhenSeen(float distance, bool aimed)
+        {
+            Player player = StartSession();
+            ForeignPlayer foe = AddForeign(player.transform.position + new Vector3(distance, 0, 0));
+            foe.OnEnterToHideArea();
+
+            Joystick.GetJoystick("attack").OnPointerUp();
+
+            Vector3 toFoe = foe.transform.position - player.transform.position;
+            Assert.Equal(aimed, Vector3.Angle(-player.View.m_cannon.right, toFoe) < 5f);
         }
 
         // J21

@@ -81,7 +81,7 @@ namespace LevelObjects
                         if (m_useTeams)
                             iEwTank.AnimController.SetDead(winner ? false : true);
                         else
-                            iEwTank.AnimController.SetDead(m_indexTeamWinner >= 5); // 5 кол-во игроков в команде
+                            iEwTank.AnimController.SetDead(m_indexTeamWinner > 5); // 5 кол-во игроков в команде
                         foreach (WeaponController controller in iEwTank.WeaponControllers)
                         {
                             if (controller == null)

@@ -341,8 +341,6 @@ namespace LevelObjects
             var weapons = inventory.WeaponsBySlots;
             for (int i = 0; i < weapons.Length; ++i)
             {
-                // A newly created controller is never made active here. Only the refresh and
-                // replace branches call SetActiveWeapon.
                 if (m_weaponControllers[i] == null && weapons[i] != null)
                 {
                     m_weaponControllers[i] = Instantiate(Factory.Instance.m_weapons[weapons[i].Id]) as Core.Weapon.WeaponController;
@@ -350,6 +348,9 @@ namespace LevelObjects
                     m_weaponControllers[i].transform.parent = View.GetWeaponSlot(i).transform;
                     m_weaponControllers[i].transform.localPosition = Vector3.zero;
                     m_weaponControllers[i].transform.localRotation = Quaternion.identity;
+
+                    if (itemId >= 0 && m_weaponControllers[i].Id == itemId)
+                        SetActiveWeapon(m_weaponControllers[i]);
                 }
                 else if (m_weaponControllers[i] != null)
                 {

@@ -668,8 +668,8 @@ namespace LevelObjects
         }
 
         /// <summary>
-        /// Returns a living enemy within 100 units. Enemies in a hide area closer than 25 units are
-        /// skipped. With useDir, only targets within 45 degrees count and the smallest angle wins.
+        /// Returns a living enemy within 100 units. Enemies in a hide area 25 units or more away
+        /// are skipped. With useDir, only targets within 45 degrees count and the smallest angle wins.
         /// Without it, the last one found is returned.
         /// </summary>
         private ForeignPlayer FindTarget(Vector3 dir, bool useDir = true)
@@ -689,7 +689,7 @@ namespace LevelObjects
                         continue;
                     if (p.Item.Team == this.Item.Team)
                         continue;
-                    if (p.IsInHideArea && Vector3.Distance(transform.position, p.transform.position) < 25.0f)
+                    if (p.IsInHideArea && Vector3.Distance(transform.position, p.transform.position) >= 25.0f)
                     {
                         continue;
                     }

@@ -159,11 +159,11 @@ namespace UI
                         m_icon.color = Color.white;
                         // Melee slots stay visible but not interactable.
                         m_canvasGroup.interactable = (selectedController.WeaponType != StaticData.EWeaponType.MELEE);
-                        m_canvasGroup.alpha = 1f;
                         if (m_dropWeapon != null)
                             m_dropWeapon.gameObject.SetActive(true);
                     }
                     m_currInstanceId = selectedController.InstanceId;
+                    m_canvasGroup.alpha = 1f;
 
                     if (!selectedController.IsCanFire())
                     {

@@ -36,22 +36,21 @@ namespace UI.Battle
             // shown total, e.g. 150 after 100 shows "+50 xp".
             float rewardXp = data.rewardXp - m_lastData.rewardXp;
             float rewardGold = data.rewardGold - m_lastData.rewardGold;
-            // Gains under one unit of both are ignored; a gain of exactly 1 passes this check but
-            // adds no text.
+            // Gains under one unit of both are ignored.
             if (rewardXp < 1 && rewardGold < 1)
                 return;
             m_text.gameObject.SetActive(true);
             
             string text = string.Empty;
-            if (rewardXp > 1f)
+            if (rewardXp >= 1f)
             {
                 text += "+" + ((int)rewardXp).ToString() + " xp";
-                if (rewardGold > 1f)
+                if (rewardGold >= 1f)
                 {
                     text += ", ";
                 }
             }
-            if (rewardGold > 1f)
+            if (rewardGold >= 1f)
             {
                 text += "+" + ((int)rewardGold).ToString() +  " gold";
             }
