@@ -407,7 +407,7 @@ namespace Tests
             // 45 degrees at 15 from 1 up: lands after 2.25 s, 23.9 away.
             Vector3 landed = helper.m_explosionRange.position;
             Assert.Equal(0f, landed.y, 3);
-            Assert.InRange(new Vector2(landed.x - 1000, landed.z - 1000).magnitude, 23f, 25f);
+            Assert.InRange(new Vector3(landed.x - 1000, 0, landed.z - 1000).magnitude, 23f, 25f);
             Assert.Equal(landed, helper.m_render.GetPosition(helper.m_render.positionCount - 1));
             Assert.Equal(new Vector3(0.6f, 1, 0.6f), helper.m_explosionRange.localScale);
         }

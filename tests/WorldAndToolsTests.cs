@@ -96,7 +96,7 @@ namespace Tests
         {
             var map = Make<Map>("Map");
             Transform[] prefabs = "hole straight cross crossT fill end turn".Split(' ').Select(Prefab).ToArray();
-            var offsets = new Dictionary<string, Vector3> { { "U", Vector3.forward }, { "D", Vector3.back }, { "L", Vector3.left }, { "R", Vector3.right }, { "UR", new Vector3(1, 0, 1) } };
+            var offsets = new Dictionary<string, Vector3> { { "U", Vector3.forward }, { "D", -Vector3.forward }, { "L", -Vector3.right }, { "R", Vector3.right }, { "UR", new Vector3(1, 0, 1) } };
             TileBrush Brush(string name, Vector3 pos)
             {
                 var b = Make<TileBrush>("Brush", map.transform);
@@ -113,7 +113,7 @@ namespace Tests
 
             Transform view = center.transform.GetChild(0);
             Assert.Equal((state, prefab + "(Clone)"), (center.State, view.name));
-            Assert.True(Quaternion.Angle(Quaternion.Euler(0, rotY, 0), view.localRotation) < 0.1f);
+            Assert.True(Quaternion.Euler(0, rotY, 0) * Vector3.forward == view.localRotation * Vector3.forward);
             Assert.False(center.UpdateTile(0, 0, map));
         }
 
@@ -184,12 +184,12 @@ namespace Tests
             Host.Frame();
             int team = NetGame.Instance.Avatar.Team;
             point.SetProperty("teamId", team + 2);
-            Assert.True(On(marks[2]) && !On(marks[1]) && mesh.material.GetColor("_FirstColor") == Color.red);
+            Assert.True(On(marks[2]) && !On(marks[1]) && mesh.material.GetColor("_FirstColor").Equals(Color.red));
             point.SetProperty("teamId", 0);
             Assert.True(On(marks[0]) && !On(marks[2]));
             point.SetProperty("teamId", team);
             point.SetProperty("captureProgress", 0.5f);
-            Assert.True(On(marks[1]) && !On(marks[0]) && On(marks[3]) && mesh.material.GetColor("_FirstColor") == Color.green);
+            Assert.True(On(marks[1]) && !On(marks[0]) && On(marks[3]) && mesh.material.GetColor("_FirstColor").Equals(Color.green));
         }
 
         // J32 + J34: marked fields by reflection, ids with the rules above, snapshot of placement and
@@ -224,12 +224,10 @@ namespace Tests
             Assert.Equal(new[] { "activationRule", "bound", "objects" }, trigger.ToSerialize().properties.Select(p => p.name));
             Assert.Equal(-1, ((SceneObjectId)idle.ToSerialize().properties.Single().value).id);
 
-            var scene = new SceneSerializeWrapper { name = "local", objects = new List<SceneObjectSerializeWrapper> { trigger.ToSerialize(), snap } };
-            var back = (SceneSerializeWrapper)CastomSerialization<SceneSerializeWrapper>.Deserialize(CastomSerialization<SceneSerializeWrapper>.Serialize(scene));
-            Assert.Equal("local", back.name);
-            Assert.Equal(2f, ((Vec3)back.objects[0].properties[1].value).y);
-            Assert.Equal(new List<int> { 4 }, back.objects[0].properties[2].value);
-            Assert.Equal(trigger.Id, ((SceneObjectId)back.objects[1].properties[0].value).id);
+            var back = new[] { trigger.ToSerialize(), snap }.Select(o => (SceneObjectSerializeWrapper)CastomSerialization<SceneObjectSerializeWrapper>.Deserialize(CastomSerialization<SceneObjectSerializeWrapper>.Serialize(o))).ToList();
+            Assert.Equal(2f, ((Vec3)back[0].properties[1].value).y);
+            Assert.Equal(new List<int> { 4 }, back[0].properties[2].value);
+            Assert.Equal(trigger.Id, ((SceneObjectId)back[1].properties[0].value).id);
         }
 
         // J34: a type outside the project's own and the plain core types is refused when read back.

@@ -30,7 +30,7 @@ namespace UnityEngine
         public void Stop() { m_startTime = float.NegativeInfinity; }
     }
 
-    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
+    public enum AnimatorCullingMode { AlwaysAnimate }
 
     public class Animator : Behaviour
     {
@@ -44,9 +44,7 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { m_params[name] = value; }
         public void SetInteger(string name, int value) { m_params[name] = value; }
         public void SetTrigger(string name) { m_params[name] = true; }
-        public float GetFloat(string name) => m_params.TryGetValue(name, out object v) ? (float)v : 0f;
         public bool GetBool(string name) => m_params.TryGetValue(name, out object v) && (bool)v;
-        public int GetInteger(string name) => m_params.TryGetValue(name, out object v) ? (int)v : 0;
 
         public void Play(string stateName) { m_state = stateName; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { m_name = m_state };

@@ -120,14 +120,7 @@ namespace UnityEngine
 
     public class ControllerColliderHit
     {
-        public CharacterController controller { get; internal set; }
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public Vector3 moveDirection { get; internal set; }
-        public float moveLength { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     // An upright box (2 radius wide, height tall) that stops against other solid colliders and the
@@ -140,7 +133,6 @@ namespace UnityEngine
 
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
-        public CollisionFlags collisionFlags { get; private set; }
 
         Vector3 Size
         {
@@ -186,10 +178,8 @@ namespace UnityEngine
                     cen = box.center;
                     cen[axis] = m > 0f ? o.min[axis] - box.extents[axis] : o.max[axis] + box.extents[axis];
                     box.center = cen;
-                    Vector3 n = Vector3.zero;
-                    n[axis] = m > 0f ? -1f : 1f;
                     flags |= axis == 1 ? (m > 0f ? CollisionFlags.Above : CollisionFlags.Below) : CollisionFlags.Sides;
-                    hits.Add(new ControllerColliderHit { controller = this, collider = c, point = box.center - Vector3.Scale(n, box.extents), normal = n, moveDirection = motion.normalized, moveLength = motion.magnitude });
+                    hits.Add(new ControllerColliderHit { collider = c });
                 }
                 if (axis == 1 && box.min.y < 0f && m < 0f)
                 {
@@ -202,7 +192,6 @@ namespace UnityEngine
 
             transform.position = box.center + offset;
             velocity = Time.deltaTime > 0f ? (transform.position - start) / Time.deltaTime : Vector3.zero;
-            collisionFlags = flags;
             isGrounded = (flags & CollisionFlags.Below) != 0;
             foreach (ControllerColliderHit hit in hits)
                 Host.Send(gameObject, "OnControllerColliderHit", hit);

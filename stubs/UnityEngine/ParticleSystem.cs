@@ -3,23 +3,19 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ParticleSystemSimulationSpace { Local, World, Custom }
+    public enum ParticleSystemSimulationSpace { World }
 
     public class ParticleSystem : Component
     {
         public struct Particle
         {
-            public Vector3 position;
             public float remainingLifetime;
-            public float startLifetime;
             public Color color;
         }
 
         public struct MinMaxCurve
         {
-            public float constant;
-
-            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve { constant = constant };
+            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve();
         }
 
         public struct ShapeModule
@@ -60,8 +56,6 @@ namespace UnityEngine
         public ShapeModule shape => new ShapeModule { m_system = this };
         public VelocityOverLifetimeModule velocityOverLifetime => new VelocityOverLifetimeModule { m_system = this };
 
-        public bool isPlaying { get { Simulate(); return m_playing; } }
-
         public void Play(bool withChildren = true)
         {
             foreach (ParticleSystem ps in Systems(withChildren))
@@ -80,12 +74,6 @@ namespace UnityEngine
                 ps.m_started = true;
                 ps.m_playing = false;
             }
-        }
-
-        public void Clear(bool withChildren = true)
-        {
-            foreach (ParticleSystem ps in Systems(withChildren))
-                ps.m_particles.Clear();
         }
 
         public bool IsAlive(bool withChildren = true)
@@ -151,7 +139,7 @@ namespace UnityEngine
             float t = from + (1f - m_emitCarry) / emissionRate;
             for (; t <= to; t += 1f / emissionRate)
                 if (now - t < startLifetime && m_particles.Count < maxParticles)
-                    m_particles.Add(new Particle { position = transform.position, remainingLifetime = startLifetime - (now - t), startLifetime = startLifetime, color = startColor });
+                    m_particles.Add(new Particle { remainingLifetime = startLifetime - (now - t), color = startColor });
             m_emitCarry = 1f - (t - to) * emissionRate;
         }
     }

@@ -36,7 +36,6 @@ namespace UnityEngine
             m_bytes = bytes;
         }
 
-        public byte[] bytes => m_bytes;
         public string text => new UTF8Encoding(false).GetString(m_bytes).TrimStart('\uFEFF');
     }
 }

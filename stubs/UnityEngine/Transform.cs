@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): Transform - hierarchy and local/world pose through the parent chain.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3 m_localPosition;
         internal Quaternion m_localRotation = Quaternion.identity;
@@ -55,8 +54,6 @@ namespace UnityEngine
             return t;
         }
 
-        public void SetParent(Transform parent) => SetParent(parent, true);
-
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             Vector3 pos = position, scale = lossyScale;
@@ -100,8 +97,6 @@ namespace UnityEngine
                 point = m_parent.InverseTransformPoint(point);
             return Divide(Quaternion.Inverse(m_localRotation) * (point - m_localPosition), m_localScale);
         }
-
-        public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
 
         private static Vector3 Divide(Vector3 a, Vector3 b) => new Vector3(a.x / b.x, a.y / b.y, a.z / b.z);
     }

@@ -5,8 +5,6 @@ namespace UnityEngine
 {
     public class RectTransform : Transform
     {
-        internal RectTransform() { }
-
         public Vector2 sizeDelta;
     }
 
@@ -18,7 +16,6 @@ namespace UnityEngine
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }
 

@@ -8,9 +8,5 @@ namespace MMO.Common.Mathv
     [Serializable]
     public class Vec4
     {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
     }
 }

@@ -8,8 +8,5 @@ namespace MMO.Common.Mathv
     [Serializable]
     public class Vector
     {
-        public int x;
-        public int y;
-        public int z;
     }
 }

@@ -1,15 +1,12 @@
 using System;
-using System.Collections.Generic;
 
 namespace MMO.Common.World
 {
     /// <summary>
-    /// A whole scene: its name and the snapshots of its objects.
+    /// A whole scene, as IScene writes and reads it.
     /// </summary>
     [Serializable]
     public class SceneSerializeWrapper
     {
-        public string name;
-        public List<SceneObjectSerializeWrapper> objects;
     }
 }

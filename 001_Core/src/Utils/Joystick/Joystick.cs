@@ -11,10 +11,6 @@ namespace Utils.Joystick
     public class Joystick : MonoBehaviour
     {
         public string m_name;
-        /// <summary>
-        /// Drag distance in screen pixels that gives full tilt.
-        /// </summary>
-        public float m_radius = 100.0f;
 
         public Action onPointerUp;
 
@@ -58,19 +54,6 @@ namespace Utils.Joystick
             {
                 s_joysticks[m_name] = this;
             }
-        }
-
-        /// <summary>
-        /// offset: pointer position relative to the stick centre, in screen pixels.
-        /// </summary>
-        public void OnPointerDrag(Vector2 offset)
-        {
-            Vector2 dir = offset / m_radius;
-            if (dir.magnitude > 1)
-            {
-                dir.Normalize();
-            }
-            SetValue(m_name, new Vector4(dir.x, dir.y, dir.magnitude, 1));
         }
 
         public void OnPointerUp()
