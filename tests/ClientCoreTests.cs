@@ -27,7 +27,7 @@ namespace Tests
     /// Client network core (J7-J13) on the in-process server. The test is the listener of Rc and
     /// NetGame (Core.Game would build the whole scene's views).
     /// </summary>
-    public class ClientCoreTests : EngineTest, IGameListener, IRcListener, IDisposable
+    public class ClientCoreTests : GameTest, IGameListener, IRcListener, IDisposable
     {
         /// <summary>The in-process peer, recording each request the client sends.</summary>
         class RecordingPeer : PeerLocalServer
@@ -58,7 +58,6 @@ namespace Tests
 
         public void Dispose()
         {
-            RcClient.Instance = null;
             RcClient.Settings = new GameSettings();
             foreach (int id in new[] { 9002, 9005, 9010 })
                 StaticDb.Instance.weapon.Remove(id);
@@ -73,25 +72,11 @@ namespace Tests
             return m_game.Avatar;
         }
 
-        /// <summary>As a peer delivers an event (PeerLocalServer.Service would log and swallow a throw).</summary>
-        void Event(Data data)
-        {
-            m_game.OnEvent(new EventData { Code = data.EventDataId, Parameters = data.To() });
-        }
-
         void Answer(IPhotonPeerListener client, EType type, OperationData response)
         {
             var data = response.To();
             data[(byte)ParameterCode.Subscription] = m_peer.Sent.Last(s => s.Key == type).Value[(byte)ParameterCode.Subscription];
             client.OnOperationResponse(new OperationResponse { OperationCode = (byte)type, Parameters = data });
-        }
-
-        static ItemCustomProperties Props(params object[] kv)
-        {
-            var p = new ItemCustomProperties();
-            for (int i = 0; i < kv.Length; i += 2)
-                p.m_values[(string)kv[i]] = kv[i + 1];
-            return p;
         }
 
         /// <summary>The shipped data has no ray, client-bullet or energy weapon: a copy of weapon 57.</summary>
@@ -138,18 +123,18 @@ namespace Tests
             Assert.Equal((31, new Vector3(123.8056f, 33.6f, 240.2679f), 400), (me.Id, me.Position, (int)me.Property["hp"]));
             Assert.Contains("spawn 31 Player", m_log);
 
-            Event(new ItemSubscribed { m_itemId = 50, m_itemType = (byte)EItemType.Avatar, m_positionX = 1, m_avatarsItemId = 50, m_replication = new ItemReplicationSnapshot() });
+            Send(new ItemSubscribed { m_itemId = 50, m_itemType = (byte)EItemType.Avatar, m_positionX = 1, m_avatarsItemId = 50, m_replication = new ItemReplicationSnapshot() });
             Item other = m_game.Items[EItemType.Avatar][50];
             Assert.Equal((true, false, 1f), (m_log.Contains("added 50"), other.IsMine, other.Position.x));
             ItemMoved moved = null;
             other.Moved += (i, d) => moved = d;
-            Event(new ItemMoved { m_itemId = 50, m_position = new Vec3(5, 0, 7), m_dt = 0.1f });
-            Event(new ItemPropertiesChanged { m_itemId = 50, m_newValues = Props("team", 2) });
-            Event(new ItemChangeState { m_itemId = 50, m_state = (byte)EItemStates.Death });
-            Event(new Sv2Cl_DamageInfo { casterId = 50, rewardXp = 10 });
+            Send(new ItemMoved { m_itemId = 50, m_position = new Vec3(5, 0, 7), m_dt = 0.1f });
+            Props(50, "team", 2);
+            Send(new ItemChangeState { m_itemId = 50, m_state = (byte)EItemStates.Death });
+            Send(new Sv2Cl_DamageInfo { casterId = 50, rewardXp = 10 });
             Assert.Equal((new Vector3(5, 0, 7), 0.1f, 2, EItemStates.Death), (other.Position, moved.m_dt, other.Team, other.State));
             Assert.Contains("damage 50 10", m_log);
-            Event(new ItemDestroyed { m_itemId = 50 });
+            Send(new ItemDestroyed { m_itemId = 50 });
             Assert.False(m_game.Items[EItemType.Avatar].ContainsKey(50));
             Assert.Contains("removed 50", m_log);
         }
@@ -161,9 +146,9 @@ namespace Tests
             m_log.Clear();
             var reply = new Dictionary<byte, object> { { (byte)ParameterCode.Subscription, 999 } };
             Assert.False(m_peer.OpManager.OnOperationResponsed(EType.Move, reply, ReturnCode.Ok));
-            Event(new ItemMoved { m_itemId = 77, m_position = new Vec3(1, 1, 1) });
-            Event(new ItemPropertiesChanged { m_itemId = 77, m_newValues = Props("team", 1) });
-            Event(new ItemDestroyed { m_itemId = 77 });
+            Send(new ItemMoved { m_itemId = 77, m_position = new Vec3(1, 1, 1) });
+            Props(77, "team", 1);
+            Send(new ItemDestroyed { m_itemId = 77 });
             Assert.Empty(m_log);
         }
 
@@ -229,9 +214,9 @@ namespace Tests
             Assert.False(new BaseWeapon(57, me, 0, 10).TryAttack(Vector3.zero, Vector3.forward, 0, false));
 
             var energyGun = new BaseWeapon(AddWeapon(9010, 1, 50), me);
-            Event(new ItemPropertiesChanged { m_itemId = 31, m_newValues = Props("sprpwr", 40) });
+            Props(31, "sprpwr", 40);
             Assert.False(energyGun.IsCanAttack());
-            Event(new ItemPropertiesChanged { m_itemId = 31, m_newValues = Props("sprpwr", 60) });
+            Props(31, "sprpwr", 60);
             Assert.True(energyGun.IsCanAttack());
         }
 
@@ -240,11 +225,11 @@ namespace Tests
         {
             var me = EnterWorld();
             var gun = me.Inventory.WeaponsBySlots[0];
-            Event(new Sv2Cl_WeaponChangeBulletsCount(31, 0, 5));
+            Send(new Sv2Cl_WeaponChangeBulletsCount(31, 0, 5));
             Assert.Equal(5, gun.CurrBulletsCount);
-            Event(new ItemWeaponChangeState(31, 0, (byte)EWeaponState.RELOAD, 1f));
+            Send(new ItemWeaponChangeState(31, 0, (byte)EWeaponState.RELOAD, 1f));
             Assert.False(gun.TryAttack(Vector3.zero, Vector3.forward, 0, false));
-            Event(new ItemWeaponChangeState(31, 0, (byte)EWeaponState.IDLE, 1f));
+            Send(new ItemWeaponChangeState(31, 0, (byte)EWeaponState.IDLE, 1f));
             Assert.Equal((30, 155), (gun.CurrBulletsCount, gun.StorageBulletsCount));
         }
 
@@ -256,9 +241,9 @@ namespace Tests
             int active = -1, changed = 0;
             me.onChangeActiveWeapon += id => active = id;
             me.onChangeWeapon += () => changed++;
-            Event(new ItemChangeWeaponInSlot(31, 1, new ItemEquipmentSlotInfo { m_weaponId = 14, m_count = 1,
+            Send(new ItemChangeWeaponInSlot(31, 1, new ItemEquipmentSlotInfo { m_weaponId = 14, m_count = 1,
                 m_params = new ItemEquipmentWeaponParams { m_armoredBullets = 2 }, m_upgrades = new ItemEquipmentSlotUpgrades() }));
-            Event(new ItemProperties { m_itemId = 31, m_properties = Props("$wpn_atv", 1, "kills", 3, "deads", 2) });
+            Send(new ItemProperties { m_itemId = 31, m_properties = Custom("$wpn_atv", 1, "kills", 3, "deads", 2) });
             var slot1 = me.Inventory.WeaponsBySlots[1];
             Assert.Equal((14, 2, 1, 1, 3, 2), (slot1.Id, slot1.CurrBulletsCount, changed, active, me.KillsStats, me.DeathStats));
         }
@@ -298,10 +283,10 @@ namespace Tests
             SceneRules rules = energyGrab ? go.AddComponent<EnergyGrab>() : go.AddComponent<TeamDeathmatch>();
             m_log.Clear();
 
-            Event(new SceneObjectEvent { m_objectId = 5, m_eventId = 0, m_params = new Hashtable { { "killer", "A" }, { "target", "B" }, { "wid", 57 } } });
+            Event(5, 0, new Hashtable { { "killer", "A" }, { "target", "B" }, { "wid", 57 } });
             Assert.True(rules.SetProperty("roundTime", 300));
-            Event(new ItemPropertiesChanged { m_itemId = 31, m_newValues = Props("accId", 7, "team", 1, ItemPropertiesName.Name, "LP") });
-            Event(new GameEnd { m_winnerTeamId = 1, m_results = new List<PlayerGameResult> {
+            Props(31, "accId", 7, "team", 1, ItemPropertiesName.Name, "LP");
+            Send(new GameEnd { m_winnerTeamId = 1, m_results = new List<PlayerGameResult> {
                 new PlayerGameResult { m_accountId = 7, m_kills = 3, m_death = 1 }, new PlayerGameResult { m_accountId = 99 } } });
 
             Assert.Equal(new[] { "kill A B 57", "rules event 0", "rules roundTime 300", "end 1" }, m_log);

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Core;
-using EntryPoint;
 using ExitGames.Client.Photon;
 using LevelObjects;
 using MMO.Client.Unity;
@@ -17,7 +16,6 @@ using MMO.Common.Mathv;
 using MMO.Common.NetData;
 using MMO.Common.Operations;
 using MMO.Server.World.Objects;
-using Reseption;
 using Rules;
 using UI;
 using UI.Battle;
@@ -35,7 +33,7 @@ namespace Tests
     /// Rules views, battle HUD and widgets (J27-J30) in the offline session; the widgets are built as
     /// the battle scene would hold them, and server events reach NetGame as its peer hands them on.
     /// </summary>
-    public class RulesAndHudTests : EngineTest, IDisposable
+    public class RulesAndHudTests : GameTest, IDisposable
     {
         /// <summary>A rules kind whose server synchs team scores (no client rules class has them).</summary>
         public class ScoreRules : TeamDeathmatch
@@ -50,12 +48,6 @@ namespace Tests
         public RulesAndHudTests()
         {
             Console.SetOut(m_log);
-            RcClient.Instance = null;
-            // Game keeps its listeners and rules in a static instance and offers no reset.
-            typeof(Game).GetField("s_game", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            Factory.Instance.Cleanup();
-            foreach (string stick in new[] { "move", "jump", "attack", "super_attack" })
-                Utils.Joystick.Joystick.SetValue(stick, Vector4.zero);
             // Templates under an inactive holder sleep; their copies wake.
             m_prefabs = new GameObject("Prefabs");
             m_prefabs.SetActive(false);
@@ -70,8 +62,7 @@ namespace Tests
 
         private static GameRules StartBattle()
         {
-            new GameObject("AppEntry").AddComponent<AppEntry>();
-            Host.RunFrames(10);
+            StartSession();
             return Game.Instance.Rules;
         }
 
@@ -122,37 +113,12 @@ namespace Tests
 
         private static string Txt(Component c) => c.GetComponent<Text>().text;
 
-        private static bool On(Component c) => c.gameObject.activeSelf;
-
         private static Hashtable H(params object[] kv)
         {
             var h = new Hashtable();
             for (int i = 0; i < kv.Length; i += 2)
                 h[kv[i]] = kv[i + 1];
             return h;
-        }
-
-        private static void Send(Data data)
-        {
-            Game.Instance.NetGame.OnEvent(new EventData { Code = data.EventDataId, Parameters = data.To() });
-        }
-
-        private static void Event(int objectId, int eventId, Hashtable param)
-        {
-            Send(new SceneObjectEvent { m_objectId = objectId, m_eventId = eventId, m_params = param });
-        }
-
-        private static ItemCustomProperties Custom(params object[] kv)
-        {
-            var p = new ItemCustomProperties();
-            for (int i = 0; i < kv.Length; i += 2)
-                p.m_values[(string)kv[i]] = kv[i + 1];
-            return p;
-        }
-
-        private static void Props(int itemId, params object[] kv)
-        {
-            Send(new ItemPropertiesChanged { m_itemId = itemId, m_newValues = Custom(kv) });
         }
 
         /// <summary>Operations queued on the local game server since the last frame.</summary>
@@ -228,7 +194,7 @@ namespace Tests
             Props(dm.LocalPlayer.Item.Id, "kills", kills, "deads", deaths);
             Props(500, "kills", foeKills, "deads", foeDeaths);
 
-            Event(1, 4, new Hashtable());
+            Event(1, 4);
             Host.Frame();
             Assert.Equal((rank, "#" + rank), (Deathmatch.LocalPlayerRank, Txt(view.m_rank)));
         }
@@ -435,7 +401,7 @@ namespace Tests
         [Fact]
         public void LocalPlayerWeaponSlot_ShowsAmmoReloadFiresOnceAndDrops()
         {
-            Player me = StartBattle().LocalPlayer;
+            Player me = StartSession();
             var slots = new[] { Build<LocalPlayerWeaponSlot>(), Build<LocalPlayerWeaponSlot>() };
             slots[1].m_weaponSlotType = StaticData.EWeaponSlotType.MELEE;
             Host.Frame();
@@ -463,7 +429,7 @@ namespace Tests
         [Fact]
         public void ObjectLable_OfForeignPlayer_ShowsHpEnergyEmojiAndFollowsAnchor()
         {
-            StartBattle();
+            StartSession();
             EmojiInfo[] saved = Factory.Instance.m_emoji;
             Factory.Instance.m_emoji = new[] { new EmojiInfo { m_tag = "hi", m_visible2Enamy = true }, new EmojiInfo { m_tag = "boo" } };
             try
@@ -535,7 +501,7 @@ namespace Tests
         [Fact]
         public void EmojiDlg_ItemPressed_SendsEmojiClosesAndLocksFourSeconds()
         {
-            StartBattle();
+            StartSession();
             var dlg = Build<EmojiDlg>();
             dlg.m_openBtnColor = Color.green;
             dlg.m_lockBtnColor = Color.red;
@@ -560,7 +526,7 @@ namespace Tests
         [Fact]
         public void Radar_TurnsAndMovesMapUnderPlayerAndSizesZones()
         {
-            Player me = StartBattle().LocalPlayer;
+            Player me = StartSession();
             var zone = Scene<GameZone>(2);
             (zone.radius, zone.centerX, zone.targetRadius, zone.targetCenterX, zone.targetCenterY) = (50, 100, 10, 90, 20);
             var radar = Build<Radar>();

@@ -1,10 +1,6 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using Core;
-using EntryPoint;
-using ExitGames.Client.Photon;
 using LevelObjects;
 using MMO.Client.Unity.Items;
 using MMO.Common;
@@ -18,7 +14,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>The start (AppEntry, Game) and the level objects, on the offline session the example runs.</summary>
-    public class StartAndLevelObjectsTests : EngineTest, IDisposable
+    public class StartAndLevelObjectsTests : GameTest, IDisposable
     {
         private readonly StringWriter m_log = new StringWriter();
         private readonly TextWriter m_console = Console.Out;
@@ -26,12 +22,6 @@ namespace Tests
         public StartAndLevelObjectsTests()
         {
             Console.SetOut(m_log);
-            RcClient.Instance = null;
-            // Game keeps its listeners and rules in a static instance and offers no reset.
-            typeof(Game).GetField("s_game", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            Factory.Instance.Cleanup();
-            foreach (string stick in new[] { "move", "jump", "attack", "super_attack" })
-                Joystick.SetValue(stick, Vector4.zero);
         }
 
         public void Dispose()
@@ -41,28 +31,9 @@ namespace Tests
 
         private string Log { get { return m_log.ToString(); } }
 
-        /// <summary>The first scene: AppEntry alone; the frames log in, load the world and enter it.</summary>
-        private static Player StartSession()
-        {
-            new GameObject("AppEntry").AddComponent<AppEntry>();
-            Host.RunFrames(10);
-            return Game.Instance.Rules.LocalPlayer;
-        }
-
-        /// <summary>A server event, as the game server's peer hands it to the game client.</summary>
-        private static void Send(Data data)
-        {
-            Game.Instance.NetGame.OnEvent(new EventData { Code = data.EventDataId, Parameters = data.To() });
-        }
-
         private static Vec3 V(Vector3 v)
         {
             return new Vec3(v.x, v.y, v.z);
-        }
-
-        private static int Count(string name)
-        {
-            return UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
         }
 
         private static ItemEquipmentSlotInfo Slot(int weaponId)

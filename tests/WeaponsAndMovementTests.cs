@@ -3,12 +3,10 @@ using System.Linq;
 using Core;
 using Core.Weapon;
 using Core.Weapon.Bullets;
-using EntryPoint;
 using ExitGames.Client.Photon;
 using LevelObjects;
 using MMO.Client.Unity;
 using MMO.Client.Unity.Weapon;
-using MMO.Common;
 using MMO.Common.NetData;
 using MMO.Common.Operations;
 using Sql2Cs;
@@ -23,7 +21,7 @@ namespace Tests
     /// Weapons, bullets, aim helpers and movement (J23-J26) in the offline battle that AppEntry starts;
     /// then the game server's peer is swapped for a double that keeps what the client sends.
     /// </summary>
-    public class WeaponsAndMovementTests : EngineTest
+    public class WeaponsAndMovementTests : GameTest
     {
         class RecordingPeer : Peer
         {
@@ -41,17 +39,13 @@ namespace Tests
 
         public WeaponsAndMovementTests()
         {
-            foreach (var stick in new[] { "move", "attack", "super_attack", "jump" })
-                Joystick.SetValue(stick, Vector4.zero);
             AddWeapon(901, 2, ",'bullets_count':30"); // ray
             AddWeapon(902, 5, ",'bullets_per_attack':3,'bullets_spawn_delay':0.05,'cooldown':10"); // client bullets
             AddWeapon(903, 1, ",'bullets_count':1"); // a bomb
             AddWeapon(904, 1, ",'shoot_delay':0.5"); // charged
             AddWeapon(905, 5, ",'cooldown':10"); // one client bullet
             AddWeapon(906, (int)EWeaponType.Throwing, "");
-            new GameObject("AppEntry").AddComponent<AppEntry>();
-            Host.RunFrames(10);
-            m_player = Game.Instance.Rules.LocalPlayer;
+            m_player = StartSession();
             m_sv = new RecordingPeer(Game.Instance.NetGame);
             Game.Instance.NetGame.Init(m_sv, 0, null);
             m_shelf = new GameObject("Prefabs");
@@ -89,16 +83,14 @@ namespace Tests
             return wc;
         }
 
-        static void Event(MMO.Common.NetData.Data data) => Game.Instance.NetGame.OnEvent(new EventData { Code = data.EventDataId, Parameters = data.To() });
-
         // An enemy avatar (team 2) as the server announces it, its 2x2x2 body centred on pos.
         static ForeignPlayer SpawnEnemy(int id, Vector3 pos)
         {
-            Event(new ItemSubscribed { m_itemId = id, m_positionX = pos.x, m_positionY = pos.y - 1, m_positionZ = pos.z, m_replication = new ItemReplicationSnapshot() });
+            Send(new ItemSubscribed { m_itemId = id, m_positionX = pos.x, m_positionY = pos.y - 1, m_positionZ = pos.z, m_replication = new ItemReplicationSnapshot() });
             var props = new ItemProperties { m_itemId = id, m_properties = new ItemCustomProperties() };
             foreach (var p in new[] { ("vehicleId", 0), ("team", 2), ("hp", 100), ("hp.max", 100) })
                 props.m_properties.SetInt(p.Item1, p.Item2);
-            Event(props);
+            Send(props);
             return Object.FindObjectsOfType<ForeignPlayer>().Single(p => p.Item.Id == id);
         }
 
@@ -471,7 +463,7 @@ namespace Tests
         {
             Vector3 start = new Vector3(500, 5, 500), target = start + new Vector3(5, 0, 0);
             var enemy = SpawnEnemy(506, start);
-            Event(new ItemMoved { m_itemId = 506, m_position = new MMO.Common.Mathv.Vec3(target.x, target.y, target.z), m_dt = 0.1f });
+            Send(new ItemMoved { m_itemId = 506, m_position = new MMO.Common.Mathv.Vec3(target.x, target.y, target.z), m_dt = 0.1f });
             Host.RunFrames(5);
             float halfway = enemy.transform.position.x;
             Host.RunFrames(100);

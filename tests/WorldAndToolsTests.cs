@@ -5,8 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using Core;
-using EntryPoint;
-using ExitGames.Client.Photon;
 using LevelObjects;
 using LevelObjects.Visual;
 using MMO.Client.Unity;
@@ -15,7 +13,6 @@ using MMO.Client.Unity.World.Objects;
 using MMO.Client.Unity.World.Rules;
 using MMO.Common;
 using MMO.Common.Mathv;
-using MMO.Common.NetData;
 using MMO.Common.World;
 using MMO.Common.World.Rules;
 using MMO.Common.World.SceneObjectTypes;
@@ -30,14 +27,13 @@ using AirDropSpawn = MMO.Client.Unity.World.Objects.AirDropSpawn;
 
 namespace Tests
 {
-    public class WorldAndToolsTests : EngineTest, IDisposable
+    public class WorldAndToolsTests : GameTest, IDisposable
     {
         private readonly string m_resourcesRoot = Host.ResourcesRoot;
 
         public WorldAndToolsTests()
         {
             ResetSettings();
-            Factory.Instance.Cleanup();
             new NetGame(Game.Instance, Factory.Instance, new NetSettings());
         }
 
@@ -70,14 +66,6 @@ namespace Tests
         }
 
         private static Transform Prefab(string name) => new GameObject(name).transform;
-        private static bool On(Component c) => c.gameObject.activeSelf;
-        private static int Count(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
-
-        private static void Event(SceneObjectWrapper so, Hashtable param = null)
-        {
-            Data data = new SceneObjectEvent { m_objectId = so.Id, m_eventId = 0, m_params = param ?? new Hashtable() };
-            NetGame.Instance.OnEvent(new EventData { Code = data.EventDataId, Parameters = data.To() });
-        }
 
         // J31: each brush takes its shape from the four edge neighbours of its own name when the map starts.
         [Theory]
@@ -150,14 +138,13 @@ namespace Tests
         {
             var gen = SceneObject<BonusGenerator>("Bonus");
             gen.transform.position = new Vector3(5, 0, 7);
-            new GameObject("AppEntry").AddComponent<AppEntry>();
-            Host.RunFrames(10);
+            Player me = StartSession();
             Item weapon = NetGame.Instance.Items[EItemType.Weapon].Values.Single();
             Assert.Equal(new Vector3(5, 0, 7), weapon.Position);
             Assert.Contains(gen.bonusId, BonusDb.m_type2bouse[EBonusType.Weapon]);
 
             var tile = Make<TransparentTile>("Tile");
-            tile.transform.position = Game.Instance.Rules.LocalPlayer.transform.position;
+            tile.transform.position = me.transform.position;
             tile.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             var renderer = tile.gameObject.AddComponent<MeshRenderer>();
             renderer.sharedMaterial = new Material(Shader.Find("Glass"));
@@ -264,9 +251,9 @@ namespace Tests
             rocket.explosionEffect = Prefab("Boom");
             Host.Frame();
 
-            Event(flag, new Hashtable { { "pos", new Vec3(1, 2, 3) }, { "owner", -1 } });
-            Event(wall);
-            Event(drop);
+            Event(flag.Id, 0, new Hashtable { { "pos", new Vec3(1, 2, 3) }, { "owner", -1 } });
+            Event(wall.Id);
+            Event(drop.Id);
             flag.SetProperty("state", 1);
             Assert.True(flag.m_view.position == new Vector3(1, 2, 3) && attached && stateChanged);
             Assert.True(!On(wall) && Count("Ruins(Clone)") == 1 && Count("Spark(Clone)") == 1);
