@@ -44,9 +44,9 @@ namespace Tests
         /// <summary>An enemy avatar (team 1) subscribed at pos, its weapon 57 active, then its properties.</summary>
         private static ForeignPlayer AddForeign(Vector3 pos)
         {
-            Send(new ItemSubscribed { m_itemId = 500, m_itemType = (byte)EItemType.Avatar, m_positionX = pos.x, m_positionY = pos.y, m_positionZ = pos.z, m_avatarsItemId = 500, m_replication = new ItemReplicationSnapshot() });
+            Send(new ItemSubscribed { m_itemId = 500, m_itemType = (byte)EItemType.Avatar, m_positionX = pos.x, m_positionY = pos.y, m_positionZ = pos.z, m_avatarsItemId = 500, m_replication = new ItemReplicationSnapshot(),
+                m_equip = new System.Collections.Generic.Dictionary<int, ItemEquipmentSlotInfo> { { 0, new ItemEquipmentSlotInfo() } } });
             var item = (ForeignItem)Game.Instance.NetGame.Items[EItemType.Avatar][500];
-            item.Inventory.TryAddSlot(0); // NetGame subscribes other avatars with no slots
             Send(new ItemChangeWeaponInSlot(500, 0, Slot(57)));
             var props = new ItemProperties { m_itemId = 500, m_itemType = (byte)EItemType.Avatar, m_properties = new ItemCustomProperties() };
             foreach (var p in new[] { ("vehicleId", 0), ("hp", 300), ("hp.max", 400), ("team", 1), ("$wpn_atv", 57) })

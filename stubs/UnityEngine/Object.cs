@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): Object - null once destroyed, Instantiate, Destroy, FindObject(s)OfType.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 

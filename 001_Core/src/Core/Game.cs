@@ -17,7 +17,7 @@ namespace Core
 {
     /// <summary>
     /// The battle: listener of the game client. When the battle world has loaded it connects to
-    /// the game server (the local one in offline play) with the account of the reception and
+    /// the local game server with the account of the reception and
     /// enters the world; then it builds a view for each item and passes the rule events to the
     /// world's GameRules and to the HUD through its events.
     /// </summary>
@@ -44,18 +44,13 @@ namespace Core
         private Action<Item> m_waitPlayerConnected;
         private Peer m_peer;
 
-        /// <summary>
-        /// Set by AppEntry: the game server is the in-process PeerLocalServer.
-        /// </summary>
-        public bool LocalGame { get; set; }
-
         public GameRules Rules { get; set; }
 
         public bool IsEnd { get; private set; }
 
         public NetGame NetGame { get; private set; }
 
-        public bool IsDebugLogEnabled { get; set; } = true;
+        public bool IsDebugLogEnabled { get { return true; } }
 
         /// <summary>
         /// Called by the world's EnterToWorldListener.
@@ -64,10 +59,7 @@ namespace Core
         {
             IsEnd = false;
             NetGame = new NetGame(this, Factory.Instance, RcClient.Settings);
-            if (LocalGame)
-                m_peer = new PeerLocalServer(NetGame, ConnectionProtocol.Udp, false);
-            else
-                m_peer = new Peer(NetGame, ConnectionProtocol.Udp, false);
+            m_peer = new PeerLocalServer(NetGame, ConnectionProtocol.Udp, false);
             NetGame.Init(m_peer, RcClient.Instance.Rc.AccountId, RcClient.Instance.Rc.Token);
         }
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using MMO.Common;
-using MMO.Client.Unity.Operations;
 
 
 namespace Core

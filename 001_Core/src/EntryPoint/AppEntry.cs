@@ -50,7 +50,6 @@ namespace EntryPoint
         private void Awake()
         {
             Instance = this;
-            Game.Instance.LocalGame = true;
             var rc = RcClient.Instance.Rc;
             rc.Init(new PeerLocalServer(rc, ConnectionProtocol.Udp, true));
         }

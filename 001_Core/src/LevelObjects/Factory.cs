@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Core.Weapon;
-using EntryPoint;
 using MMO.Client.Unity;
 using MMO.Client.Unity.World;
 using UnityEngine;

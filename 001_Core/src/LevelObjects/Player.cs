@@ -339,8 +339,8 @@ namespace LevelObjects
         }
 
         /// <summary>
-        /// Respawning hides the model and disables the colliders. Died drops all weapons and
-        /// schedules a ground effect after 3 s. Active restores everything at the server's position
+        /// Hide hides the model and disables the colliders. Death drops all weapons and
+        /// schedules a ground effect after 3 s. Idle restores everything at the server's position
         /// and re-arms the player.
         /// </summary>
         private void Item_StateChanged(EItemStates newState, EItemStates oldState)
@@ -355,7 +355,7 @@ namespace LevelObjects
                     collider.enabled = false;
                 }
 
-                // When a player goes straight from Died to Respawning, leftover weapons are also
+                // When a player goes straight from Death to Hide, leftover weapons are also
                 // cleared and the hide effect is shown at once.
                 if (oldState == EItemStates.Death)
                 {

@@ -14,7 +14,6 @@ using MMO.Common;
 using Core.Weapon;
 
 
-using MMO.Client.Unity.Operations;
 
 using MMO.Server.World;
 using MMO.Server.World.Objects;

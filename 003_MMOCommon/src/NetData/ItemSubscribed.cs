@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace MMO.Common.NetData
 {
     /// <summary>
@@ -18,6 +20,10 @@ namespace MMO.Common.NetData
         /// </summary>
         public int m_avatarsItemId;
         public ItemReplicationSnapshot m_replication;
+        /// <summary>
+        /// The equipment of an avatar, by slot (ForeignItem builds its inventory from it).
+        /// </summary>
+        public Dictionary<int, ItemEquipmentSlotInfo> m_equip;
 
         public override EDataType Type { get { return EDataType.ItemSubscribed; } }
     }

@@ -317,7 +317,7 @@ namespace Core.Weapon
                 CreateFireEffects();
             }
 
-            // Only the local owner reports Shooting to the server. Remote copies get here through
+            // Only the local owner reports FIRE to the server. Remote copies get here through
             // BaseWeapon_OnChangeState.
             if (m_baseWeapon.Owner.IsMine)
             {
@@ -576,8 +576,8 @@ namespace Core.Weapon
                 }
             }
 
-            // A remote copy attacks only while the server state is Shooting. It ends its fire once
-            // the state is back to CanAttack and its queue is empty.
+            // A remote copy attacks only while the server state is FIRE. It ends its fire once
+            // the state is back to IDLE and its queue is empty.
             if (!m_baseWeapon.Owner.IsMine)
             {
                 if (m_baseWeapon.IsCanAttack() && m_inFire && BaseWeapon.State == MMO.Common.Operations.EWeaponState.FIRE)
@@ -1097,8 +1097,8 @@ namespace Core.Weapon
         }
 
         /// <summary>
-        /// Only remote copies begin fire from a server transition. Leaving Shooting, or entering
-        /// Reloading, ends fire for every copy.
+        /// Only remote copies begin fire from a server transition. Leaving FIRE, or entering
+        /// RELOAD, ends fire for every copy.
         /// </summary>
         protected void BaseWeapon_OnChangeState(MMO.Common.Operations.EWeaponState oldState)
         {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UI.Battle;
 using UI;
 using Core.Weapon;
-using MMO.Client.Unity.Operations;
 using UnityEngine.UI;
 using Core;
 using MMO.Client.Unity;

@@ -5,7 +5,6 @@ using UI;
 using Utils;
 using MMO.Common.NetData;
 using Core;
-using MMO.Client.Unity.Operations;
 
 namespace UI.Battle
 {

@@ -23,7 +23,7 @@ namespace MMO.Client.Unity
         public Action<EItemStates, EItemStates> StateChanged;
         public Action<Item> Teleported;
         public Action<Item, string, object> PropertyChanged;
-        // все свойства пришли разом
+        // all the properties arrived at once
         public Action<Item> SetProperty;
         public Action<Item, bool> VisibilityChanged;
         public Action<string> OnShowEmoji;

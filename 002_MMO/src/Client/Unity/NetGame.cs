@@ -315,7 +315,7 @@ namespace MMO.Client.Unity
                     item = new EnergyObject(data.m_itemId, type, this, data.m_avatarsItemId, data.m_replication);
                     break;
                 default:
-                    item = new ForeignItem(data.m_itemId, type, this, data.m_avatarsItemId, data.m_replication, new Dictionary<int, ItemEquipmentSlotInfo>());
+                    item = new ForeignItem(data.m_itemId, type, this, data.m_avatarsItemId, data.m_replication, data.m_equip ?? new Dictionary<int, ItemEquipmentSlotInfo>());
                     break;
             }
 

@@ -74,6 +74,9 @@ namespace Core.Weapon.Bullets
 
 		protected virtual void SendData2Sv()
 		{
+			// A bullet that has exploded has reported already (a hit and expiry in the same frame).
+			if (m_bExplosion)
+				return;
 			// With no targets nothing is sent.
 			if (CollectedTargets.Count > 0)
 			{

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utils.Joystick;
 
 namespace Core.Weapon.Bullets
 {

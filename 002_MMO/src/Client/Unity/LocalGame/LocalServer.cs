@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using MMO.Common;
-using MMO.Client.Unity.LocalGame.SV;
-using MMO.Client.Unity.LocalGame.RC;
 using MMO.Common.Operations;
 
 namespace MMO.Client.Unity.LocalGame

@@ -1,4 +1,3 @@
-using MMO.Client.Unity.Operations;
 using UnityEngine;
 using MMO.Common.Operations;
 using MMO.Common;

@@ -5,7 +5,6 @@ using UnityEngine;
 using MMO.Common.Operations;
 using MMO.Common;
 
-using MMO.Client.Unity.Operations;
 
 namespace MMO.Client.Unity.Weapon
 {
