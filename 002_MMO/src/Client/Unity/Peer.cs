@@ -19,5 +19,14 @@ namespace MMO.Client.Unity
         {
             OpManager = new ClientOperationsManager(this);
         }
+
+        /// <summary>
+        /// Every frame: the traffic, then the requests whose reply is overdue.
+        /// </summary>
+        public void Update()
+        {
+            Service();
+            OpManager.Update();
+        }
     }
 }

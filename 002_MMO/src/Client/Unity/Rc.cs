@@ -91,16 +91,10 @@ namespace MMO.Client.Unity
             return false;
         }
 
-        /// <summary>
-        /// Every frame: the peer's traffic, then the requests whose reply is overdue.
-        /// </summary>
         public void Update()
         {
-            if (m_peer == null)
-                return;
-
-            m_peer.Service();
-            m_peer.OpManager.Update();
+            if (m_peer != null)
+                m_peer.Update();
         }
 
         /// <summary>
