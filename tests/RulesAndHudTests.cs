@@ -82,6 +82,8 @@ namespace Tests
 
         private static T Scene<T>(int id, Transform parent = null) where T : SceneObjectWrapper
         {
+            if (typeof(SceneRules).IsAssignableFrom(typeof(T)))
+                Object.DestroyImmediate(Object.FindObjectOfType<SceneRules>().gameObject);
             var unique = Add<UniqueId>(typeof(T).Name, parent);
             unique.id = id;
             return unique.gameObject.AddComponent<T>();
@@ -155,7 +157,6 @@ namespace Tests
         {
             GameRules rules = StartBattle();
             Assert.Same(Object.FindObjectOfType<GameRules>(), rules);
-            Scene<TeamDeathmatch>(1);
             int tick = 0;
             rules.m_canvas.onTimer += t => tick = t;
             Event(1, 1, H("timer", 75));
@@ -163,10 +164,12 @@ namespace Tests
 
             Player me = rules.LocalPlayer;
             Props(me.Item.Id, "accId", 7);
+            AddForeign(500);
             List<PlayerInfo> result = null;
             Game.Instance.OnGameEndResult += (team, info) => result = info;
-            Send(new GameEnd { m_winnerTeamId = 1, m_results = new List<PlayerGameResult> { new PlayerGameResult { m_accountId = 7, m_kills = 3 } } });
-            Assert.Equal(3, result.Single().Kills);
+            Send(new GameEnd { m_winnerTeamId = 1, m_results = new List<PlayerGameResult> { new PlayerGameResult { m_accountId = 7, m_kills = 3 }, new PlayerGameResult { m_accountId = 500 } } });
+            Assert.Equal(new[] { 3, 0 }, result.Select(i => i.Kills));
+            Assert.NotNull(Object.FindObjectOfType<GameFinalDlg>());
             var podium = Object.FindObjectOfType<FinalPos>();
             Assert.Same(rules.m_finalViewPos, podium.transform.parent);
             Assert.Same(podium.m_positions[0], me.transform.parent);
@@ -189,7 +192,6 @@ namespace Tests
             Assert.True(On(dm.m_activationList[0]));
             var view = Build<UI.Battle.DM.RulesInfoView>();
             view.m_owner = dm.m_canvas;
-            Scene<TeamDeathmatch>(1);
             AddForeign(500);
             Props(dm.LocalPlayer.Item.Id, "kills", kills, "deads", deaths);
             Props(500, "kills", foeKills, "deads", foeDeaths);
@@ -216,7 +218,6 @@ namespace Tests
                 }
                 m.m_miniMap = Build<UI.MiniMap.View>();
             });
-            Scene<TeamDeathmatch>(1);
             Player me = ctf.LocalPlayer;
             Props(me.Item.Id, "team", 2);
             Host.Frame();
@@ -313,6 +314,46 @@ namespace Tests
             Assert.Equal((0.5f, Color.green), (copies[0].m_progress.fillAmount, copies[0].m_progress.color));
         }
 
+        /// <summary>A domination point with its four marks, as the scene holds it.</summary>
+        private static (DominationPoint, Transform[]) Point(int id)
+        {
+            var point = Scene<DominationPoint>(id);
+            Transform[] marks = "Init Friend Enemy Capture".Split(' ').Select(n => Add<Transform>(n, point.transform)).ToArray();
+            (point.m_initPoint, point.m_frendPoint, point.m_enamyPoint, point.m_captureState) = (marks[0], marks[1], marks[2], marks[3]);
+            return (point, marks);
+        }
+
+        // J13 + J29 + J32: the server's replication of synced fields reaches the rules, the HUD and a point
+        [Fact]
+        public void Replication_OfRulesAndPoint_SwitchesHudAndRecoloursPoint()
+        {
+            GameRules rules = StartBattle();
+            var (point, marks) = Point(2);
+            Props(rules.LocalPlayer.Item.Id, "team", 1);
+            Host.Frame();
+            var changed = new List<string>();
+            Game.Instance.onGameRulesPropertyChanged += (n, v) => changed.Add(n + " " + v);
+
+            Send(new SceneObjectReplication { m_objectId = 1, m_properties = H("state", 1, "roundTime", 90) });
+            Send(new SceneObjectReplication { m_objectId = 2, m_properties = H("teamId", 1, "captureProgress", 0.5f) });
+            Send(new SceneObjectReplication { m_objectId = 99, m_properties = H("state", 0) });
+
+            Assert.Equal(new[] { "roundTime 90", "state 1" }, changed.OrderBy(c => c));
+            Assert.Equal((false, true), (On(rules.m_canvas.m_statePrebattle), On(rules.m_canvas.m_inGameGui)));
+            Assert.Equal((0.5f, true, false), (point.captureProgress, On(marks[1]), On(marks[0])));
+        }
+
+        // J32: a point shows the state it got before the own avatar existed once the avatar spawns
+        [Fact]
+        public void DominationPoint_SetBeforeSpawn_ShowsStateWhenAvatarSpawns()
+        {
+            var (point, marks) = Point(2);
+            // What a replication before the spawn leaves: the field set, the marks untouched.
+            point.teamId = 5;
+            StartSession();
+            Assert.Equal((false, false, true), (On(marks[0]), On(marks[1]), On(marks[2])));
+        }
+
         // J29
         [Fact]
         public void BattleUi_FollowsRulesStateConnectionHpAndPing()
@@ -320,7 +361,7 @@ namespace Tests
             GameRules rules = StartBattle();
             BattleUi ui = rules.m_canvas;
             Assert.Equal((true, true, false), (On(ui.m_gameControlls), On(ui.m_statePrebattle), On(ui.m_inGameGui)));
-            Scene<TeamDeathmatch>(1).SetProperty("state", 1);
+            Object.FindObjectOfType<SceneRules>().SetProperty("state", 1);
             Assert.Equal((false, true), (On(ui.m_statePrebattle), On(ui.m_inGameGui)));
 
             Props(rules.LocalPlayer.Item.Id, "hp", 200);
@@ -430,36 +471,30 @@ namespace Tests
         public void ObjectLable_OfForeignPlayer_ShowsHpEnergyEmojiAndFollowsAnchor()
         {
             StartSession();
-            EmojiInfo[] saved = Factory.Instance.m_emoji;
-            Factory.Instance.m_emoji = new[] { new EmojiInfo { m_tag = "hi", m_visible2Enamy = true }, new EmojiInfo { m_tag = "boo" } };
-            try
-            {
-                ForeignPlayer foe = AddForeign(500);
-                ObjectLable lable = Game.Instance.Rules.m_lablesRoot.GetComponentsInChildren<ObjectLable>().Single(l => l.m_name.text == "Foe");
-                Assert.Equal(("300", 0.75f), (lable.m_hpValue.text, lable.m_hpProgress.fillAmount));
-                Props(500, "hp", 100, "energy", 3);
-                Assert.Equal(("100", 0.25f, 1f), (lable.m_hpValue.text, lable.m_hpProgress.fillAmount, lable.m_OldHpProgress.fillAmount));
-                Assert.Equal(("3", true), (lable.m_energyValue.text, On(lable.m_energyView)));
-                Host.RunFrames(120);
-                Assert.Equal(0.25f, lable.m_OldHpProgress.fillAmount);
-                Assert.Equal(Player.ActiveCamera.WorldToScreenPoint(foe.m_lableAnchore.position), lable.transform.position);
+            ForeignPlayer foe = AddForeign(500);
+            ObjectLable lable = Game.Instance.Rules.m_lablesRoot.GetComponentsInChildren<ObjectLable>().Single(l => l.m_name.text == "Foe");
+            Assert.Equal(("300", 0.75f), (lable.m_hpValue.text, lable.m_hpProgress.fillAmount));
+            Props(500, "hp", 100, "energy", 3);
+            Assert.Equal(("100", 0.25f, 1f), (lable.m_hpValue.text, lable.m_hpProgress.fillAmount, lable.m_OldHpProgress.fillAmount));
+            Assert.Equal(("3", true), (lable.m_energyValue.text, On(lable.m_energyView)));
+            Host.RunFrames(120);
+            Assert.Equal(0.25f, lable.m_OldHpProgress.fillAmount);
+            Assert.Equal(Player.ActiveCamera.WorldToScreenPoint(foe.m_lableAnchore.position), lable.transform.position);
 
-                // Only emojis visible to enemies show on an enemy's label, for 4 s.
-                Send(new Sv2Cl_ShowEmoji { m_itemId = 500, m_emoji = "boo" });
-                Assert.False(On(lable.m_emojiCloud));
-                Send(new Sv2Cl_ShowEmoji { m_itemId = 500, m_emoji = "hi" });
-                Assert.True(On(lable.m_emojiCloud));
-                Host.RunFrames(205);
-                Assert.False(On(lable.m_emojiCloud));
-
-                Object.Destroy(foe.gameObject);
-                Host.RunFrames(2);
-                Assert.True(lable == null);
-            }
-            finally
+            // Only emojis of the factory visible to enemies show on an enemy's label, for 4 s.
+            foreach (string tag in new[] { "angry", "missing" })
             {
-                Factory.Instance.m_emoji = saved;
+                Send(new Sv2Cl_ShowEmoji { m_itemId = 500, m_emoji = tag });
+                Assert.False(On(lable.m_emojiCloud));
             }
+            Send(new Sv2Cl_ShowEmoji { m_itemId = 500, m_emoji = "smile" });
+            Assert.True(On(lable.m_emojiCloud));
+            Host.RunFrames(205);
+            Assert.False(On(lable.m_emojiCloud));
+
+            Object.Destroy(foe.gameObject);
+            Host.RunFrames(2);
+            Assert.True(lable == null);
         }
 
         // J30
@@ -468,7 +503,7 @@ namespace Tests
         {
             GameRules rules = StartBattle();
             var super = Build<SuperJoystickView>();
-            var xp = Build<XpInfoView>();
+            var xp = rules.m_canvas.GetComponentsInChildren<XpInfoView>().Single();
             Host.Frame();
             foreach (int power in new[] { 40, 100 })
             {
@@ -478,7 +513,10 @@ namespace Tests
             }
 
             // Rewards are totals: the popup shows the gain since the last shown one.
-            xp.ShowDamageInfo(new Sv2Cl_DamageInfo { rewardXp = 100, rewardGold = 10 });
+            AddForeign(500);
+            Send(new Sv2Cl_DamageInfo { casterId = 500, rewardXp = 100 });
+            Assert.False(On(xp.m_text));
+            Send(new Sv2Cl_DamageInfo { casterId = rules.LocalPlayer.Item.Id, rewardXp = 100, rewardGold = 10 });
             Assert.Equal(("+100 xp, +10 gold", 1f, true), (Txt(xp.m_effect), xp.m_bg.alpha, On(xp.m_text)));
             Host.RunFrames(160);
             Assert.Equal((0f, false), (xp.m_bg.alpha, On(xp.m_text)));

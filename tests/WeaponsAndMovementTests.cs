@@ -117,6 +117,22 @@ namespace Tests
             var attack = Assert.Single(Attacks()).m_paramsBullet;
             Assert.Equal(gun.View.m_bulletSpawnPoint.position.z, attack.m_spawnPos.z, 3);
             Assert.Equal(-1, attack.m_itemTargetId);
+            // The cannon aims along its -right; the shot leaves along the aim.
+            Vector3 dir = new Vector3(attack.m_spawnDir.x, attack.m_spawnDir.y, attack.m_spawnDir.z);
+            Assert.True(Vector3.Angle(-m_player.View.m_cannon.right, dir) < 3f);
+        }
+
+        // J23: the mortar (shoot delay 0.3 s) sends one shell after its delay on a release of the super stick.
+        [Fact]
+        public void Mortar_OnSuperStickRelease_FiresOneShellAfterItsDelay()
+        {
+            Joystick.GetJoystick("super_attack").OnPointerUp();
+            Host.Frame();
+            Assert.Empty(Attacks());
+            Host.RunFrames(30);
+
+            Assert.Single(Attacks());
+            Assert.Equal(FireThenIdle, States());
         }
 
         [Theory]
@@ -242,8 +258,7 @@ namespace Tests
         {
             Vector3 start = new Vector3(500, 5, 500);
             var hit = SpawnEnemy(503, start + new Vector3(0, 0, 10));
-            var splash = SpawnEnemy(504, start + new Vector3(2.2f, 0, 10));
-            Box(start + new Vector3(1, 0, 10), Vector3.one, 10).transform.parent = splash.transform;
+            var splash = SpawnEnemy(504, start + new Vector3(1.8f, 0, 10));
             var pref = Prefab<SimpleBullet>();
             pref.m_mask = 1 << 10;
             var bullet = Fire(pref, start);
@@ -260,8 +275,7 @@ namespace Tests
         public void SimpleBullet_AtLifeEnd_ReportsSplashTargets()
         {
             Vector3 start = new Vector3(500, 5, 500);
-            var near = SpawnEnemy(505, start + new Vector3(3, 0, 20.5f));
-            Box(start + new Vector3(1, 0, 20.5f), Vector3.one, 10).transform.parent = near.transform;
+            var near = SpawnEnemy(505, start + new Vector3(1.8f, 0, 20.5f));
             var pref = Prefab<SimpleBullet>();
             pref.m_mask = 1 << 10;
             var bullet = Fire(pref, start);

@@ -12,6 +12,7 @@ namespace UnityEngine
         public T GetComponent<T>() => m_gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInChildren<T>() { T[] found = GetComponentsInChildren<T>(); return found.Length > 0 ? found[0] : default(T); }
         public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
 
         internal override void DestroyNow()

@@ -342,6 +342,7 @@ namespace UI.Battle {
                 return;
 
             if (caster.Id == Game.Instance.Rules.LocalPlayer.Item.Id) {
+                GetComponentInChildren<XpInfoView>().ShowDamageInfo(data);
             }
         }
 

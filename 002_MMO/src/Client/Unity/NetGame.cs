@@ -235,6 +235,7 @@ namespace MMO.Client.Unity
                 case EDataType.Sv2Cl_ShowEmoji: OnShowEmoji(reader.Read<Sv2Cl_ShowEmoji>()); break;
                 case EDataType.Sv2Cl_DamageInfo: OnDamageInfo(reader.Read<Sv2Cl_DamageInfo>()); break;
                 case EDataType.SceneObjectEvent: OnSceneObjectEvent(reader.Read<SceneObjectEvent>()); break;
+                case EDataType.SceneObjectReplication: OnSceneObjectReplication(reader.Read<SceneObjectReplication>()); break;
                 case EDataType.GameEnd: Scene.RulesImpl.OnGameEnd(reader.Read<GameEnd>()); break;
                 default:
                     DebugReturn(DebugLevel.INFO, "Event not handled: " + (EDataType)eventData.Code);
@@ -275,6 +276,8 @@ namespace MMO.Client.Unity
             State = GameState.WorldEntered;
 
             GameListener.OnSpawnLocalPlayer(this, Avatar, LocalPlayerPrefab, pos);
+            foreach (var so in UnityEngine.Object.FindObjectsOfType<SceneObjectWrapper>())
+                so.OnSpawnLocalPlayer(Avatar);
         }
 
         #endregion world
@@ -438,6 +441,14 @@ namespace MMO.Client.Unity
             SceneObjectWrapper so;
             if (Scene.TryGetObject(data.m_objectId, out so))
                 so.HandleEvent(data.m_eventId, data.m_params);
+        }
+
+        private void OnSceneObjectReplication(SceneObjectReplication data)
+        {
+            SceneObjectWrapper so;
+            if (Scene.TryGetObject(data.m_objectId, out so))
+                foreach (DictionaryEntry p in data.m_properties)
+                    so.SetProperty((string)p.Key, p.Value);
         }
 
         #endregion events
