@@ -115,6 +115,16 @@ namespace Tests
             Assert.Null(RcClient.Instance.Rc.Token);
         }
 
+        // The ping check holds no peer after Connect: Disconnect has nothing to close.
+        [Fact]
+        public void ConnectGameServerTest_DisconnectAfterConnect_ClosesNothing()
+        {
+            var check = new ConnectGameServerTest();
+            Assert.True(check.Connect("localhost"));
+            check.Disconnect();
+            Assert.False(check.RequestOperation(EType.Login, null, null));
+        }
+
         [Fact]
         public void NetGame_EntersWorld_AndServerEventsBecomeItems()
         {

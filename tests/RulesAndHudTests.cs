@@ -238,6 +238,8 @@ namespace Tests
             Object.Destroy(ctf.m_flagTeam2.m_uiAnchore.gameObject);
             Host.RunFrames(2);
             Assert.Single(ctf.m_lablesRoot.GetComponentsInChildren<TeamFlagView>());
+            // The gone marker no longer hears team changes.
+            Assert.Single(ctf.onChangeLocalPlayerTeam.GetInvocationList());
         }
 
         // J28
@@ -464,6 +466,16 @@ namespace Tests
             Assert.Equal(1f - 0.5f / gun.BaseWeapon.ReloadTime, slots[0].m_cooldown.fillAmount, 2);
             slots[0].DropWeapon();
             Assert.Contains(EType.Cl2Sv_DropWeapon, Queued());
+
+            // The same weapon out of ammo, then given ammo again, is shown again.
+            Send(new ItemChangeWeaponInSlot(me.Item.Id, 0, new ItemEquipmentSlotInfo { m_count = 1, m_weaponId = 57, m_params = new ItemEquipmentWeaponParams { m_armoredBullets = 3 }, m_upgrades = new ItemEquipmentSlotUpgrades() }));
+            Host.Frame();
+            Send(new Sv2Cl_WeaponChangeBulletsCount(me.Item.Id, 0, 0));
+            Host.Frame();
+            Assert.Equal((Color.black, false), (slots[0].m_icon.color, On(slots[0].m_dropWeapon)));
+            Send(new Sv2Cl_WeaponChangeBulletsCount(me.Item.Id, 0, 3));
+            Host.Frame();
+            Assert.Equal((Color.white, true), (slots[0].m_icon.color, On(slots[0].m_dropWeapon)));
         }
 
         // J30

@@ -96,7 +96,8 @@ namespace Tests
                 sent += Game.Instance.NetGame.LostMoveFrame;
             }
 
-            Assert.InRange(player.transform.position.z - z, 15f, 25f);
+            // One second at the server's move_speed 10.
+            Assert.InRange(player.transform.position.z - z, 7.5f, 12.5f);
             Assert.InRange(sent, 5, 15);
             Assert.Equal(player.transform.position.z - 160f, Player.ActiveCamera.transform.position.z, 3);
         }
@@ -128,6 +129,32 @@ namespace Tests
 
             Assert.Equal(0.25f, player.HpProgress);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<UI.ObjectLable>(), l => l.m_hpValue.text == "100");
+
+            Props(31, "move_speed", 30);
+            Assert.Equal(30f, player.MoveSpeed);
+        }
+
+        // J19: a hat hides the Slot5 default; taking it off (hatId 0) shows the default again.
+        [Fact]
+        public void Player_HatOnThenOff_RestoresSlot5Default()
+        {
+            Player player = StartSession();
+            Transform slot5 = player.View.GetWeaponSlot(StaticData.EWeaponSlotType.Slot5).transform;
+            var standard = new GameObject("Standard");
+            standard.transform.SetParent(slot5, false);
+            HatView[] hats = Factory.Instance.m_hats;
+            Factory.Instance.m_hats = new[] { null, new GameObject("Hat").AddComponent<HatView>() };
+            try
+            {
+                Props(31, "hatId", 1);
+                Assert.False(standard.activeSelf);
+                Props(31, "hatId", 0);
+                Assert.True(standard.activeSelf);
+            }
+            finally
+            {
+                Factory.Instance.m_hats = hats;
+            }
         }
 
         // J19: a team that is not an int is refused.
@@ -189,6 +216,12 @@ namespace Tests
             Assert.True(foe.ActiveWeapon.IsEquipped);
             Assert.Equal(Factory.Instance.m_enemyTeamColor, foe.m_circle.material.color);
             Assert.DoesNotContain("[Exception]", Log);
+
+            var item = (AvatarItem)foe.Item;
+            Send(new ItemDestroyed { m_itemId = 500, m_itemType = (byte)EItemType.Avatar });
+            Host.Frame();
+            Assert.Null(item.onChangeWeapon);
+            Assert.Null(item.onChangeActiveWeapon);
         }
 
         // J20
@@ -307,7 +340,12 @@ namespace Tests
             Assert.DoesNotContain("Unsupported!", Log);
 
             // It lands at height 0 (the flight ignores the heights), below this map's ground: the player goes to it.
-            Vector3 landed = UnityEngine.Object.FindObjectOfType<LevelObjects.EnergyObject>().transform.position;
+            Transform energy = UnityEngine.Object.FindObjectOfType<LevelObjects.EnergyObject>().transform;
+            Vector3 landed = energy.position;
+            // The flight has ended: the object stays where it is put.
+            energy.position = landed + Vector3.up;
+            Host.Frame();
+            Assert.Equal(landed + Vector3.up, energy.position);
             Send(new ItemTeleport { m_itemId = 31, m_itemType = (byte)EItemType.Avatar, m_position = V(landed - new Vector3(0, 1, 0)) });
             Host.RunFrames(2);
             Assert.Contains("Unsupported!", Log);

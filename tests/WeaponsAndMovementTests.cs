@@ -73,13 +73,13 @@ namespace Tests
             return go.AddComponent<T>();
         }
 
-        WeaponController MakeWeapon(int id, EWeaponShootType type, ItemView owner, System.Action<WeaponController> setup = null)
+        WeaponController MakeWeapon(int id, EWeaponShootType type, ItemView owner, System.Action<WeaponController> setup = null, int slot = 0)
         {
             var wc = new GameObject("Weapon").AddComponent<WeaponController>();
             wc.m_shootType = type;
             wc.m_viewPref = Resources.Load<WeaponView>("Weapons/CannonView");
             setup?.Invoke(wc);
-            wc.Init(new BaseWeapon(id, owner.Item), owner.View.GetWeaponSlot(0), owner);
+            wc.Init(new BaseWeapon(id, owner.Item), owner.View.GetWeaponSlot(slot), owner);
             return wc;
         }
 
@@ -194,11 +194,13 @@ namespace Tests
         }
 
         // J23: one client-bullet attack queues bullets_per_attack bullets, spawned bullets_spawn_delay apart;
-        // the fire ends once they are out.
-        [Fact]
-        public void ClientBulletWeapon_SpawnsQueuedBulletsSpacedByDelay()
+        // the fire ends once they are out, also in a slot that shows no weapon (Slot1).
+        [Theory]
+        [InlineData(0)]
+        [InlineData(1)]
+        public void ClientBulletWeapon_SpawnsQueuedBulletsSpacedByDelay(int slot)
         {
-            var wc = MakeWeapon(902, EWeaponShootType.CLIENT_BULLET, m_player, w => w.m_bulletPref = Prefab<BaseBullet>());
+            var wc = MakeWeapon(902, EWeaponShootType.CLIENT_BULLET, m_player, w => w.m_bulletPref = Prefab<BaseBullet>(), slot);
             wc.BeginFire();
             var counts = new List<int>();
             for (int i = 0; i < 12; i++)

@@ -53,7 +53,7 @@ namespace LevelObjects
                                 
                 // The loop runs one frame with dt clamped to 2 s, so the last frame places the
                 // object exactly on the target before it stops.
-                if (dt > animationTime)
+                if (dt >= animationTime)
 					break;
 
 				yield return null;

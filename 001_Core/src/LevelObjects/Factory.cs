@@ -18,7 +18,7 @@ namespace LevelObjects
     {
         public Color         m_myTeamColor;
         public Color         m_enemyTeamColor;
-        public ObjectInfo[]  m_arObjects;
+        public ObjectInfo[]  m_arObjects = new ObjectInfo[0];
         public Transform[]   m_bullets;
         public InteractorView[] m_interactors;
         public TankView[]    m_tanks;

@@ -208,7 +208,7 @@ namespace LevelObjects
             // m_hideAreaCount above zero means this avatar stands in cover. There an enemy of the
             // local player is drawn only while some avatar of another team is within 25 units.
             // Otherwise its label, body and circle are hidden.
-            if (State == EItemStates.Idle && m_hideAreaCount > 0 && Game.Instance.Rules.LocalPlayer != null)
+            if (State == EItemStates.Idle && m_hideAreaCount > 0 && Game.Instance.Rules.LocalPlayer != null && Game.Instance.Rules.LocalPlayer.Item != null)
             {
                 if (Item.Team != Game.Instance.Rules.LocalPlayer.Item.Team)
                 {                
@@ -288,6 +288,8 @@ namespace LevelObjects
             Item.PropertyChanged -= Item_PropertyChanged;
             Item.OnShowEmoji -= Item_OnShowEmoji;
             Item.onJump -= Item_OnJump;
+            (Item as AvatarItem).onChangeWeapon -= Item_ChangeWepon;
+            (Item as AvatarItem).onChangeActiveWeapon -= Item_ChangeActiveWeapon;
         }
 
         private void Item_PropertyChanged(Item item, string strName, object value)

@@ -102,7 +102,10 @@ namespace LevelObjects
             Item.PropertyChanged -= Item_PropertyChanged;
             Item.SetProperty -= Item_SetProperty;
             Item.OnShowEmoji -= Item_OnShowEmoji;
+            Item.onItemSynchPos -= Item_OnItemSynchPos;
             (Item as AvatarItem).onChangeWeapon -= Item_ChangeWepon;
+            m_attackJoystick.onPointerUp -= OnAttackJoystickUp;
+            m_superJoystick.onPointerUp -= OnSuperJoystickUp;
         }
 
         void Item_OnShowEmoji(string emoji)
@@ -141,6 +144,11 @@ namespace LevelObjects
             else if (name == EnergyGrab.Property_Energy)
             {
                 this.UpdateEnergyLable();
+            }
+            else if (name == "move_speed")
+            {
+                var iSpeed = this.Item.Property["move_speed"] as int?;
+                this.MoveSpeed = iSpeed.Value;
             }
             else if (name == "damage_mult")
             {
@@ -191,7 +199,7 @@ namespace LevelObjects
             if (item.Property.ContainsKey("move_speed"))
             {
                 var iSpeed = this.Item.Property["move_speed"] as int?;
-                this.MoveSpeed = 20;
+                this.MoveSpeed = iSpeed.Value;
             }
             if (item.Property.ContainsKey("damage_mult"))
             {

@@ -67,6 +67,12 @@ namespace LevelObjects
             }
             if(id<=0){
                 if(m_activeHat!=null){
+                    // The Slot5 children hidden for the hat are shown again.
+                    Transform hatSlot = m_activeHat.transform.parent;
+                    for (int i = 0; i < hatSlot.childCount; ++i)
+                    {
+                        hatSlot.GetChild(i).gameObject.SetActive(true);
+                    }
                     Destroy(m_activeHat.gameObject);
                 }
                 m_activeHat = null;

@@ -46,7 +46,7 @@ namespace LevelObjects
         /// </summary>
         protected override void OnDetachItem()
         {
-            if (Game.Instance.Rules.LocalPlayer == null)
+            if (Game.Instance.Rules == null || Game.Instance.Rules.LocalPlayer == null)
             {
                 return;
             }

@@ -144,11 +144,13 @@ namespace UI
 
                     if (m_dropWeapon != null)
                         m_dropWeapon.gameObject.SetActive(false);
+                    // The weapon is set up again once it has ammo.
+                    m_currInstanceId = -1;
                 }
                 else
                 {
                     // Icon, colour and drop button are reset only when a different weapon instance
-                    // lands in the slot.
+                    // lands in the slot, or a weapon gets ammo again.
                     if (m_currInstanceId != selectedController.InstanceId)
                     {
                         // The sentinel differs from any real count, so the label is always

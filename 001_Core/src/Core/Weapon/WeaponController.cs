@@ -170,21 +170,22 @@ namespace Core.Weapon
                 GameObject.Destroy(obj.gameObject, 1);
             }
 
-            if (m_shootDelayEffect != null)
+            if (m_shootDelayEffectPref != null)
             {
-                var obj = GameObject.Instantiate(m_shootDelayEffect, new Vector3(0, -1000, 0), Quaternion.identity);
+                var obj = GameObject.Instantiate(m_shootDelayEffectPref, new Vector3(0, -1000, 0), Quaternion.identity);
                 GameObject.Destroy(obj.gameObject, 1);
             }
         }
 
         /// <summary>
-        /// This rebinds the controller to a new BaseWeapon and gives it a new InstanceId. It does
-        /// not unsubscribe from the previous weapon's onChangeState.
+        /// This rebinds the controller to a new BaseWeapon and gives it a new InstanceId. It
+        /// unsubscribes from the previous weapon's onChangeState.
         /// </summary>
         public void RefrashInstance(MMO.Client.Unity.Weapon.BaseWeapon baseWeapon, WeaponSlot slot, ItemView owner)
         {
             InstanceId = s_oldGenInstanceId;
             s_oldGenInstanceId++;
+            m_baseWeapon.onChangeState -= BaseWeapon_OnChangeState;
             m_baseWeapon = baseWeapon;
             m_baseWeapon.onChangeState += BaseWeapon_OnChangeState;
             m_traceDist = baseWeapon.RecordBullet.speed.Value * baseWeapon.RecordBullet.life_time.Value;
@@ -563,7 +564,8 @@ namespace Core.Weapon
                     bullet.Init(this, AttackPower);
 
                     m_oldWaitBulletSpawnTime = Time.time;
-                    m_weaponView.PlayFireAnimation();
+                    if (m_weaponView != null)
+                        m_weaponView.PlayFireAnimation();
                     if (m_fireEffects != null)
                     {
                         foreach (var item in m_fireEffects)
@@ -666,7 +668,8 @@ namespace Core.Weapon
                         }
                         m_fireEffects[i].BeginFire();
                     }
-                    m_weaponView.BeginFire();
+                    if (m_weaponView != null)
+                        m_weaponView.BeginFire();
                 }
             }
 

@@ -28,6 +28,8 @@ namespace MMO.Client.Unity
 
         public void Disconnect()
         {
+            if (m_peer == null)
+                return;
             // Service is called right after Disconnect so the disconnect is sent immediately,
             // before the peer is dropped.
             m_peer.Disconnect();

@@ -42,14 +42,14 @@ namespace Core.Weapon.Bullets
 			Ray ray = new Ray(m_oldCheckPos, transform.forward);
 
 			float rayDist = (transform.position - m_oldCheckPos).magnitude;
-			// Player hits are tested before walls, and OnHit destroys the bullet before any
+			// Player hits are tested before walls, and a bullet exploded by OnHit does not
 			// bounce.
 			if (Physics.Raycast(ray, out hit, rayDist, this.m_maskPlayers.value))
 			{
 				OnHit(hit.collider, hit.point);
 			}
 
-			if (Physics.Raycast(ray, out hit, rayDist, m_maskWalls.value))
+			if (!m_bExplosion && Physics.Raycast(ray, out hit, rayDist, m_maskWalls.value))
 			{
 				// Each bounce restarts the life timer, so a bouncing shot can last longer than one
 				// lifetime.

@@ -38,6 +38,11 @@ namespace UI.Battle.CTF {
             }
         }
 
+        private void OnDestroy() {
+            if (Game.Instance.Rules != null)
+                Game.Instance.Rules.onChangeLocalPlayerTeam -= OnLocalPlayerChangeTeam;
+        }
+
         public void Init(MMO.Client.Unity.World.Objects.TeamFlag flag) {
             m_flag = flag;
             this.Anchore = m_flag.m_uiAnchore;

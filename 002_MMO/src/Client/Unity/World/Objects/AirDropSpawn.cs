@@ -22,7 +22,9 @@ namespace MMO.Client.Unity.World.Objects
         {
             if (iEventId == 0)
             {
-                // Each event makes a new view instance; an earlier one is not removed here.
+                // Each event makes a new view instance; an earlier one is removed.
+                if (m_dropView != null)
+                    Destroy(m_dropView.gameObject);
                 m_dropView = MonoBehaviour.Instantiate(m_dropViewPref);
                 m_dropView.transform.parent = this.transform;
                 m_dropView.transform.localPosition = Vector3.zero;

@@ -112,14 +112,14 @@ namespace MMO.Client.Unity.World.Objects
             get
             {
                 // activeInHierarchy is false also when a parent is off, so setting true may not
-                // change it.
+                // change it; the setter compares the object's own flag.
                 return this.gameObject.activeInHierarchy;
             }
             set
             {
                 // Guards calls on an already destroyed Unity object.
                 if (this.gameObject == null) return;
-                if (this.gameObject.activeInHierarchy != value)
+                if (this.gameObject.activeSelf != value)
                 {
                     this.gameObject.SetActive(value);
                     // Only called on a real change, so subclasses never see repeated toggles.
