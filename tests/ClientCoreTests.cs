@@ -24,7 +24,7 @@ using Op = MMO.Common.Operations;
 namespace Tests
 {
     /// <summary>
-    /// Client network core (J7-J13) on the in-process server. The test is the listener of Rc and
+    /// Client network core on the in-process server. The test is the listener of Rc and
     /// NetGame (Core.Game would build the whole scene's views).
     /// </summary>
     public class ClientCoreTests : GameTest, IGameListener, IRcListener, IDisposable

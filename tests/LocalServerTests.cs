@@ -16,7 +16,7 @@ using Buy = MMO.Common.Operations.Cl2Sv_BuyGolds;
 namespace Tests
 {
     /// <summary>
-    /// The offline server (J1-J6) driven as the client drives it: a request through Peer.OpManager
+    /// The offline server driven as the client drives it: a request through Peer.OpManager
     /// (OpCustom), then Service, the reply through the finish callback and events through the listener.
     /// </summary>
     public class LocalServerTests : EngineTest

@@ -30,7 +30,7 @@ using TeamFlag = MMO.Client.Unity.World.Objects.TeamFlag;
 namespace Tests
 {
     /// <summary>
-    /// Rules views, battle HUD and widgets (J27-J30) in the offline session; the widgets are built as
+    /// Rules views, battle HUD and widgets in the offline session; the widgets are built as
     /// the battle scene would hold them, and server events reach NetGame as its peer hands them on.
     /// </summary>
     public class RulesAndHudTests : GameTest, IDisposable
@@ -151,7 +151,6 @@ namespace Tests
             });
         }
 
-        // J27
         [Fact]
         public void GameRules_TimerAndGameEnd_ReachHudAndPodium()
         {
@@ -176,7 +175,7 @@ namespace Tests
             Assert.Same(podium.m_positions[0], me.View.transform.parent);
         }
 
-        // J28 (with the DM RulesInfoView of J29)
+        // With the DM RulesInfoView
         [Theory]
         [InlineData(1, 0, 2, 0, 2)]
         [InlineData(2, 9, 1, 0, 1)]
@@ -201,7 +200,6 @@ namespace Tests
             Assert.Equal((rank, "#" + rank), (Deathmatch.LocalPlayerRank, Txt(view.m_rank)));
         }
 
-        // J28
         [Fact]
         public void CTFView_FlagTouchedAndScores_FlagRidesCarrierScoresShowMyTeamFirst()
         {
@@ -242,7 +240,6 @@ namespace Tests
             Assert.Single(ctf.onChangeLocalPlayerTeam.GetInvocationList());
         }
 
-        // J28
         [Fact]
         public void DestroyBase_OwnBaseHit_ShowsHpAndAlarmsAtMostEveryFiveSeconds()
         {
@@ -271,7 +268,6 @@ namespace Tests
             Assert.True(db.m_audioBaseAttaked.isPlaying);
         }
 
-        // J28
         [Fact]
         public void EnergyGrabView_ScoresAndPlayTimer_ShowTeamEnergy()
         {
@@ -288,7 +284,6 @@ namespace Tests
             Assert.Equal((true, "30"), (On(eg.m_timer), Txt(eg.m_timer)));
         }
 
-        // J28
         [Fact]
         public void Domination_OnCreatePlayer_PlacesMarkerAndUiCopyPerPoint()
         {
@@ -325,7 +320,7 @@ namespace Tests
             return (point, marks);
         }
 
-        // J13 + J29 + J32: the server's replication of synced fields reaches the rules, the HUD and a point
+        // The server's replication of synced fields reaches the rules, the HUD and a point
         [Fact]
         public void Replication_OfRulesAndPoint_SwitchesHudAndRecoloursPoint()
         {
@@ -345,7 +340,7 @@ namespace Tests
             Assert.Equal((0.5f, true, false), (point.captureProgress, On(marks[1]), On(marks[0])));
         }
 
-        // J32: a point shows the state it got before the own avatar existed once the avatar spawns
+        // A point shows the state it got before the own avatar existed once the avatar spawns
         [Fact]
         public void DominationPoint_SetBeforeSpawn_ShowsStateWhenAvatarSpawns()
         {
@@ -356,7 +351,6 @@ namespace Tests
             Assert.Equal((false, false, true), (On(marks[0]), On(marks[1]), On(marks[2])));
         }
 
-        // J29
         [Fact]
         public void BattleUi_FollowsRulesStateConnectionHpAndPing()
         {
@@ -387,7 +381,6 @@ namespace Tests
             Assert.Equal("Start", Application.loadedLevelName);
         }
 
-        // J29
         [Fact]
         public void RulesInfoViewsAndScoreProgress_FollowTimerAndScores()
         {
@@ -416,7 +409,6 @@ namespace Tests
             Assert.Equal(("3", 0.3f, "5", 0.5f), (progress[0].m_cout.text, progress[0].m_progress.fillAmount, progress[1].m_cout.text, progress[1].m_progress.fillAmount));
         }
 
-        // J29
         [Fact]
         public void GameFinalDlg_ListsTeamsAndExitShowsAdEndsGameForHangar()
         {
@@ -440,7 +432,6 @@ namespace Tests
             Assert.Equal((true, "MechAngar"), (Game.Instance.IsEnd, Application.loadedLevelName));
         }
 
-        // J30
         [Fact]
         public void LocalPlayerWeaponSlot_ShowsAmmoReloadFiresOnceAndDrops()
         {
@@ -478,7 +469,6 @@ namespace Tests
             Assert.Equal((Color.white, true), (slots[0].m_icon.color, On(slots[0].m_dropWeapon)));
         }
 
-        // J30
         [Fact]
         public void ObjectLable_OfForeignPlayer_ShowsHpEnergyEmojiAndFollowsAnchor()
         {
@@ -509,7 +499,6 @@ namespace Tests
             Assert.True(lable == null);
         }
 
-        // J30
         [Fact]
         public void SuperJoystickXpAndHitText_ShowPowerRewardsAndDamage()
         {
@@ -547,7 +536,6 @@ namespace Tests
             Assert.Equal((false, Color.white), (hit.m_animation.isPlaying, hit.m_text.color));
         }
 
-        // J30
         [Fact]
         public void EmojiDlg_ItemPressed_SendsEmojiClosesAndLocksFourSeconds()
         {
@@ -572,7 +560,6 @@ namespace Tests
             Assert.True(On(dlg.m_dialogView));
         }
 
-        // J30
         [Fact]
         public void Radar_TurnsAndMovesMapUnderPlayerAndSizesZones()
         {
@@ -599,7 +586,6 @@ namespace Tests
             Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual);
         }
 
-        // J30
         [Fact]
         public void TacticsCameraSwitcher_SwitchesToOverviewAndBack()
         {

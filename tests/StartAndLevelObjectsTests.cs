@@ -57,7 +57,6 @@ namespace Tests
             return ((ItemUserData)item.UserData).m_unityObject.GetComponent<ForeignPlayer>();
         }
 
-        // J18
         [Fact]
         public void AppEntry_OnEmptyScene_LogsInEntersWorldAndBuildsLocalPlayer()
         {
@@ -75,7 +74,6 @@ namespace Tests
             Assert.DoesNotContain("[Error]", Log);
         }
 
-        // J19
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -102,7 +100,6 @@ namespace Tests
             Assert.Equal(player.transform.position.z - 160f, Player.ActiveCamera.transform.position.z, 3);
         }
 
-        // J19
         [Fact]
         public void Player_JumpButton_LiftsOffAndPlaysJumpSound()
         {
@@ -117,7 +114,6 @@ namespace Tests
             Assert.DoesNotContain("[Exception]", Log);
         }
 
-        // J19
         [Fact]
         public void Player_HpProperty_UpdatesProgressAndLabel()
         {
@@ -134,7 +130,7 @@ namespace Tests
             Assert.Equal(30f, player.MoveSpeed);
         }
 
-        // J19: a hat hides the Slot5 default; taking it off (hatId 0) shows the default again.
+        // A hat hides the Slot5 default; taking it off (hatId 0) shows the default again.
         [Fact]
         public void Player_HatOnThenOff_RestoresSlot5Default()
         {
@@ -157,7 +153,7 @@ namespace Tests
             }
         }
 
-        // J19: a team that is not an int is refused.
+        // A team that is not an int is refused.
         [Fact]
         public void Player_TeamPropertyNotInt_IsLoggedAsInvalid()
         {
@@ -168,7 +164,6 @@ namespace Tests
             Assert.Contains("[Error] Invalid type", Log);
         }
 
-        // J19
         [Fact]
         public void Player_DeathThenRespawn_DropsAndRebuildsBodyAndWeapons()
         {
@@ -197,7 +192,6 @@ namespace Tests
             Assert.DoesNotContain("[Exception]", Log);
         }
 
-        // J20
         [Fact]
         public void ForeignPlayer_FollowsMoveLookJump_EquipsWeaponInEnemyColour()
         {
@@ -224,7 +218,6 @@ namespace Tests
             Assert.Null(item.onChangeActiveWeapon);
         }
 
-        // J20
         [Fact]
         public void ForeignPlayer_InCover_HiddenUnlessAnEnemyIsNear()
         {
@@ -242,7 +235,6 @@ namespace Tests
             Assert.True(foe.m_circle.gameObject.activeSelf);
         }
 
-        // J20
         [Fact]
         public void ForeignPlayer_DeathHideIdle_PlaysDeathVisualsAndRestores()
         {
@@ -272,7 +264,7 @@ namespace Tests
             Assert.DoesNotContain("[Exception]", Log);
         }
 
-        // J27: without teams the first five on the podium stand, the rest lie dead.
+        // Without teams the first five on the podium stand, the rest lie dead.
         [Theory]
         [InlineData(4, false)]
         [InlineData(5, true)]
@@ -289,7 +281,7 @@ namespace Tests
             Assert.Equal(dead, player.View.m_animator.GetBool("Dead"));
         }
 
-        // J19: the gun released without aim turns to an enemy in cover only when it is near enough to be seen.
+        // The gun released without aim turns to an enemy in cover only when it is near enough to be seen.
         [Theory]
         [InlineData(10f, true)]
         [InlineData(40f, false)]
@@ -305,7 +297,6 @@ namespace Tests
             Assert.Equal(aimed, Vector3.Angle(-player.View.m_cannon.right, toFoe) < 5f);
         }
 
-        // J21
         [Fact]
         public void WorldWeapon_InTriggerRange_IsListedAndDroppedOnExitAndRemoval()
         {
@@ -328,7 +319,7 @@ namespace Tests
             Assert.True(weapon == null);
         }
 
-        // J21 (the local server refuses pickups: J4)
+        // The local server refuses pickups
         [Fact]
         public void EnergyObject_TouchedByPlayer_SendsPickupRequest()
         {
@@ -351,7 +342,6 @@ namespace Tests
             Assert.Contains("Unsupported!", Log);
         }
 
-        // J22
         [Fact]
         public void Interactors_SpawnEffectApplyAndUndoTheirChange()
         {
@@ -379,7 +369,7 @@ namespace Tests
             Assert.DoesNotContain("[Exception]", Log);
         }
 
-        // J22: an id past the interactor table makes nothing.
+        // An id past the interactor table makes nothing.
         [Fact]
         public void InstanceInteractor_UnknownId_MakesNothing()
         {
@@ -388,7 +378,7 @@ namespace Tests
             Assert.Null(Factory.Instance.InstanceInteractor(Factory.Instance.m_interactors.Length, 1, player.transform));
         }
 
-        // J19: a vehicle without a view of its own (view_id 0) gets the body at its id, else the first.
+        // A vehicle without a view of its own (view_id 0) gets the body at its id, else the first.
         [Theory]
         [InlineData(1, "Tank2(Clone)")]
         [InlineData(5, "Tank(Clone)")]

@@ -10,12 +10,12 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Static data (J14-J17). Expected values are worked out by hand from the shipped rows in
+    /// Static data. Expected values are worked out by hand from the shipped rows in
     /// 004_StaticData/Resources/StaticDb.json and the formulas in the code.
     /// </summary>
     public class StaticDataTests : EngineTest
     {
-        // J14: the shipped tables, as the game reads them (level2killxp keyed by caster_level).
+        // The shipped tables, as the game reads them (level2killxp keyed by caster_level).
         [Fact]
         public void StaticDb_LoadsShippedTables()
         {
@@ -29,7 +29,7 @@ namespace Tests
             Assert.Null(db.weapon[57].level);
         }
 
-        // J14: the replicated tables go to JSON and back, then become the Data's own tables.
+        // The replicated tables go to JSON and back, then become the Data's own tables.
         [Fact]
         public void ReplicateTables_ToJsonAndOverride_SharesTablesWithData()
         {
@@ -52,7 +52,7 @@ namespace Tests
             Assert.Single(data.account);
         }
 
-        // J14: an inventory item to a DB row and back; negative ids are marked null.
+        // An inventory item to a DB row and back; negative ids are marked null.
         [Fact]
         public void SItemInfo_ToDbItemAndBack_MarksNegativeIdsNull()
         {
@@ -74,7 +74,7 @@ namespace Tests
                 back.m_upgradeTower, back.m_upgradeTrack, back.m_upgradeGun });
         }
 
-        // J15: levelup thresholds 0, 100, 250 ... 4000 for levels 1 to 11.
+        // Levelup thresholds 0, 100, 250 ... 4000 for levels 1 to 11.
         [Theory]
         [InlineData(-5, 1)]
         [InlineData(99, 1)]
@@ -86,7 +86,7 @@ namespace Tests
             Assert.Equal(level, PlayerUtils.Xp2Level(xp));
         }
 
-        // J15: exp_info row 3 holds winner 70 / looser 28 exp, winner 40 / looser 14 gold; row 3's gold is 3.
+        // exp_info row 3 holds winner 70 / looser 28 exp, winner 40 / looser 14 gold; row 3's gold is 3.
         [Fact]
         public void WinnerAndLooserRewards_FromOwnLevelRow()
         {
@@ -98,7 +98,7 @@ namespace Tests
             Assert.Throws<KeyNotFoundException>(() => PlayerUtils.CalcWinnerExp(99));
         }
 
-        // J15: target's exp (20, 25 ... 70) times level2killxp[myLevel].target_level_N; caster 1 has
+        // Target's exp (20, 25 ... 70) times level2killxp[myLevel].target_level_N; caster 1 has
         // 1.0 ... 2.0, caster 3 has 1.8 for target 11. Target 12 has no column: multiplier 1.
         [Theory]
         [InlineData(1, 1, 20f)]
@@ -127,7 +127,7 @@ namespace Tests
             }
         }
 
-        // J16: level 3 of 5 adds 60% of the bonus: tower damage +20%, gun attackspeed +10%, armor
+        // Level 3 of 5 adds 60% of the bonus: tower damage +20%, gun attackspeed +10%, armor
         // hardness +20%, track hardness +10% and speed +5%, engine speed +10%.
         [Theory]
         [InlineData(EUpgradeType.TOWER, 100, 400, 1000, 112)]
@@ -152,7 +152,7 @@ namespace Tests
                 new[] { rec.speed.Value, rec.hardness.Value, rec.attackspeed.Value, rec.damage.Value });
         }
 
-        // J16: vehicle 0 has price 1000, price mult 1.5, time mult 1.0. Level 2: start price
+        // Vehicle 0 has price 1000, price mult 1.5, time mult 1.0. Level 2: start price
         // 100 * 4 * 1.5 = 600, time 200 * 4 = 800 s, end price sqrt(800) = 28; level 0 ends at 1.
         [Fact]
         public void VehicleUpgradeCosts_FromVehicleRow()
@@ -164,7 +164,7 @@ namespace Tests
             Assert.Throws<KeyNotFoundException>(() => UpgradesInfo.CalcStartPrice(1, 99));
         }
 
-        // J17: tower = damage, gun = range, armor = reload, track = ammo, engine = fire rate.
+        // Tower = damage, gun = range, armor = reload, track = ammo, engine = fire rate.
         [Theory]
         [InlineData(EWeaponUpgradeType.DAMAGE, 1)]
         [InlineData(EWeaponUpgradeType.RANGE, 2)]
@@ -179,7 +179,7 @@ namespace Tests
             Assert.Equal(level, WeaponUpgradesInfo.GetUpgradeLevel(it, type));
         }
 
-        // J17: as BaseWeapon calls it. Weapon 14: cooldown 1.0, reload 3.0, storage 12; bullet 8:
+        // As BaseWeapon calls it. Weapon 14: cooldown 1.0, reload 3.0, storage 12; bullet 8:
         // speed 15, power 120. Damage 2: 120 + 7.2 * 2; range -3 (counts as 3): 15 + 2 * 3;
         // reload 4: 3.0 - 0.2 * 4; ammo 1: 12 + ceil(2.4); fire rate 5: 1.0 - 0.03 * 5.
         [Fact]

@@ -18,7 +18,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Weapons, bullets, aim helpers and movement (J23-J26) in the offline battle that AppEntry starts;
+    /// Weapons, bullets, aim helpers and movement in the offline battle that AppEntry starts;
     /// then the game server's peer is swapped for a double that keeps what the client sends.
     /// </summary>
     public class WeaponsAndMovementTests : GameTest
@@ -104,7 +104,7 @@ namespace Tests
 
         static WeaponViewEffect Shot => Resources.Load<WeaponViewEffect>("Effects/Shot");
 
-        // J23: the player's main gun, set up by the player on its slot, fires on the stick's release.
+        // The player's main gun, set up by the player on its slot, fires on the stick's release.
         [Fact]
         public void MainGun_OnStickRelease_SendsFireAttackFromItsViewThenIdle()
         {
@@ -122,7 +122,7 @@ namespace Tests
             Assert.True(Vector3.Angle(-m_player.View.m_cannon.right, dir) < 3f);
         }
 
-        // J23: the mortar (shoot delay 0.3 s) sends one shell after its delay on a release of the super stick.
+        // The mortar (shoot delay 0.3 s) sends one shell after its delay on a release of the super stick.
         [Fact]
         public void Mortar_OnSuperStickRelease_FiresOneShellAfterItsDelay()
         {
@@ -166,7 +166,7 @@ namespace Tests
             Assert.Equal(FireThenIdle, States());
         }
 
-        // J23: a ray weapon traces to the enemy, clips its beam there and reports the target.
+        // A ray weapon traces to the enemy, clips its beam there and reports the target.
         [Fact]
         public void RayWeapon_HitsEnemy_ClipsBeamAndReportsTarget()
         {
@@ -193,7 +193,7 @@ namespace Tests
             Assert.Equal(FireThenIdle, States());
         }
 
-        // J23: one client-bullet attack queues bullets_per_attack bullets, spawned bullets_spawn_delay apart;
+        // One client-bullet attack queues bullets_per_attack bullets, spawned bullets_spawn_delay apart;
         // the fire ends once they are out, also in a slot that shows no weapon (Slot1).
         [Theory]
         [InlineData(0)]
@@ -215,7 +215,7 @@ namespace Tests
             Assert.Equal(FireThenIdle, States());
         }
 
-        // J23: one shot of a consumable weapon spends one of the account's items.
+        // One shot of a consumable weapon spends one of the account's items.
         [Fact]
         public void OneShoot_ConsumableWeapon_ConsumesItemAndAttacks()
         {
@@ -231,7 +231,7 @@ namespace Tests
             Assert.Single(Attacks());
         }
 
-        // J23: a remote weapon replays the server's state change: it fires (sending nothing) and stops.
+        // A remote weapon replays the server's state change: it fires (sending nothing) and stops.
         [Fact]
         public void RemoteWeapon_ReplaysServerStateChange()
         {
@@ -254,7 +254,7 @@ namespace Tests
             return bullet;
         }
 
-        // J24: a straight shot reports the player it hits and the one in its splash, in one request.
+        // A straight shot reports the player it hits and the one in its splash, in one request.
         [Fact]
         public void SimpleBullet_ReportsDirectAndSplashTargetsOnce()
         {
@@ -272,7 +272,7 @@ namespace Tests
             Assert.Equal(new[] { hit.Item.Id, splash.Item.Id }, sent.m_targets);
         }
 
-        // J24: a straight shot that ends its life beside a player reports it from its splash.
+        // A straight shot that ends its life beside a player reports it from its splash.
         [Fact]
         public void SimpleBullet_AtLifeEnd_ReportsSplashTargets()
         {
@@ -287,7 +287,7 @@ namespace Tests
             Assert.Equal(new[] { near.Item.Id }, Assert.Single(Attacks()).m_paramsClietBullet.m_targets);
         }
 
-        // J24: attack power 0 lobs at 85 degrees, 1 at 45; the shell faces its path.
+        // Attack power 0 lobs at 85 degrees, 1 at 45; the shell faces its path.
         [Theory]
         [InlineData(0f, 85f)]
         [InlineData(1f, 45f)]
@@ -306,7 +306,7 @@ namespace Tests
             Assert.True(Vector3.Angle(bullet.transform.forward, velocity) < 5f);
         }
 
-        // J24: a ricochet bounces off a wall and reports the player on its way back.
+        // A ricochet bounces off a wall and reports the player on its way back.
         [Fact]
         public void RicochetBullet_BouncesOffWallAndReportsPlayer()
         {
@@ -323,7 +323,7 @@ namespace Tests
             Assert.Equal(new[] { enemy.Item.Id }, Assert.Single(Attacks()).m_paramsClietBullet.m_targets);
         }
 
-        // J24: a ray bullet re-casts every frame: full beam while clear, then clipped at the player it reports.
+        // A ray bullet re-casts every frame: full beam while clear, then clipped at the player it reports.
         [Fact]
         public void SimpleRay_RecastsEachFrameAndReportsHit()
         {
@@ -341,7 +341,7 @@ namespace Tests
             Assert.Empty(Object.FindObjectsOfType<SimpleRay>());
         }
 
-        // J24: the array hands its owner and power to its bullets, puts them on their spawn points and goes.
+        // The array hands its owner and power to its bullets, puts them on their spawn points and goes.
         [Fact]
         public void SimpleBulletsArray_PlacesItsBullets()
         {
@@ -363,7 +363,7 @@ namespace Tests
             Assert.All(bullets, b => Assert.Equal(0.5f, b.AttackPower));
         }
 
-        // J24: at the end of its life (bullet 5: 0.5 s) a bullet explodes, its effect spawned, and is gone.
+        // At the end of its life (bullet 5: 0.5 s) a bullet explodes, its effect spawned, and is gone.
         [Fact]
         public void BaseBullet_AtLifeEnd_ExplodesAndCleansUp()
         {
@@ -380,7 +380,7 @@ namespace Tests
         }
 
 
-        // J25: the straight guide ends at the first wall along the muzzle, or at full range.
+        // The straight guide ends at the first wall along the muzzle, or at full range.
         [Fact]
         public void LineRenderHelper_ShowsLineToFirstHit()
         {
@@ -399,7 +399,7 @@ namespace Tests
             Assert.Equal(-8f, line.GetPosition(1).x, 3);
         }
 
-        // J25: the lob guide follows the arc of the stick's power down to the ground and marks the blast there.
+        // The lob guide follows the arc of the stick's power down to the ground and marks the blast there.
         [Fact]
         public void ParabolicLineHelper_ShowsArcAndExplosionRadius()
         {
@@ -420,7 +420,7 @@ namespace Tests
             Assert.Equal(new Vector3(0.6f, 1, 0.6f), helper.m_explosionRange.localScale);
         }
 
-        // J25: the targeting module decides whether the weapon may fire and where its bullets start.
+        // The targeting module decides whether the weapon may fire and where its bullets start.
         [Theory]
         [InlineData("base", false)]
         [InlineData("mine", true)]
@@ -439,7 +439,7 @@ namespace Tests
         }
 
 
-        // J26: while driving and turning the gun, Move goes every 0.1 s at most, Look every 0.2 s; a jump goes at once.
+        // While driving and turning the gun, Move goes every 0.1 s at most, Look every 0.2 s; a jump goes at once.
         [Fact]
         public void PlayerMovement_ThrottlesMoveAndLook_SendsJump()
         {
@@ -473,7 +473,7 @@ namespace Tests
             Assert.Equal(pos, m_player.transform.position);
         }
 
-        // J26: a remote vehicle glides to the positions the server sends.
+        // A remote vehicle glides to the positions the server sends.
         [Fact]
         public void ForeignMovement_MovesTowardServerPosition()
         {
@@ -488,7 +488,7 @@ namespace Tests
             Assert.True((enemy.transform.position - target).magnitude < 0.05f);
         }
 
-        // J26: 5 units up, a vehicle falls with gravity (parachute: 45 % of it); in fly mode the lift,
+        // 5 units up, a vehicle falls with gravity (parachute: 45 % of it); in fly mode the lift,
         // full below 10 units and none at 14, holds it at 11.38 over the ground.
         [Theory]
         [InlineData(false, false, 10, -9.81f * 0.2f)]

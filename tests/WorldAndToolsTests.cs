@@ -67,7 +67,7 @@ namespace Tests
 
         private static Transform Prefab(string name) => new GameObject(name).transform;
 
-        // J31: each brush takes its shape from the four edge neighbours of its own name when the map starts.
+        // Each brush takes its shape from the four edge neighbours of its own name when the map starts.
         [Theory]
         [InlineData("", ETileState.HOLE, "hole", 0f)]
         [InlineData("U", ETileState.END_UP, "end", 90f)]
@@ -105,7 +105,7 @@ namespace Tests
             Assert.False(center.UpdateTile(0, 0, map));
         }
 
-        // J31: a TileBrushEx shows the variant its kept id points at; an id past the family's list falls back to the default.
+        // A TileBrushEx shows the variant its kept id points at; an id past the family's list falls back to the default.
         [Fact]
         public void TileBrushEx_KeptVariantId_PicksVariantOrFallsBack()
         {
@@ -130,7 +130,7 @@ namespace Tests
             Assert.Equal(("end(Clone)", 0), (right.transform.GetChild(0).name, right.m_iVariantId));
         }
 
-        // J31 + J32 in the offline session: the cover tile fades while the own tank is near and counts a
+        // In the offline session: the cover tile fades while the own tank is near and counts a
         // foreign tank in its trigger; a bonus generator of the map gets a weapon lying on it; a domination
         // point shows the capturing side relative to the own team.
         [Fact]
@@ -179,7 +179,7 @@ namespace Tests
             Assert.True(On(marks[1]) && !On(marks[0]) && On(marks[3]) && mesh.material.GetColor("_FirstColor").Equals(Color.green));
         }
 
-        // J32 + J34: marked fields by reflection, ids with the rules above, snapshot of placement and
+        // Marked fields by reflection, ids with the rules above, snapshot of placement and
         // references, and the snapshot kept through CastomSerialization.
         [Fact]
         public void SceneObjects_PropertiesByReflection_SerializeAndRoundTrip()
@@ -217,7 +217,7 @@ namespace Tests
             Assert.Equal(trigger.Id, ((SceneObjectId)back[1].properties[0].value).id);
         }
 
-        // J34: a type outside the project's own and the plain core types is refused when read back.
+        // A type outside the project's own and the plain core types is refused when read back.
         [Fact]
         public void CastomSerialization_TypeNotAllowed_IsRefused()
         {
@@ -226,7 +226,7 @@ namespace Tests
             Assert.Throws<SerializationException>(() => CastomSerialization<SceneObjectSerializeWrapper>.Deserialize(data));
         }
 
-        // J32: the client objects react to the server's events (through NetGame) and to their properties.
+        // The client objects react to the server's events (through NetGame) and to their properties.
         [Fact]
         public void ClientSceneObjects_ReactToEventsAndProperties()
         {
@@ -275,7 +275,7 @@ namespace Tests
             Assert.True(Vector3.Distance(new Vector3(5, 4.5f, 0), rocket.transform.position) < 0.1f);
         }
 
-        // J33: pooled objects are reused once released, the pool grows by one when all are in use,
+        // Pooled objects are reused once released, the pool grows by one when all are in use,
         // reserves ahead and destroys all at cleanup; a prefab found by its Resources name releases itself.
         [Fact]
         public void ObjectsPool_ReusesReleased_Reserves_CleansUp_LoadsByName()
@@ -312,7 +312,7 @@ namespace Tests
             Directory.Delete(Path.GetDirectoryName(root), true);
         }
 
-        // J35: far distance, quality and camera sensitivity come from PlayerPrefs, else from the remote defaults.
+        // Far distance, quality and camera sensitivity come from PlayerPrefs, else from the remote defaults.
         [Fact]
         public void GameSettings_FarQualitySensitivity_PrefsOverRemoteDefaults()
         {
@@ -342,7 +342,7 @@ namespace Tests
             Assert.Equal(3, QualitySettings.GetQualityLevel());
         }
 
-        // J36: profile samples reach the host only once it registered its callbacks.
+        // Profile samples reach the host only once it registered its callbacks.
         [Fact]
         public void ClientEnv_ProfileSamples_CalledInPairsOnceRegistered()
         {
@@ -355,7 +355,7 @@ namespace Tests
             Assert.Equal(new[] { "begin Frame", "end" }, calls);
         }
 
-        // J37: the effect helpers in the frame loop.
+        // The effect helpers in the frame loop.
         [Fact]
         public void Vfx_AutoDestruct_Flicker_Billboard_Footsteps()
         {
