@@ -36,8 +36,8 @@ namespace StaticData.Upgrades
 		/// </summary>
 		public static int AddPersentLerp(int iVal, int iPersentMax, int iLevelsMax, int iLevel)
 		{
-			var n    = iVal* ((float)iPersentMax   / 100.0f);
-			var stepVal = (int)(n*((float)iLevel / (float)iLevelsMax));
+			var n = iVal * (iPersentMax / 100.0f);
+			var stepVal = (int)(n*((float)iLevel / iLevelsMax));
 			return stepVal;
 		}
 

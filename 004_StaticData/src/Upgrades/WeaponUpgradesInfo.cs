@@ -138,7 +138,7 @@ namespace StaticData.Upgrades
                 // RELOAD and FIRE_RATE subtract per level, so they can reach zero. Example: reload
                 // 1.0 with step 0.2 at level 5 gives 0.
                 case EWeaponUpgradeType.RELOAD: return weaponRec.reload_time.Value - (levelPlus * level);
-                case EWeaponUpgradeType.AMMO: return (float)weaponRec.bullets_storage.Value + (levelPlus * level);
+                case EWeaponUpgradeType.AMMO: return weaponRec.bullets_storage.Value + (levelPlus * level);
                 case EWeaponUpgradeType.FIRE_RATE: return weaponRec.cooldown.Value - (levelPlus * level);
                 default: return -1;
             }
@@ -234,7 +234,7 @@ namespace StaticData.Upgrades
                     var to = TimePriceFunc.POINTS[iCounter];
 
                     // Пропорция "насколько мы близки к границе?"
-                    float s = (float)(timeStay- from.time) / (float)(to.time - from.time);
+                    float s = (float)(timeStay - from.time) / (to.time - from.time);
 
                     // Выбрали диапазон и значения  "from" и "to"
                     var newVal = from.price + s* (to.price - from.price);
