@@ -37,8 +37,7 @@ namespace StaticData.Upgrades
 		public static int AddPersentLerp(int iVal, int iPersentMax, int iLevelsMax, int iLevel)
 		{
 			var n = iVal * (iPersentMax / 100.0f);
-			var stepVal = (int)(n*((float)iLevel / iLevelsMax));
-			return stepVal;
+			return (int)(n*((float)iLevel / iLevelsMax));
 		}
 
         /// <summary>

@@ -237,8 +237,7 @@ namespace StaticData.Upgrades
                     float s = (float)(timeStay - from.time) / (to.time - from.time);
 
                     // Выбрали диапазон и значения  "from" и "to"
-                    var newVal = from.price + s* (to.price - from.price);
-                    return (int)newVal;
+                    return (int)(from.price + s * (to.price - from.price));
                 }
             }
             // Reached when the time left is at or beyond the last point.
