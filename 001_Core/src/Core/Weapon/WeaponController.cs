@@ -165,15 +165,15 @@ namespace Core.Weapon
             // 1 second. This happens before any real shot is taken.
             if (m_fireEffect != null)
             {
-                var obj = GameObject.Instantiate(m_fireEffect, new Vector3(0, -1000, 0), Quaternion.identity);
-                obj.OnShoot();
-                GameObject.Destroy(obj.gameObject, 1);
+                var effect = GameObject.Instantiate(m_fireEffect, new Vector3(0, -1000, 0), Quaternion.identity);
+                effect.OnShoot();
+                GameObject.Destroy(effect.gameObject, 1);
             }
 
             if (m_shootDelayEffectPref != null)
             {
-                var obj = GameObject.Instantiate(m_shootDelayEffectPref, new Vector3(0, -1000, 0), Quaternion.identity);
-                GameObject.Destroy(obj.gameObject, 1);
+                var effect = GameObject.Instantiate(m_shootDelayEffectPref, new Vector3(0, -1000, 0), Quaternion.identity);
+                GameObject.Destroy(effect.gameObject, 1);
             }
         }
 

@@ -131,12 +131,12 @@ namespace Core.Weapon.Bullets
 			{
 				// Only the first 10 particles are read; any beyond that are left as they are.
 				ParticleSystem.Particle[] ap = new ParticleSystem.Particle[10];
-				var num = m_viewEffect.GetParticles(ap);
-				if (num > 0)
+				var count = m_viewEffect.GetParticles(ap);
+				if (count > 0)
 				{
-					for (int i = 0; i < num; ++i)
+					for (int i = 0; i < count; ++i)
 						ap[i].remainingLifetime = 0;
-					m_viewEffect.SetParticles(ap, num);
+					m_viewEffect.SetParticles(ap, count);
 				}
 			}
 
@@ -150,13 +150,13 @@ namespace Core.Weapon.Bullets
 				velocityModule.space = ParticleSystemSimulationSpace.World;
 
 				ParticleSystem.Particle[] ap = new ParticleSystem.Particle[10];
-				var num = m_trailEffect.GetParticles(ap);
-				if (num > 0)
+				var count = m_trailEffect.GetParticles(ap);
+				if (count > 0)
 				{
-					for (int i = 0; i < num; ++i)
+					for (int i = 0; i < count; ++i)
 						ap[i].color = new Color(0, 0, 0, 0);
 
-					m_trailEffect.SetParticles(ap, num);
+					m_trailEffect.SetParticles(ap, count);
 				}
 
 			}

@@ -19,24 +19,24 @@ namespace Core.Weapon.Bullets
             // Same range formula as the ray bullet, so the guide matches the beam length.
             float distance = bullet.speed.Value * bullet.life_time.Value;
 
-            foreach (var m_render in this.m_render)
+            foreach (var render in m_render)
             {
                 // 射线检测距离
                 RaycastHit hit;
                 // Each renderer casts from its own position but along the weapon's spawn
                 // direction.
-                Ray ray = new Ray(m_render.transform.position, weapon.BulletSpawnPoint.forward);
+                Ray ray = new Ray(render.transform.position, weapon.BulletSpawnPoint.forward);
 
                 // 生成和目标连接的激光
                 if (Physics.Raycast(ray, out hit, distance, m_mask))
                 {
                     // The line points along local negative x, so the end point uses a negated
                     // distance.
-                    m_render.SetPosition(1, new Vector3(-hit.distance, 0, 0));
+                    render.SetPosition(1, new Vector3(-hit.distance, 0, 0));
                 }
                 else
                 {
-                    m_render.SetPosition(1, new Vector3(-distance, 0, 0));
+                    render.SetPosition(1, new Vector3(-distance, 0, 0));
                 }
             }
         }

@@ -22,10 +22,10 @@ namespace Core.Weapon.Bullets
             // Joystick value 0 gives an 85 degree launch and 1 gives 45 degrees.
             float angle = Mathf.Lerp(Mathf.Deg2Rad * 85, Mathf.Deg2Rad * 45, x);
             float fV = bullet.speed.Value;
-            int num = 30;
-            m_render.positionCount = num;
+            int pointsCount = 30;
+            m_render.positionCount = pointsCount;
 
-            for (int i = 0; i < num; ++i)
+            for (int i = 0; i < pointsCount; ++i)
             {
                 // 30 samples at 0.2 s steps cover about 5.8 s of flight under 9.8 gravity.
                 float t = i * 0.2f;

@@ -73,14 +73,14 @@ namespace Core.Weapon.Bullets
 		{
 			if (col != null)
 			{
-				LevelObjects.ForeignPlayer entity0 = col.GetComponentInParent<LevelObjects.ForeignPlayer>();
-				if (entity0 != null)
+				LevelObjects.ForeignPlayer foreignPlayer = col.GetComponentInParent<LevelObjects.ForeignPlayer>();
+				if (foreignPlayer != null)
 				{
-					List<int> t = new List<int>();
-					t.Add(entity0.Item.Id);
+					List<int> targetIds = new List<int>();
+					targetIds.Add(foreignPlayer.Item.Id);
 					// Sent immediately with one target instead of going through CollectedTargets.
 					MMO.Client.Unity.Operations.TryAttack.SendRequest_ClientBullet(MMO.Client.Unity.NetGame.Instance, Owner.Owner.Item,
-						(int)Owner.SlotType, false, t, null);
+						(int)Owner.SlotType, false, targetIds, null);
 				}
 			}
 			

@@ -58,10 +58,10 @@ namespace Core.Weapon.Bullets
 				if (col.transform.parent == null)
 					continue;
 
-				var entity0 = col.transform.parent.GetComponent<LevelObjects.ForeignPlayer>();
-				if (entity0 != null)
+				var foreignPlayer = col.transform.parent.GetComponent<LevelObjects.ForeignPlayer>();
+				if (foreignPlayer != null)
 				{
-					CollectTarget(entity0.Item.Id);
+					CollectTarget(foreignPlayer.Item.Id);
 				}
 			}
 		}
@@ -73,10 +73,10 @@ namespace Core.Weapon.Bullets
 		{
 			if (col != null)
 			{
-				LevelObjects.ForeignPlayer entity0 = col.GetComponentInParent<LevelObjects.ForeignPlayer>();
-				if (entity0 != null)
+				LevelObjects.ForeignPlayer foreignPlayer = col.GetComponentInParent<LevelObjects.ForeignPlayer>();
+				if (foreignPlayer != null)
 				{
-					CollectTarget(entity0.Item.Id);
+					CollectTarget(foreignPlayer.Item.Id);
 				}
 			}
 
