@@ -47,7 +47,7 @@ namespace Core
 		{
 			// Stored sensitivity is an integer percent, 0 to 100, with a remote default of 30.
 			int sens = PlayerPrefs.GetInt(PlayerPrefs_Sens, (int)RemoteSettings.GetFloat("DefaultCameraSens", 30));
-			float coof = (float)sens / 100f;
+			float coof = sens / 100f;
 			// Maps 0..100 onto 16..60; the default 30 gives 16 + 44 * 0.3 = 29.2.
 			return 16 + 44 * coof;
 		}

@@ -14,8 +14,8 @@ namespace Core.Weapon.Bullets
             base.Show(weapon);
 
             // 激光距离
-            int bulletId = StaticDb.Instance.weapon[(long)weapon.Id].bullet_id.Value;
-            StaticData.bullet bullet = StaticDb.Instance.bullet[(long)bulletId];
+            int bulletId = StaticDb.Instance.weapon[weapon.Id].bullet_id.Value;
+            StaticData.bullet bullet = StaticDb.Instance.bullet[bulletId];
             // Same range formula as the ray bullet, so the guide matches the beam length.
             float distance = bullet.speed.Value * bullet.life_time.Value;
 

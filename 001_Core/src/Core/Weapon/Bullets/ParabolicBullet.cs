@@ -30,9 +30,9 @@ namespace Core.Weapon.Bullets
 
 			float t = (Time.time - this.m_startTime) * m_timeScale;
 			// offset
-			float x = this.Record.speed.Value * t * (float)Mathf.Cos(m_startAngle);
+			float x = this.Record.speed.Value * t * Mathf.Cos(m_startAngle);
 			// 4.9 is half of 9.8, giving the gravity term g*t*t/2 in world units.
-			float y = this.Record.speed.Value * t * (float)Mathf.Sin(m_startAngle) - 4.9f * t * t;
+			float y = this.Record.speed.Value * t * Mathf.Sin(m_startAngle) - 4.9f * t * t;
 
 			// PHYSICS GRACITY ->   -9.8m/s*2 = -4.9m/s + 2;
 

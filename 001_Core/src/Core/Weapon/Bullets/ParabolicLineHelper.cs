@@ -15,7 +15,7 @@ namespace Core.Weapon.Bullets
         {
             base.Show(weapon);
 
-            StaticData.bullet bullet = StaticDb.Instance.bullet[(long)weapon.WeaponRecord.bullet_id.Value];
+            StaticData.bullet bullet = StaticDb.Instance.bullet[weapon.WeaponRecord.bullet_id.Value];
 
             float x = Utils.Joystick.Joystick.GetValue("super_attack").z;
 
