@@ -1094,8 +1094,7 @@ namespace Core.Weapon
 
                 // Runs from 0 at the start of fire to 1 when the delay ends, and keeps growing
                 // past 1 after that. For example, a 2 s delay gives 0.25 after 0.5 s.
-                float progress = 1 - ((delay - (Time.time - BeginFireTime)) / delay);
-                return progress;
+                return 1 - ((delay - (Time.time - BeginFireTime)) / delay);
             }
         }
 

@@ -41,9 +41,7 @@ namespace Core.Weapon.Bullets
 			float rayDist = (transform.position - m_oldCheckPos).magnitude;
 			if (Physics.Raycast(ray, out hit, rayDist, this.m_mask.value))
 			{
-				bool isDestroyAfterHit = true;
-				if(isDestroyAfterHit)
-					OnHit(hit.collider, hit.point);
+				OnHit(hit.collider, hit.point);
 			}
 
 			m_oldCheckPos = transform.position;
