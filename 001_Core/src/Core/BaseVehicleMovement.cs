@@ -183,11 +183,11 @@ namespace Core
 			if (ItemView == null)
 				return;
 
-			foreach (var b in ItemView.View.m_aimBones)
+			foreach (var bone in ItemView.View.m_aimBones)
 			{
 				// Applied on top of the animated pose every frame, so it has to run after
 				// animation in LateUpdate.
-				b.transform.rotation = b.transform.rotation * Quaternion.Euler(0, -m_requestLook.y * Mathf.Rad2Deg, 0);
+				bone.transform.rotation = bone.transform.rotation * Quaternion.Euler(0, -m_requestLook.y * Mathf.Rad2Deg, 0);
 			}
 		}
 

@@ -568,9 +568,9 @@ namespace Core.Weapon
                         m_weaponView.PlayFireAnimation();
                     if (m_fireEffects != null)
                     {
-                        foreach (var item in m_fireEffects)
+                        foreach (var effect in m_fireEffects)
                         {
-                            item.OnShoot();
+                            effect.OnShoot();
                         }
                     }
 
@@ -590,9 +590,9 @@ namespace Core.Weapon
 
                         if (m_fireEffects != null)
                         {
-                            foreach (var item in m_fireEffects)
+                            foreach (var effect in m_fireEffects)
                             {
-                                item.OnShoot();
+                                effect.OnShoot();
                             }
                         }
 
@@ -615,13 +615,13 @@ namespace Core.Weapon
                     m_waitBullets += WeaponRecord.bullets_per_attack.Value;
                     if (m_fireEffects != null)
                     {
-                        foreach (var item in m_fireEffects)
+                        foreach (var effect in m_fireEffects)
                         {
                             if (m_firstPersonShooterMode)
                             {
-                                item.transform.forward = BulletSpawnPoint.forward;
+                                effect.transform.forward = BulletSpawnPoint.forward;
                             }
-                            item.OnShoot();
+                            effect.OnShoot();
                         }
                     }
                     ++m_shootCount;

@@ -59,8 +59,8 @@ namespace Core.Weapon.Bullets
 
 				if (m_ricochetEffectPref != null)
 				{
-					Transform t = GameObject.Instantiate(m_ricochetEffectPref, hit.point, Quaternion.LookRotation(hit.normal));
-					Destroy(t.gameObject, 2);
+					Transform effect = GameObject.Instantiate(m_ricochetEffectPref, hit.point, Quaternion.LookRotation(hit.normal));
+					Destroy(effect.gameObject, 2);
 				}
 			}
 
