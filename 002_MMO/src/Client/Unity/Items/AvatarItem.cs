@@ -104,7 +104,7 @@ namespace MMO.Client.Unity.Items
 
         public override void ChangeWeaponState(ItemWeaponChangeState data)
         {
-            var slot = Inventory.GetSlot((int)data.m_slot) as InventorySlot;
+            var slot = Inventory.GetSlot(data.m_slot) as InventorySlot;
             if (slot != null)
             {
                 if (slot.Weapon != null)
@@ -116,7 +116,7 @@ namespace MMO.Client.Unity.Items
 
         public override void ChangeWeaponBullets(Sv2Cl_WeaponChangeBulletsCount data)
         {
-            var slot = Inventory.GetSlot((int)data.m_slot) as InventorySlot;
+            var slot = Inventory.GetSlot(data.m_slot) as InventorySlot;
             if (slot != null)
             {
                 if (slot.Weapon != null)

@@ -41,7 +41,7 @@ namespace MMO.Client.Unity.World.Objects
             { // Бабах
                 // Explosion must spawn before the rocket is moved back, so it appears where the
                 // rocket was.
-                Transform effect = MonoBehaviour.Instantiate(explosionEffect, this.transform.position, Quaternion.identity) as Transform;
+                Transform effect = MonoBehaviour.Instantiate(explosionEffect, this.transform.position, Quaternion.identity);
                 MonoBehaviour.Destroy(effect.gameObject, 10);
                 
                 // Only the start position is restored here; the launch time is reset when

@@ -85,7 +85,7 @@ namespace MMO.Client.Unity.World.Objects
             {
                 if (m_replaceObject != null)
                 {
-                    m_replaceObjInstance = Instantiate(m_replaceObject, this.transform.position, this.transform.rotation) as Transform;
+                    m_replaceObjInstance = Instantiate(m_replaceObject, this.transform.position, this.transform.rotation);
                     // Marked static, which makes it report Updatable false if it carries a
                     // wrapper.
                     m_replaceObjInstance.gameObject.isStatic = true;
