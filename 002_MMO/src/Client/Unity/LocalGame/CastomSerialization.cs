@@ -34,8 +34,7 @@ namespace MMO.Client.Unity.LocalGame
             bf.Binder = new RestrictedBinder();
             using (var mem = new MemoryStream(customobject))
             {
-                var op = bf.Deserialize(mem);
-                return op;
+                return bf.Deserialize(mem);
             }
         }
 

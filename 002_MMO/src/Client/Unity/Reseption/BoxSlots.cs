@@ -41,9 +41,8 @@ namespace MMO.Client.Unity.Reseption
                 // Seconds since the reply, truncated: open 3600, 100 s passed, TimeDiff 600 leaves
                 // 2900; it can go negative.
                 int lost_time = (int)(Time.time - ResponceTime);
-                int left_time = open_time - lost_time - TimeDiff;
 
-                return left_time;
+                return open_time - lost_time - TimeDiff;
             }
         }
 

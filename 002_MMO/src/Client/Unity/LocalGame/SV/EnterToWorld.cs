@@ -139,9 +139,8 @@ namespace MMO.Client.Unity.LocalGame.SV
 
                 // spawn bonuses
                 var bonusGens = UnityEngine.Object.FindObjectsOfType<BonusGenerator>();
-                foreach(var bonusGen in bonusGens)
+                foreach(var gen in bonusGens)
                 {
-                    var gen = bonusGen;
                     gen.GenRandomBonus();
                     if (gen.bonusId < 0)
                         continue;
