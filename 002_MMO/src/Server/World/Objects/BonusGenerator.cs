@@ -51,7 +51,7 @@ namespace MMO.Server.World.Objects
             int iBonusId = 0;
             // For type 3 the range is [-n, n), so about half the draws are negative and keep the
             // old bonus. With n = 4 the draws are -4..3, and only 0..3 pick a bonus.
-            if (bonusType == 3)
+            if ((EBonusType)bonusType == EBonusType.Any)
             {
                 iBonusId = UnityEngine.Random.Range(-BonusDb.m_type2bouse[(EBonusType)bonusType].Count, BonusDb.m_type2bouse[(EBonusType)bonusType].Count);
             }

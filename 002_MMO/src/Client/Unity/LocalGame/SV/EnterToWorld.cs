@@ -88,7 +88,7 @@ namespace MMO.Client.Unity.LocalGame.SV
 
                 playerEvt.m_interestAreaId = 0;
                 playerEvt.m_itemId = 0;
-                playerEvt.m_itemType = 0;
+                playerEvt.m_itemType = (byte)EItemType.Avatar;
                 playerEvt.m_positionX = 0;
                 playerEvt.m_positionY = 0;
                 playerEvt.m_positionZ = 0;
@@ -97,7 +97,7 @@ namespace MMO.Client.Unity.LocalGame.SV
                 playerEvt.m_avatarsItemId = 1;
 
                 playerEvt.m_replication = new ItemReplicationSnapshot();
-                playerEvt.m_replication.m_state = 0;
+                playerEvt.m_replication.m_state = (byte)EItemStates.Idle;
 
                 Peer.SendEvent2Client(playerEvt);
 
@@ -107,7 +107,7 @@ namespace MMO.Client.Unity.LocalGame.SV
 
                 var props = new ItemProperties();
                 props.m_itemId = Response.m_itemId;
-                props.m_itemType = 0;
+                props.m_itemType = (byte)EItemType.Avatar;
                 props.m_revisionId = 0;
                 props.m_properties = new ItemCustomProperties();
                 props.m_properties.SetInt("vehicleId", 0);
@@ -151,7 +151,7 @@ namespace MMO.Client.Unity.LocalGame.SV
 
                     bst.m_interestAreaId = 0;
                     bst.m_itemId = Peer.NextItemId;
-                    bst.m_itemType = (int)EItemType.Weapon;
+                    bst.m_itemType = (byte)EItemType.Weapon;
                     bst.m_positionX = gen.Pos.x;
                     bst.m_positionY = gen.Pos.y;
                     bst.m_positionZ = gen.Pos.z;
@@ -160,7 +160,7 @@ namespace MMO.Client.Unity.LocalGame.SV
                     bst.m_avatarsItemId = Peer.NextItemId;
 
                     bst.m_replication = new ItemReplicationSnapshot();
-                    bst.m_replication.m_state = 0;
+                    bst.m_replication.m_state = (byte)EItemStates.Idle;
                     bst.m_replication.m_weaponId = bonus.m_recordWeapon.id.Value;
 
                     Peer.AddSvItem(bst);
@@ -171,7 +171,7 @@ namespace MMO.Client.Unity.LocalGame.SV
 
                 ItemPropertiesChanged propEvt = new ItemPropertiesChanged();
                 propEvt.m_itemId = 0;
-                propEvt.m_itemType = 0;
+                propEvt.m_itemType = (byte)EItemType.Avatar;
                 propEvt.m_revisionId = Peer.NextItemId;
                 propEvt.m_newValues = new ItemCustomProperties();
                 propEvt.m_newValues.SetInt("$weapon_0", 14);

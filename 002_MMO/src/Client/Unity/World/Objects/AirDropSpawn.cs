@@ -20,7 +20,7 @@ namespace MMO.Client.Unity.World.Objects
         
         public override void HandleEvent(int iEventId, Hashtable param)
         {
-            if (iEventId == 0)
+            if (iEventId == (int)MMO.Common.World.SceneObjectTypes.AirDropSpawn.Events.ON_DROP)
             {
                 // Each event makes a new view instance; an earlier one is removed.
                 if (m_dropView != null)
