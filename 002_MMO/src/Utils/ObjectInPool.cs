@@ -58,9 +58,9 @@ namespace Utils
         }
 
         // привэязывает объект к transform
-        public void SetTransformParent(Transform obj, bool bPosOnly = false)
+        public void SetTransformParent(Transform transformParent, bool bPosOnly = false)
         {
-            m_transformParent = obj;
+            m_transformParent = transformParent;
             m_bParentPosOnly = bPosOnly;
         }
 

@@ -133,10 +133,10 @@ namespace MMO.Client.Unity.Items
         {
             if (name.Contains("$wpn_atv"))
             {
-                var id_ = val as int?;
-                if (id_ != null)
+                var weaponId = val as int?;
+                if (weaponId != null)
                 {
-                    ActiveWeaponId = id_.Value;
+                    ActiveWeaponId = weaponId.Value;
 
                     if (onChangeActiveWeapon != null)
                         onChangeActiveWeapon(ActiveWeaponId);

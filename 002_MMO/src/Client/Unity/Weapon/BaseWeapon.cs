@@ -282,9 +282,9 @@ namespace MMO.Client.Unity.Weapon
                 // Full clip from storage: max 10, clip 3, storage 20 gives clip 10 and storage 13.
                 if (m_storageBulletsCount >= MaxBulletsCount)
                 {
-                    int needBush = MaxBulletsCount - m_iCurrBulletsCount;
+                    int needBullets = MaxBulletsCount - m_iCurrBulletsCount;
                     m_iCurrBulletsCount = MaxBulletsCount;
-                    m_storageBulletsCount -= needBush;
+                    m_storageBulletsCount -= needBullets;
                 }
                 else if ((m_iCurrBulletsCount + m_storageBulletsCount) > MaxBulletsCount)
                 {
