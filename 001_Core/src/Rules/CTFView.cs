@@ -36,10 +36,10 @@ namespace Rules
             m_flagTeam1.onChangeState += () => { OnChangeState(m_flagTeam1); };
             m_flagTeam2.onChangeState += () => { OnChangeState(m_flagTeam2); };
 
-            UI.Battle.CTF.TeamFlagView view = GameObject.Instantiate(m_flagViewPref, m_lablesRoot.transform) as UI.Battle.CTF.TeamFlagView;
+            UI.Battle.CTF.TeamFlagView view = GameObject.Instantiate(m_flagViewPref, m_lablesRoot.transform);
             view.Init(m_flagTeam1);
 
-            view = GameObject.Instantiate(m_flagViewPref, m_lablesRoot.transform) as UI.Battle.CTF.TeamFlagView;
+            view = GameObject.Instantiate(m_flagViewPref, m_lablesRoot.transform);
             view.Init(m_flagTeam2);
 
         }

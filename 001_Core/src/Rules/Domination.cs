@@ -32,7 +32,7 @@ namespace Rules
             DominationPoint[] arViews = GetComponentsInChildren<DominationPoint>();
             for (int i = 0; i < arViews.Length; ++i)
             {
-                DominationPointView cnvLable = Instantiate(m_dominationPointsPref) as DominationPointView;
+                DominationPointView cnvLable = Instantiate(m_dominationPointsPref);
                 cnvLable.DominationPoint = arViews[i];
                 cnvLable.transform.SetParent(m_uiLableParant, false);
 

@@ -91,7 +91,7 @@ namespace Rules
         /// </summary>
         public virtual void OnGameEnd(int iWinnerTeam, List<PlayerInfo> arPlayersInfo)
         {
-            FinalPos pnl = GameObject.Instantiate(Factory.Instance.m_finalPosPref, m_finalViewPos, false) as FinalPos;
+            FinalPos pnl = GameObject.Instantiate(Factory.Instance.m_finalPosPref, m_finalViewPos, false);
             pnl.transform.position = m_finalViewPos.position;
             pnl.transform.rotation = m_finalViewPos.rotation;
 

@@ -72,7 +72,7 @@ namespace UI.Battle
 						if (m_maxScore != null)
 						{
 							// With no max score, maxScore stays 0 and the fill divides by zero.
-							maxScore = (int)((int?)m_maxScore);
+							maxScore = (int)m_maxScore;
 						}
 						// A null score value throws here.
 						UpdateProgress(score1.Value, maxScore);
