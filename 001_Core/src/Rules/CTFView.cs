@@ -63,23 +63,23 @@ namespace Rules
         /// The carrier must have a live Unity object with an ItemView whose view has a Slot1. The
         /// position and rotation below place the flag on that slot.
         /// </summary>
-        private void OnAttachToItem(MMO.Client.Unity.Item obj, MMO.Client.Unity.World.Objects.TeamFlag flag)
+        private void OnAttachToItem(MMO.Client.Unity.Item carrier, MMO.Client.Unity.World.Objects.TeamFlag flag)
         {
-            if (obj == null)
+            if (carrier == null)
             {
                 return;
             }
 
-            ItemUserData data = (obj.UserData as ItemUserData);
+            ItemUserData data = (carrier.UserData as ItemUserData);
 
             if (data.m_unityObject == null)
             {
                 return;
             }
 
-            LevelObjects.ItemView item = data.m_unityObject.GetComponent<LevelObjects.ItemView>();
+            LevelObjects.ItemView itemView = data.m_unityObject.GetComponent<LevelObjects.ItemView>();
 
-            WeaponSlot slot = item.View.GetWeaponSlot(StaticData.EWeaponSlotType.Slot1);
+            WeaponSlot slot = itemView.View.GetWeaponSlot(StaticData.EWeaponSlotType.Slot1);
 
             flag.m_view.transform.parent =slot.transform;
             flag.m_view.transform.localPosition = new Vector3(0.216f, -0.252f, -0.317f);

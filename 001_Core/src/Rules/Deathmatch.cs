@@ -51,16 +51,16 @@ namespace Rules
 
                 foreach (var item in content)
                 {
-                    var k = item.Value as MMO.Client.Unity.Items.AvatarItem;
-                    if (k == null)
+                    var avatar = item.Value as MMO.Client.Unity.Items.AvatarItem;
+                    if (avatar == null)
                     {
                         continue;
                     }
 
                     // Kills outweigh deaths. For example, 3 kills and 5 deaths give 295, while 2
                     // kills and no deaths give 200.
-                    int rank = k.KillsStats * 100 - k.DeathStats;
-                    info.Add(new AwatarRankInfo() {id = k.Id,rank = rank});
+                    int rank = avatar.KillsStats * 100 - avatar.DeathStats;
+                    info.Add(new AwatarRankInfo() {id = avatar.Id,rank = rank});
                 }
 
                 int iR = 1;

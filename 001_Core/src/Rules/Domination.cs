@@ -29,15 +29,15 @@ namespace Rules
         public override void OnCreatePlayer(Player pl)
         {
             base.OnCreatePlayer(pl);
-            DominationPoint[] arViews = GetComponentsInChildren<DominationPoint>();
-            for (int i = 0; i < arViews.Length; ++i)
+            DominationPoint[] arPoints = GetComponentsInChildren<DominationPoint>();
+            for (int i = 0; i < arPoints.Length; ++i)
             {
                 DominationPointView cnvLable = Instantiate(m_dominationPointsPref);
-                cnvLable.DominationPoint = arViews[i];
+                cnvLable.DominationPoint = arPoints[i];
                 cnvLable.transform.SetParent(m_uiLableParant, false);
 
                 DominationPointView uiPoint = Instantiate(m_dominationPointsPref);
-                uiPoint.DominationPoint = arViews[i];
+                uiPoint.DominationPoint = arPoints[i];
                 
                 uiPoint.UiMode = true;
                 uiPoint.transform.SetParent(m_dominationPointsParentInUi, false);

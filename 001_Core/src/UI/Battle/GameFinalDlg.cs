@@ -30,22 +30,22 @@ namespace UI.Battle {
             int myId = Core.Game.Instance.NetGame.Avatar.Id;
             {
                 // Sorts by kills from most to least; AI avatars are skipped.
-                foreach (PlayerInfo k in info.OrderBy(k => (1000000 - k.Kills))) {
+                foreach (PlayerInfo playerInfo in info.OrderBy(k => (1000000 - k.Kills))) {
                     MMO.Client.Unity.Item it = null;
-                    if (Core.Game.Instance.NetGame.TryGetItem(MMO.Common.EItemType.Avatar, k.AvatarId, out it) && it != null && it.IsAiUser) {
+                    if (Core.Game.Instance.NetGame.TryGetItem(MMO.Common.EItemType.Avatar, playerInfo.AvatarId, out it) && it != null && it.IsAiUser) {
                         continue;
                     }
 
-                    var e = Instantiate<TeamListElement>(m_teamListElementPref);
+                    var element = Instantiate<TeamListElement>(m_teamListElementPref);
 
                     // Without an enemy team every player goes into the local list.
-                    if (Game.Instance.NetGame.Avatar.Team == k.Team || !Game.Instance.Rules.HaveEnamyTeam) {
-                        e.transform.SetParent(m_myTeamList, false);
+                    if (Game.Instance.NetGame.Avatar.Team == playerInfo.Team || !Game.Instance.Rules.HaveEnamyTeam) {
+                        element.transform.SetParent(m_myTeamList, false);
                     } else {
-                        e.transform.SetParent(m_enamyTeamList, false);
+                        element.transform.SetParent(m_enamyTeamList, false);
                     }
 
-                    e.Init(k, myId == k.AvatarId);
+                    element.Init(playerInfo, myId == playerInfo.AvatarId);
 
                 }
             }

@@ -34,13 +34,13 @@ namespace UI.Battle
 			var localPlayer = Game.Instance.Rules.LocalPlayer.Item;
 			// "sprpwr" is read as a 0 to 100 value; a missing or non-int property leaves the view
 			// unchanged.
-			int? item = localPlayer.Property["sprpwr"] as int?;
-			if (item != null)
+			int? superPower = localPlayer.Property["sprpwr"] as int?;
+			if (superPower != null)
 			{
-				m_progress.fillAmount = item.Value / 100f;
+				m_progress.fillAmount = superPower.Value / 100f;
 
 				// The active animation shows only at exactly 100.
-				if (item.Value == 100)
+				if (superPower.Value == 100)
 				{
 					m_activeAnim.gameObject.SetActive(true);
 				}

@@ -68,14 +68,14 @@ namespace UI.Battle
 					if ((NetGame.Instance.Avatar.Team == teamIndex && m_isFriend) ||
 						(NetGame.Instance.Avatar.Team != teamIndex && !m_isFriend))
 					{
-						int? score1 = value as int?;
+						int? score = value as int?;
 						if (m_maxScore != null)
 						{
 							// With no max score, maxScore stays 0 and the fill divides by zero.
 							maxScore = (int)m_maxScore;
 						}
 						// A null score value throws here.
-						UpdateProgress(score1.Value, maxScore);
+						UpdateProgress(score.Value, maxScore);
 					}
 				}
 			}
