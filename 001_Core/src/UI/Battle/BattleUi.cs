@@ -413,8 +413,6 @@ namespace UI.Battle {
             dlg.transform.SetParent(transform, false);
             dlg.Init(iWinnerTeam, arInfo);
 
-            int myId = Game.Instance.NetGame.Avatar.Id;
-
             Utils.Analytics.AnalyticsManager.Instance.OnBattleEnd(m_gameResult, m_iMaxPing, m_iAccumPing);
 
             // Clears held inputs; a control still held when the HUD hid would stay pressed.
