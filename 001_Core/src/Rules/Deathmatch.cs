@@ -63,17 +63,17 @@ namespace Rules
                     info.Add(new AwatarRankInfo() {id = avatar.Id,rank = rank});
                 }
 
-                int iR = 1;
+                int iRank = 1;
                 // Ordering by 1000000 minus rank sorts from highest to lowest rank. Ties keep the
                 // order the dictionary gave them.
                 foreach (var item in info.OrderBy(el=>1000000-el.rank))
                 {
                     if (item.id == LocalPlayer.Item.Id)
                     {
-                        LocalPlayerRank = iR;
+                        LocalPlayerRank = iRank;
                         break;
                     }
-                    ++iR;
+                    ++iRank;
                 }
             }
 
