@@ -16,13 +16,11 @@ namespace Rules
 {
     /// <summary>
     /// Правила игры. 
+    /// Base class for a match mode. It registers itself in Game.Instance.Rules on Start and
+    /// turns on the objects in the activation list after Init.
     /// </summary>
     public class GameRules : MonoBehaviour
     {
-        /// <summary>
-        /// Base class for a match mode. It registers itself in Game.Instance.Rules on Start and
-        /// turns on the objects in the activation list after Init.
-        /// </summary>
         public UI.MiniMap.View m_miniMap;
         public BattleUi m_canvas;
         public RectTransform m_lablesRoot;
