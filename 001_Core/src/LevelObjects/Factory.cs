@@ -239,7 +239,7 @@ namespace LevelObjects
         {
             // An unknown name throws KeyNotFoundException from the dictionary lookup.
             ObjectInfo info = m_arName2Obj[strName];     
-            Transform  trObject = Instantiate(info.m_prefab, vPos, qRol) as Transform;
+            Transform  trObject = Instantiate(info.m_prefab, vPos, qRol);
             // Objects are parented under the current rules object when there is one; otherwise
             // they stay at the scene root.
             if (Core.Game.Instance.Rules != null)
@@ -276,7 +276,7 @@ namespace LevelObjects
         
         public ObjectInPool SpawnEffect(Transform prefab, Vector3 vPos, Quaternion qRol, float fNotUseTime)
         {
-            ObjectInPool pEffect = m_effectsPool.Instantiate(prefab.GetComponent<ObjectInPool>(), vPos, qRol, true) as ObjectInPool;
+            ObjectInPool pEffect = m_effectsPool.Instantiate(prefab.GetComponent<ObjectInPool>(), vPos, qRol, true);
             ParticleSystem[] particleSystems = pEffect.GetComponentsInChildren<ParticleSystem>();
             foreach (ParticleSystem system in particleSystems)
             {
@@ -301,7 +301,7 @@ namespace LevelObjects
             TankView pPrefab = null;
             // A view_id of 0 means no separate view is set for the vehicle; otherwise view_id
             // indexes m_tanks, with slot 0 as the fallback for out-of-range or empty entries.
-            int visualID = (int)StaticDb.Instance.vehicle[iId].view_id.Value;
+            int visualID = StaticDb.Instance.vehicle[iId].view_id.Value;
 			if (visualID == 0) 
 			{
 				visualID = iId;
@@ -344,14 +344,14 @@ namespace LevelObjects
         public TankView ApplyArmoredWeapons(TankView view, int vehicleId)
         {
             StaticData.vehicle descVehicle = StaticDb.Instance.vehicle[vehicleId];
-            WeaponController weaponPrefab = m_weapons[(int)descVehicle.armored_weapon_id.Value];
-            WeaponController weaponSecPrefab = m_weapons[(int)descVehicle.armored_sec_weapon_id.Value];
+            WeaponController weaponPrefab = m_weapons[descVehicle.armored_weapon_id.Value];
+            WeaponController weaponSecPrefab = m_weapons[descVehicle.armored_sec_weapon_id.Value];
 
-            var weapon = StaticDb.Instance.weapon[(int) descVehicle.armored_weapon_id.Value];
+            var weapon = StaticDb.Instance.weapon[descVehicle.armored_weapon_id.Value];
             StaticData.EWeaponSlotType wslotType =
                 (StaticData.EWeaponSlotType) weapon.weapon_slot_type_id.Value;
 
-            var sweapon = StaticDb.Instance.weapon[(int) descVehicle.armored_sec_weapon_id.Value];
+            var sweapon = StaticDb.Instance.weapon[descVehicle.armored_sec_weapon_id.Value];
             StaticData.EWeaponSlotType secslotType =
                 (StaticData.EWeaponSlotType) sweapon.weapon_slot_type_id.Value;
 

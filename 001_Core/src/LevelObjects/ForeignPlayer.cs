@@ -345,7 +345,7 @@ namespace LevelObjects
             {
                 if (m_weaponControllers[i] == null && weapons[i] != null)
                 {
-                    m_weaponControllers[i] = Instantiate(Factory.Instance.m_weapons[weapons[i].Id]) as Core.Weapon.WeaponController;
+                    m_weaponControllers[i] = Instantiate(Factory.Instance.m_weapons[weapons[i].Id]);
                     m_weaponControllers[i].Init(weapons[i], View.GetWeaponSlot(i), this);
                     m_weaponControllers[i].transform.parent = View.GetWeaponSlot(i).transform;
                     m_weaponControllers[i].transform.localPosition = Vector3.zero;
@@ -372,7 +372,7 @@ namespace LevelObjects
                     {
                         GameObject.Destroy(m_weaponControllers[i].gameObject);
                         m_weaponControllers[i] = null;
-                        m_weaponControllers[i] = Instantiate(Factory.Instance.m_weapons[weapons[i].Id]) as Core.Weapon.WeaponController;
+                        m_weaponControllers[i] = Instantiate(Factory.Instance.m_weapons[weapons[i].Id]);
                         m_weaponControllers[i].Init(weapons[i], View.GetWeaponSlot(i), this);
                         m_weaponControllers[i].transform.parent = View.GetWeaponSlot(i).transform;
                         m_weaponControllers[i].transform.localPosition = Vector3.zero;
@@ -406,7 +406,7 @@ namespace LevelObjects
         /// </summary>
         private void Item_SetProperty(Item item)
         {
-            m_lable = Instantiate(m_lablePref) as ObjectLable;
+            m_lable = Instantiate(m_lablePref);
             m_lable.Anchore = m_lableAnchore;
             m_lable.transform.SetParent(Game.Instance.Rules.m_lablesRoot.transform, false);
             m_lable.m_bulletsRelod.gameObject.SetActive(false);
@@ -561,7 +561,7 @@ namespace LevelObjects
 
                     if(Factory.Instance.m_hideDeathEffect)
                     { 
-                        var hideEffect = Instantiate(Factory.Instance.m_hideDeathEffect, new Vector3(transform.position.x, 0.1f, transform.position.z), m_view.transform.rotation) as Transform;
+                        var hideEffect = Instantiate(Factory.Instance.m_hideDeathEffect, new Vector3(transform.position.x, 0.1f, transform.position.z), m_view.transform.rotation);
                         EntryPoint.AppEntry.DestroyGameObject(hideEffect.gameObject, 10f);
                     }
                 }
@@ -586,7 +586,7 @@ namespace LevelObjects
                         m_weaponControllers[i].OnDeath();
                 }
 
-                var deathEffect = Instantiate(Factory.Instance.m_deadEffect, transform.position, transform.rotation) as Transform;
+                var deathEffect = Instantiate(Factory.Instance.m_deadEffect, transform.position, transform.rotation);
                 Destroy(deathEffect.gameObject, 4f);
 
                 // The body is hidden 3 s after death, while the 4 s death effect is still playing.
@@ -618,7 +618,7 @@ namespace LevelObjects
 
                 // The respawn shield is parented to the avatar so it follows it, and it is removed
                 // after 5 s.
-                var respShild = Instantiate(Factory.Instance.m_respShieldEffect, transform.position, transform.rotation) as Transform;
+                var respShild = Instantiate(Factory.Instance.m_respShieldEffect, transform.position, transform.rotation);
                 respShild.parent = transform;
                 EntryPoint.AppEntry.DestroyGameObject(respShild.gameObject , 5f);
                 m_circle.gameObject.SetActive(true);
@@ -632,7 +632,7 @@ namespace LevelObjects
         private void NukeEffect()
         {
             m_view.gameObject.SetActive(false);
-            var hideEffect = Instantiate(Factory.Instance.m_hideDeathEffect, new Vector3(transform.position.x, 0.2f, transform.position.z), Quaternion.identity) as Transform;
+            var hideEffect = Instantiate(Factory.Instance.m_hideDeathEffect, new Vector3(transform.position.x, 0.2f, transform.position.z), Quaternion.identity);
             EntryPoint.AppEntry.DestroyGameObject(hideEffect.gameObject, 10f);
         }
 

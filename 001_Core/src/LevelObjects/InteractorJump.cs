@@ -27,7 +27,7 @@ namespace LevelObjects
                     continue;
                 // Bones left unassigned in the view are skipped, so the number of foot effects can
                 // be lower than the number of bones.
-                m_effects.Add(Instantiate(m_footEffectPref, bone, false) as Transform);
+                m_effects.Add(Instantiate(m_footEffectPref, bone, false));
             }
             itemView.MovementCtrl.FlyMode = true;
             itemView.MovementCtrl.SetParachuteMode(true);

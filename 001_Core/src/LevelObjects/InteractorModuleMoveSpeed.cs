@@ -25,7 +25,7 @@ namespace LevelObjects
             {
                 if (bone == null)
                     continue;
-                m_effects.Add(Instantiate(m_footEffectPref, bone, false) as Transform);
+                m_effects.Add(Instantiate(m_footEffectPref, bone, false));
             }      
         }
 

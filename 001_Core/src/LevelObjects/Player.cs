@@ -357,7 +357,7 @@ namespace LevelObjects
             {
                 this.m_animController.SetDead(false);
                 this.m_view.gameObject.SetActive(false);
-                Collider[] components = (Collider[])base.GetComponents<Collider>();
+                Collider[] components = base.GetComponents<Collider>();
                 foreach (Collider collider in components)
                 {
                     collider.enabled = false;
@@ -401,7 +401,7 @@ namespace LevelObjects
 
                 m_weaponControllers = new WeaponController[16];
 
-                Transform inst = UnityEngine.Object.Instantiate(Factory.Instance.m_deadEffect, transform.position, transform.rotation) as Transform;
+                Transform inst = UnityEngine.Object.Instantiate(Factory.Instance.m_deadEffect, transform.position, transform.rotation);
                 UnityEngine.Object.Destroy(inst.gameObject, 4);
 
                 // This runs by name after 3 s, so renaming NukeEffect breaks it silently.
@@ -415,12 +415,12 @@ namespace LevelObjects
                 this.m_view.gameObject.SetActive(true);
 
                 transform.position = this.Item.Position;
-                Collider[] components = (Collider[])base.GetComponents<Collider>();
+                Collider[] components = base.GetComponents<Collider>();
                 foreach (Collider collider in components)
                 {
                     collider.enabled = true;
                 }
-                Transform inst = UnityEngine.Object.Instantiate(Factory.Instance.m_respShieldEffect, transform.position, transform.rotation) as Transform;
+                Transform inst = UnityEngine.Object.Instantiate(Factory.Instance.m_respShieldEffect, transform.position, transform.rotation);
 
                 inst.parent = transform;
                 EntryPoint.AppEntry.DestroyGameObject(inst.gameObject, 5f);
@@ -434,7 +434,7 @@ namespace LevelObjects
         {
             this.m_view.gameObject.SetActive(false);
 
-            Transform inst = UnityEngine.Object.Instantiate(Factory.Instance.m_hideDeathEffect, new Vector3(transform.position.x, 0.1f, transform.position.z), this.m_view.transform.rotation) as Transform;
+            Transform inst = UnityEngine.Object.Instantiate(Factory.Instance.m_hideDeathEffect, new Vector3(transform.position.x, 0.1f, transform.position.z), this.m_view.transform.rotation);
             EntryPoint.AppEntry.DestroyGameObject(inst.gameObject, 10f);
         }
 

@@ -32,7 +32,7 @@ namespace LevelObjects
 
             // The weapon id is used directly as an index into the factory weapon table, so the
             // table must be ordered by id.
-            WeaponView view = Instantiate(Factory.Instance.m_weapons[(int)item.DbRecord.id.Value].m_viewPref);
+            WeaponView view = Instantiate(Factory.Instance.m_weapons[item.DbRecord.id.Value].m_viewPref);
 
             view.transform.parent = m_pivot;
             view.transform.localPosition = Vector3.zero;
