@@ -223,10 +223,9 @@ namespace LevelObjects
         public Transform InstanceBullet( int iBulletId, Vector3 vPos, Quaternion qRol)
         {
             // The id is not range-checked, and the prefab must carry an ObjectInPool component.
-            Transform pBullet = m_bulletsPool.Instantiate(m_bullets[iBulletId].GetComponent<ObjectInPool>(), 
-                                                          vPos,  
-                                                          qRol, true).transform;               
-            return pBullet;
+            return m_bulletsPool.Instantiate(m_bullets[iBulletId].GetComponent<ObjectInPool>(), 
+                                             vPos,  
+                                             qRol, true).transform;               
 
         }
         

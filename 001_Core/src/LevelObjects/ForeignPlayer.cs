@@ -430,9 +430,6 @@ namespace LevelObjects
 
             m_bInited = true;
 
-            var c0 = Item.Property["c0"] as MMO.Common.Mathv.Vec4;
-            var c1 = Item.Property["c1"] as MMO.Common.Mathv.Vec4;
-
             Item_StateChanged(State, State);
 
             Item_ChangeWepon();

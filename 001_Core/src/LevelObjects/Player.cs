@@ -118,7 +118,6 @@ namespace LevelObjects
             {
                 var iId = value as int?;
                 this.ChangeView(iId.Value);
-                StaticData.vehicle views = StaticDb.Instance.vehicle[iId.Value];
                 if (this.Item.Property.ContainsKey("hatId") && m_view != null)
                 {
                     var hatId = this.Item.Property["hatId"] as int?;
@@ -183,7 +182,6 @@ namespace LevelObjects
             {
                 var iId = this.Item.Property["vehicleId"] as int?;
                 this.ChangeView(iId.Value);
-                StaticData.vehicle views = StaticDb.Instance.vehicle[iId.Value];
                 if (this.Item.Property.ContainsKey("hatId") && m_view != null)
                 {
                     var hatId = this.Item.Property["hatId"] as int?;

@@ -145,8 +145,6 @@ namespace LevelObjects
             {
                 view.gameObject.layer = hide ? 9 : 30; 
 
-                SkinnedMeshRenderer renderer = view.GetComponent<SkinnedMeshRenderer>();
-
                 m_animator.cullingMode = AnimatorCullingMode.AlwaysAnimate;
             }
 
