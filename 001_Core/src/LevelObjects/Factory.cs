@@ -158,11 +158,11 @@ namespace LevelObjects
             }
         }
 
-        public Sprite GetVehicleSprite(int bID)
+        public Sprite GetVehicleSprite(int vehicleId)
         {
-            if (m_vehicleimages.Any(ci => ci.id == bID))
+            if (m_vehicleimages.Any(ci => ci.id == vehicleId))
             {
-                return m_vehicleimages.FirstOrDefault(ci => ci.id == bID).sprite;
+                return m_vehicleimages.FirstOrDefault(ci => ci.id == vehicleId).sprite;
             }else
             {
                 return null;

@@ -212,7 +212,7 @@ namespace LevelObjects
             {
                 if (Item.Team != Game.Instance.Rules.LocalPlayer.Item.Team)
                 {                
-                    bool bIsVisible = true;
+                    bool bHide = true;
 
                     foreach (KeyValuePair<int, MMO.Client.Unity.Item> pair in NetGame.Instance.Items[EItemType.Avatar])
                     {
@@ -228,12 +228,12 @@ namespace LevelObjects
 
                         if(Vector3.Distance(transform.position, targetPos) < 25)
                         { 
-                            bIsVisible = false;
+                            bHide = false;
                             break;
                         }
                     }
                   
-                    if(bIsVisible)
+                    if(bHide)
                     {
                         m_lable.SetHide(true);
                         m_view.HideBody(true);

@@ -277,16 +277,16 @@ namespace LevelObjects
             if (View == null) return;
 
             AvatarItem avatarItem = Item as AvatarItem;
-            var bullets = avatarItem.Inventory.WeaponsBySlots;
+            var weapons = avatarItem.Inventory.WeaponsBySlots;
 
             // The controller array has 16 entries, so the inventory must not report more slots
             // than that.
-            for (int i = 0; i < bullets.Length; ++i)
+            for (int i = 0; i < weapons.Length; ++i)
             {
-                if (m_weaponControllers[i] == null && bullets[i] != null)
+                if (m_weaponControllers[i] == null && weapons[i] != null)
                 {
-                    m_weaponControllers[i] = UnityEngine.Object.Instantiate(Factory.Instance.m_weapons[bullets[i].Id]);
-                    m_weaponControllers[i].Init(bullets[i], View.GetWeaponSlot(i), this);
+                    m_weaponControllers[i] = UnityEngine.Object.Instantiate(Factory.Instance.m_weapons[weapons[i].Id]);
+                    m_weaponControllers[i].Init(weapons[i], View.GetWeaponSlot(i), this);
 
                     m_weaponControllers[i].transform.parent = View.GetWeaponSlot(i).transform;
                     m_weaponControllers[i].transform.localPosition = Vector3.zero;
@@ -295,22 +295,22 @@ namespace LevelObjects
                 }
                 else if (m_weaponControllers[i] != null)
                 {
-                    if (bullets[i] == null)
+                    if (weapons[i] == null)
                     {
                         GameObject.Destroy(m_weaponControllers[i].gameObject);
                         m_weaponControllers[i] = null;
                     }
-                    else if (m_weaponControllers[i].WeaponRecord.id.Value == bullets[i].Record.id.Value)
+                    else if (m_weaponControllers[i].WeaponRecord.id.Value == weapons[i].Record.id.Value)
                     {
-                        m_weaponControllers[i].RefrashInstance(bullets[i], View.GetWeaponSlot(i), this);
+                        m_weaponControllers[i].RefrashInstance(weapons[i], View.GetWeaponSlot(i), this);
                     }
-                    else if (m_weaponControllers[i].WeaponRecord.id.Value != bullets[i].Record.id.Value)
+                    else if (m_weaponControllers[i].WeaponRecord.id.Value != weapons[i].Record.id.Value)
                     {
                         int iOldWppnID = m_weaponControllers[i].WeaponRecord.id.Value;
                         GameObject.Destroy(m_weaponControllers[i].gameObject);
                         m_weaponControllers[i] = null;
-                        m_weaponControllers[i] = UnityEngine.Object.Instantiate(Factory.Instance.m_weapons[bullets[i].Id]);
-                        m_weaponControllers[i].Init(bullets[i], View.GetWeaponSlot(i), this);
+                        m_weaponControllers[i] = UnityEngine.Object.Instantiate(Factory.Instance.m_weapons[weapons[i].Id]);
+                        m_weaponControllers[i].Init(weapons[i], View.GetWeaponSlot(i), this);
                         m_weaponControllers[i].transform.parent = View.GetWeaponSlot(i).transform;
                         m_weaponControllers[i].transform.localPosition = Vector3.zero;
                         m_weaponControllers[i].transform.localRotation = Quaternion.identity;

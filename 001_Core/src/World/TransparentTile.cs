@@ -18,7 +18,7 @@ namespace World
 
         private Material m_baseMat;
 
-        int m_colorPort;
+        int m_colorId;
 
         private MeshRenderer m_renderMesh;
 
@@ -31,7 +31,7 @@ namespace World
         /// </summary>
         void Start()
         {
-            m_colorPort = Shader.PropertyToID("_FirstColor");
+            m_colorId = Shader.PropertyToID("_FirstColor");
             m_renderMesh = gameObject.GetComponent<MeshRenderer>();
             m_baseMat = m_renderMesh.material;
             m_renderMesh.material = m_idleMaterial;
@@ -49,7 +49,7 @@ namespace World
             if (Game.Instance.Rules.LocalPlayer == null)
                 return;
 
-            bool ene_in_dist = false;
+            bool ally_in_dist = false;
 
             Dictionary<int, Item> tps = NetGame.Instance.Items[EItemType.Avatar];
             foreach (KeyValuePair<int, Item> et in tps)
@@ -79,14 +79,14 @@ namespace World
                 // The comparison is strict, so at exactly 25 units the tile counts as clear.
                 if (dist < 25f)
                 {
-                    ene_in_dist = true;
+                    ally_in_dist = true;
                     break;
                 }
             }
 
             // A fade starts only when the state changes. StopAllCoroutines cancels a running fade
             // so two fades never fight over the alpha.
-            if(ene_in_dist)
+            if(ally_in_dist)
             {
                 if (!m_hideState)
                 {
@@ -159,7 +159,7 @@ namespace World
                 {
                     mc.a = target;
                 }
-                m_baseMat.SetColor(m_colorPort, mc);
+                m_baseMat.SetColor(m_colorId, mc);
                 m_alpha = mc.a;
 
                 if (Time.time - start > 0.5f)
