@@ -65,24 +65,24 @@ namespace LevelObjects
                     // Clearing UserData detaches the avatar's Unity object from the net item, so
                     // it stays on the stage after the match.
                     pItem.UserData = null;
-                    ItemView iEwTank = pData.m_unityObject.GetComponent<ItemView>();
-                    if(iEwTank != null)
+                    ItemView itemView = pData.m_unityObject.GetComponent<ItemView>();
+                    if(itemView != null)
                     {
-                        iEwTank.OnEndGame();
+                        itemView.OnEndGame();
                         // The visual model is moved onto the pivot separately from the root object
                         // and reset to the pivot's pose.
-                        iEwTank.View.transform.parent = trIns;
-                        iEwTank.View.transform.localPosition = Vector3.zero;
-                        iEwTank.View.transform.localRotation = Quaternion.identity;
-                        iEwTank.AnimController.SetGrounded(true);
-                        iEwTank.AnimController.SetFly(false);
-                        iEwTank.AnimController.UpdateSpeed(0.0f);
-                        iEwTank.AnimController.SetReload(false);
+                        itemView.View.transform.parent = trIns;
+                        itemView.View.transform.localPosition = Vector3.zero;
+                        itemView.View.transform.localRotation = Quaternion.identity;
+                        itemView.AnimController.SetGrounded(true);
+                        itemView.AnimController.SetFly(false);
+                        itemView.AnimController.UpdateSpeed(0.0f);
+                        itemView.AnimController.SetReload(false);
                         if (m_useTeams)
-                            iEwTank.AnimController.SetDead(winner ? false : true);
+                            itemView.AnimController.SetDead(winner ? false : true);
                         else
-                            iEwTank.AnimController.SetDead(m_indexTeamWinner > 5); // 5 кол-во игроков в команде
-                        foreach (WeaponController controller in iEwTank.WeaponControllers)
+                            itemView.AnimController.SetDead(m_indexTeamWinner > 5); // 5 кол-во игроков в команде
+                        foreach (WeaponController controller in itemView.WeaponControllers)
                         {
                             if (controller == null)
                             {

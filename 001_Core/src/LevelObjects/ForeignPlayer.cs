@@ -421,10 +421,10 @@ namespace LevelObjects
                 m_lable.Level = StaticData.Player.PlayerUtils.Xp2Level(item.Xp);
             }
         
-            var v = Item.Property["vehicleId"] as int?;
+            var vehicleId = Item.Property["vehicleId"] as int?;
             // The body prefab is chosen by the vehicleId property. Its layer is set so weapon rays
             // and other checks can tell foreign players apart.
-            m_view = Factory.Instance.InstanceTankView(v.Value, transform);
+            m_view = Factory.Instance.InstanceTankView(vehicleId.Value, transform);
             m_view.gameObject.layer = (int)Layers.ForeignPlayer;
             m_movement.Init(this, GetComponent<CharacterController>());
 

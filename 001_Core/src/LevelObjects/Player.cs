@@ -90,7 +90,7 @@ namespace LevelObjects
 
         }
 
-        private void Item_OnItemSynchPos(MMO.Common.NetData.ItemSynchPos obj)
+        private void Item_OnItemSynchPos(MMO.Common.NetData.ItemSynchPos synchPos)
         {
         }
 

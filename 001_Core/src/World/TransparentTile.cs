@@ -51,8 +51,8 @@ namespace World
 
             bool ally_in_dist = false;
 
-            Dictionary<int, Item> tps = NetGame.Instance.Items[EItemType.Avatar];
-            foreach (KeyValuePair<int, Item> et in tps)
+            Dictionary<int, Item> avatars = NetGame.Instance.Items[EItemType.Avatar];
+            foreach (KeyValuePair<int, Item> et in avatars)
             {
                 if (et.Value == null)
                     continue;
