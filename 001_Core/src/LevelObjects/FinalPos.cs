@@ -79,7 +79,7 @@ namespace LevelObjects
                         itemView.AnimController.UpdateSpeed(0.0f);
                         itemView.AnimController.SetReload(false);
                         if (m_useTeams)
-                            itemView.AnimController.SetDead(winner ? false : true);
+                            itemView.AnimController.SetDead(!winner);
                         else
                             itemView.AnimController.SetDead(m_indexTeamWinner > 5); // 5 кол-во игроков в команде
                         foreach (WeaponController controller in itemView.WeaponControllers)

@@ -167,7 +167,7 @@ namespace LevelObjects
             {
                 if (slot.Type == StaticData.EWeaponSlotType.Slot6 || slot.Type == StaticData.EWeaponSlotType.Slot5)
                 {
-                    slot.gameObject.SetActive(hide ? false : true);
+                    slot.gameObject.SetActive(!hide);
                 }
             }
 
