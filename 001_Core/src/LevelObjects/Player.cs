@@ -454,7 +454,6 @@ namespace LevelObjects
                 // time of 0.5 s gives 4.
                 float fCurrBullets = bs.CurrBulletsCount + (Time.time - bs.OldSvSynchResponceTime) * ((1.0f / bs.Record.bullets_regen_time.Value));
                 float fPcnt = fCurrBullets / iTotalBullets;
-                int iBulletsLoaded = bs.Record.bullets_per_attack.Value;
                 // Each band lights one more "ready" marker and fills only the bar for the attack
                 // being reloaded. With 2 per attack and 3 bullets, pcnt is 0.5, which falls in the
                 // second band, and that bar fills (3-2)/2 = 0.5.
