@@ -448,16 +448,16 @@ namespace LevelObjects
             {
                 // Capacity is three attacks' worth of bullets. With bullets_per_attack 2 the total
                 // is 6, so the bands below split at 2/6, 4/6 and 6/6 of it.
-                float iTotalBullets = bs.Record.bullets_per_attack.Value * 3;
+                float fTotalBullets = bs.Record.bullets_per_attack.Value * 3;
                 // The count is extrapolated from the last server sync. Regen adds one bullet per
                 // bullets_regen_time seconds. For example, 1 bullet synced 1.5 s ago with a regen
                 // time of 0.5 s gives 4.
                 float fCurrBullets = bs.CurrBulletsCount + (Time.time - bs.OldSvSynchResponceTime) * ((1.0f / bs.Record.bullets_regen_time.Value));
-                float fPcnt = fCurrBullets / iTotalBullets;
+                float fPcnt = fCurrBullets / fTotalBullets;
                 // Each band lights one more "ready" marker and fills only the bar for the attack
                 // being reloaded. With 2 per attack and 3 bullets, pcnt is 0.5, which falls in the
                 // second band, and that bar fills (3-2)/2 = 0.5.
-                if(fPcnt < ((float)bs.Record.bullets_per_attack.Value/ iTotalBullets))
+                if(fPcnt < ((float)bs.Record.bullets_per_attack.Value/ fTotalBullets))
                 {
                     m_lable.m_weaponReloadSuccess[0].gameObject.SetActive(false);
                     m_lable.m_weaponReloadSuccess[1].gameObject.SetActive(false);
@@ -466,7 +466,7 @@ namespace LevelObjects
                     m_lable.m_weaponReloadProgress[1].fillAmount = 0;
                     m_lable.m_weaponReloadProgress[2].fillAmount = 0;
                 }
-                else if(fPcnt < ((float)bs.Record.bullets_per_attack.Value/ iTotalBullets)*2.0f)
+                else if(fPcnt < ((float)bs.Record.bullets_per_attack.Value/ fTotalBullets)*2.0f)
                 {
                     m_lable.m_weaponReloadSuccess[0].gameObject.SetActive(true);
                     m_lable.m_weaponReloadSuccess[1].gameObject.SetActive(false);
@@ -475,7 +475,7 @@ namespace LevelObjects
                     m_lable.m_weaponReloadProgress[1].fillAmount = (fCurrBullets - bs.Record.bullets_per_attack.Value)/bs.Record.bullets_per_attack.Value;
                     m_lable.m_weaponReloadProgress[2].fillAmount = 0;
                 }
-                else if(fPcnt < ((float)bs.Record.bullets_per_attack.Value/ iTotalBullets)*3.0f)
+                else if(fPcnt < ((float)bs.Record.bullets_per_attack.Value/ fTotalBullets)*3.0f)
                 {
                     m_lable.m_weaponReloadSuccess[0].gameObject.SetActive(true);
                     m_lable.m_weaponReloadSuccess[1].gameObject.SetActive(true);

@@ -76,11 +76,11 @@ namespace Reseption
         public bool Connect()
         {
             Debug.Log(string.Format("Start connecting to <{0}>", Settings.ServerAddress));
-            bool connected = m_rc.Init(m_peer);
+            bool started = m_rc.Init(m_peer);
             if (OnChangeConnectState!=null)
                 OnChangeConnectState(this.ConnectState);
 
-            return connected;
+            return started;
         }
 
         #region Implementation of IRcListener
